@@ -1,0 +1,6 @@
+namespace Dordenor.Sdk.Portable.Data
+{
+    public class TileCacheObject : CacheObject
+    {
+    }
+}

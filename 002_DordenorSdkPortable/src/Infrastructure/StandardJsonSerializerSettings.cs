@@ -1,0 +1,12 @@
+using Newtonsoft.Json;
+
+namespace Dordenor.Sdk.Portable.Infrastructure
+{
+    public class StandardJsonSerializerSettings : JsonSerializerSettings
+    {
+        public StandardJsonSerializerSettings()
+        {
+            ContractResolver = new LongNameContractResolver();
+        }
+    }
+}

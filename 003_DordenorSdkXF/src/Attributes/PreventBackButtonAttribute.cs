@@ -1,0 +1,8 @@
+namespace Dordenor.Sdk.XF.Attributes
+{
+    using System;
+
+    public class PreventBackButtonAttribute : Attribute
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum AssetType
+    {
+        EpgPast,
+        EpgLive,
+        EpgFuture,
+        Vod
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum BannerContentType
+    {
+        EpgAsset = 0,
+        VodAsset = 1
+    }
+}

@@ -1,0 +1,11 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum BannerDataServiceType
+    {
+        WithoutContent,
+        Prg, 
+        Vod,
+        Col,
+        Ser
+    }
+}

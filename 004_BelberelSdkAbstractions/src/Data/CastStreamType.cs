@@ -1,0 +1,9 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum CastStreamType
+    {
+        None,
+        Buffered,
+        Live
+    }
+}

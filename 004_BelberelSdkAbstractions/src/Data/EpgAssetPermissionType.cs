@@ -1,0 +1,10 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum EpgAssetPermissionType
+    {
+        Live = 0,
+        Ppv,
+        Recording,
+        Catchup
+    }
+}

@@ -1,0 +1,11 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum PlayerState
+    {
+        Playing = 0,
+        Paused,
+        Stopped,
+        Buffering,
+        VodEnded
+    }
+}

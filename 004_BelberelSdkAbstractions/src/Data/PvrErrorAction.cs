@@ -1,0 +1,9 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum PvrErrorAction
+    {
+        RepeatRequest = 0,
+        DeleteAndRepeatRequest = 1,
+        Empty = 2
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum RecordingType
+    {
+        NetworkPVR,
+        LocalPVR
+    }
+}

@@ -1,0 +1,10 @@
+namespace Belberel.Sdk.Abstractions.Data
+{
+    public enum VideoType
+    {
+        Catchup,
+        Live,
+        Vod,
+        Trailer
+    }
+}

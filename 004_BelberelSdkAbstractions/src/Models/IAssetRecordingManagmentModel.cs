@@ -1,0 +1,16 @@
+using System;
+using Dordenor.Video.Contracts.Messages;
+using Dordenor.Video.Devices.Contracts.Messages;
+using Dordenor.Video.Devices.Contracts.QueryObjects;
+
+namespace Belberel.Sdk.Abstractions.Models
+{
+    public interface IAssetRecordingManagmentModel : IEpgAssetRecordingStatusModel, IFeaturesManagmentModel
+    {
+        DateTimeOffset Start { get; set; }
+
+        DateTimeOffset Stop { get; set; }
+
+        string Title { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using Dordenor.Sdk.Abstractions.Models;
+
+namespace Belberel.Sdk.Abstractions.Models
+{
+    public interface IBannerContentModel : IBaseTileModel
+    {
+        string Title { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belberel.Sdk.Abstractions.Models
+{
+	public interface ITileFreeAccessMode
+	{
+		bool IsFreeAccess { get; set; }
+	}
+}

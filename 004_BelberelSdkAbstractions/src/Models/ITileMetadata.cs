@@ -1,0 +1,9 @@
+namespace Belberel.Sdk.Abstractions.Models
+{
+    public interface ITileMetadata
+    {
+        string Genre { get; set; }
+
+        string TitleDescription { get; set; }
+    }
+}

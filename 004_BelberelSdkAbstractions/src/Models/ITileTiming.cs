@@ -1,0 +1,11 @@
+using System;
+
+namespace Belberel.Sdk.Abstractions.Models
+{
+    public interface ITileTiming
+    {
+        DateTimeOffset Start { get; }
+
+        DateTimeOffset Stop { get; }
+    }
+}

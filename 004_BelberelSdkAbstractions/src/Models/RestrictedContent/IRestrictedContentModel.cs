@@ -1,0 +1,9 @@
+namespace Belberel.Sdk.Abstractions.Models.RestrictedContent
+{
+    public interface IRestrictedContentModel
+    {
+        bool IsAdultContent { get; set; }
+            
+        int? AgeRating { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+namespace Belberel.Sdk.Abstractions.Models.RestrictedContent
+{
+    public enum RestrictedContentResultEnum
+    {
+        ContentAvailable = 0,
+        IsAdultIsParentalControlIsChannelLocked = 1,
+        IsAdultIsChannelLocked = 2,
+        IsAdultIsParentalControl = 3,
+        IsAdult = 4,
+        IsParentalControlIsChannelLocked = 5,
+        IsChannelLocked = 6,
+        IsParentalControl = 7
+    }
+}

@@ -1,0 +1,6 @@
+namespace Belberel.Sdk.Abstractions.Models
+{
+    public class SubtitleSettingsModel : TrackSettingsModel
+    {
+    }
+}

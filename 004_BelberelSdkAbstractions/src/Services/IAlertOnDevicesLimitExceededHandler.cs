@@ -1,0 +1,9 @@
+using System.Threading.Tasks;
+
+namespace Belberel.Sdk.Abstractions.Services
+{
+	public interface IAlertOnDevicesLimitExceededHandler
+	{
+		Task HandleAsync();
+	}
+}

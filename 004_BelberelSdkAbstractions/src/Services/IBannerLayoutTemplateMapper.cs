@@ -1,0 +1,7 @@
+namespace Belberel.Sdk.Abstractions.Services
+{
+    public interface IBannerLayoutTemplateMapper
+    {
+        string GetLayoutKind(string templateName);
+    }
+}

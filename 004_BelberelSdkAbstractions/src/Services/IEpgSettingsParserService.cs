@@ -1,0 +1,9 @@
+using Belberel.Sdk.Abstractions.Data;
+
+namespace Belberel.Sdk.Abstractions.Services
+{
+    public interface IEpgSettingsParserService
+    {
+        EpgSettings ParseSettings();
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belberel.Sdk.Abstractions.Services
+{
+    public interface IRootService
+    {
+        bool AreRootedDevicesAllowed { get; }
+        bool IsDeviceAllowed { get; }
+    }
+}

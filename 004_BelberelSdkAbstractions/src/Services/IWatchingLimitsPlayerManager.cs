@@ -1,0 +1,11 @@
+using System;
+
+namespace Belberel.Sdk.Abstractions.Services
+{
+    public interface IWatchingLimitsPlayerManager : IDisposable
+    {
+        void StartLimitTimer();
+
+        void StopLimitTimer();
+    }
+}

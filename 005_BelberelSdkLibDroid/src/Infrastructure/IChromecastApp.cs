@@ -1,0 +1,7 @@
+namespace Belberel.Sdk.Lib.Droid.Infrastructure
+{
+    public interface IChromecastApp
+    {
+        string CastAppId { get; }
+    }
+}

@@ -1,0 +1,12 @@
+using Belberel.Sdk.Abstractions.DataModels.VideoModule;
+using Belberel.Sdk.Abstractions.Models;
+using System.Collections.Generic;
+
+namespace Belberel.Sdk.Portable.Services
+{
+    public interface ITracksManager
+    {
+        TrackModel SelectedTrack { get; }
+        IList<TrackModel> Tracks { get; }
+    }
+}

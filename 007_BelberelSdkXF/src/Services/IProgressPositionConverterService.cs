@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace Belberel.Sdk.XF.Services
+{
+	public interface IProgressPositionConverterService
+	{
+		Rectangle SetAbsoluteLayoutSettings();
+	}
+}

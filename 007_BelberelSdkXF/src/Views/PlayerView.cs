@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace Belberel.Sdk.XF.Views
+{
+    public class PlayerView : ContentView
+    {
+        public PlayerView() : base()
+        {
+        }
+    }
+}
