@@ -4,6 +4,7 @@ using Dordenor.Sdk.Lib.Droid.Services;
 using Dordenor.Sdk.Lib.Droid.Services.Implementations;
 using Dordenor.Sdk.Portable.AppStart;
 using Dordenor.Sdk.Portable.Services;
+using Plugin.CurrentActivity;
 
 namespace Dordenor.Sdk.Lib.Droid.AppStart
 {
@@ -32,6 +33,8 @@ namespace Dordenor.Sdk.Lib.Droid.AppStart
             builder.RegisterType<DroidToastService>().As<IToastService>().SingleInstance();
             builder.RegisterType<DroidUnknownErrorManager>().As<IUnknownErrorManager>().InstancePerLifetimeScope();
             builder.RegisterType<DroidUtilsService>().As<IDroidUtilsService>().InstancePerLifetimeScope();
+            builder.Register(c => new DroidRestartAppService(CrossCurrentActivity.Current.Activity?.GetType(), c.Resolve<ISystemService>()))
+                   .As<IRestartAppService>().InstancePerLifetimeScope();
         }
     }
 }

@@ -10,7 +10,7 @@ using Xamarin.Essentials;
 
 namespace Dordenor.Sdk.Portable.AppStart
 {
-    public abstract class StartupModule : Module, IStartupModule
+    public abstract class StartupModule : Autofac.Module, IStartupModule
     {
         public abstract string ModuleName { get; }
 

@@ -1,3 +1,4 @@
+using Autofac;
 using Dordenor.Sdk.Portable.Infrastructure;
 using Dordenor.Sdk.Portable.Sentry.Data;
 using Dordenor.Sdk.Portable.Services;

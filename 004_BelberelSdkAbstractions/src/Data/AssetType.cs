@@ -5,6 +5,7 @@ namespace Belberel.Sdk.Abstractions.Data
         EpgPast,
         EpgLive,
         EpgFuture,
-        Vod
+        Vod,
+        Live = EpgLive
     }
 }

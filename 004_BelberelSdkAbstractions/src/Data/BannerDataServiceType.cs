@@ -6,6 +6,11 @@ namespace Belberel.Sdk.Abstractions.Data
         Prg, 
         Vod,
         Col,
-        Ser
+        Ser,
+        None = WithoutContent,
+        ChannelBanner = Prg,
+        MovieBanner = Vod,
+        CollectionBanner = Col,
+        SerieBanner = Ser
     }
 }

@@ -7,6 +7,7 @@ namespace Belberel.Sdk.Abstractions.Data
         Playing,
         Paused,
         Buffering,
-        VodEnded = 10
+        VodEnded = 10,
+        Ended = VodEnded
     }
 }

@@ -10,6 +10,20 @@ namespace Belberel.Sdk.Abstractions.Data
         Started,
         StartFailed,
         Starting,
-        Suspended
+        Suspended,
+        OnSessionEnded = Ended,
+        OnSessionEnding = Ending,
+        OnSessionResumed = Resumed,
+        OnSessionResumeFailed = ResumeFailed,
+        OnSessionResuming = Resuming,
+        OnSessionStarted = Started,
+        OnSessionStartFailed = StartFailed,
+        OnSessionStarting = Starting,
+        OnSessionSuspended = Suspended,
+        SessionCreated = Started,
+        SessionResumed = Resumed,
+        SessionEnded = Ended,
+        Connected = Started,
+        Disconnected = Ended
     }
 }

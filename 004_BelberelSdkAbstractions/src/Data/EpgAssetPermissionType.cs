@@ -5,6 +5,9 @@ namespace Belberel.Sdk.Abstractions.Data
         Live = 0,
         Ppv,
         Recording,
-        Catchup
+        Catchup,
+        Record = Recording,
+        RestartTv = Catchup,
+        Epg = Live
     }
 }

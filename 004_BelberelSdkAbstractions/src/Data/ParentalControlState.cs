@@ -4,6 +4,9 @@ namespace Belberel.Sdk.Abstractions.Data
     {
         NotLogged,
         Disabled,
-        Enabled
+        Enabled,
+        Locked,
+        Unlocked,
+        None = NotLogged
     }
 }

@@ -12,6 +12,17 @@ namespace Belberel.Sdk.Abstractions.Data
         NoMediaUrl = 108,
         IpRestricted = 109,
         Blackouted = 110,
-        PlaybackError = 119
+        PlaybackError = 119,
+        CapMaxStreamsReachedError,
+        CapNotResponding,
+        CapResponsePlaybackConcurrency,
+        CapResponseSequenceError,
+        CapResponseSignatureError,
+        CommunicationError,
+        GetAcquireContentDataApiError,
+        MaximumSessionsLimitForContent,
+        NotAllowedDevice,
+        PlaybackFailed,
+        StreamNotFound
     }
 }

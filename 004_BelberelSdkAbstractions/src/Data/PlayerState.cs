@@ -6,6 +6,8 @@ namespace Belberel.Sdk.Abstractions.Data
         Paused,
         Stopped,
         Buffering,
-        VodEnded
+        VodEnded,
+        Finished = VodEnded,
+        PlaybackCompleted = VodEnded
     }
 }

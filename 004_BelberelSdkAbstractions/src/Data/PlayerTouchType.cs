@@ -2,6 +2,7 @@ namespace Belberel.Sdk.Abstractions.Data
 {
     public enum PlayerTouchType
     {
+        Undefined,
         Click,
         SwipeRight,
         SwipeLeft,
@@ -9,6 +10,17 @@ namespace Belberel.Sdk.Abstractions.Data
         SwipeUp,
         SwipeHorizontal,
         SwipeVertical,
-        None
+        None = Click,
+        Horizontally = SwipeHorizontal,
+        Vertically = SwipeVertical,
+        HorizontallyDown = SwipeRight,
+        HorizontallyUp = SwipeLeft,
+        VerticallyDown = SwipeDown,
+        VerticallyUp = SwipeUp,
+        Left = SwipeHorizontal,
+        Right = SwipeRight,
+        Top = SwipeVertical,
+        Window = SwipeVertical,
+        Swipe = SwipeVertical
     }
 }

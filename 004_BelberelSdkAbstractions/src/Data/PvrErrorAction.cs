@@ -4,6 +4,8 @@ namespace Belberel.Sdk.Abstractions.Data
     {
         RepeatRequest = 0,
         DeleteAndRepeatRequest = 1,
-        Empty = 2
+        Empty = 2,
+        ErrorAppeared,
+        OverrideRecord
     }
 }

@@ -4,6 +4,10 @@ namespace Belberel.Sdk.Abstractions.Data
     {
         Started,
         Stopped,
-        ValueChanged
+        ValueChanged,
+        StartTracking = Started,
+        StopTracking = Stopped,
+        ProgressChanged = ValueChanged,
+        IsDraggingSlider = ValueChanged
     }
 }

@@ -5,6 +5,16 @@ namespace Belberel.Sdk.Abstractions.Data
         Catchup,
         Live,
         Vod,
-        Trailer
+        Trailer,
+        Media,
+        Recording,
+        Tvod,
+        NursingPlayer,
+        PromoPlayer,
+        Channel = Live,
+        Epg = Live,
+        Dynamic = Live,
+        TimeShift = Catchup,
+        VoD = Vod
     }
 }

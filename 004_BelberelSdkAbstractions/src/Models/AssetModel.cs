@@ -4,16 +4,10 @@ using System.Diagnostics.CodeAnalysis;
 using Dordenor.Go.Contracts.Messages;
 using Dordenor.Belberel.Tiles.Denormalization;
 using Dordenor.Sdk.Abstractions.Data;
-using Dordenor.Sdk.Abstractions.Mangement.Omni;
 using Dordenor.Sdk.Abstractions.Models;
-using Dordenor.Sdk.Abstractions.Models.Base;
-using Dordenor.Video.Contracts.Enums;
 using Dordenor.Video.Contracts.Messages;
 using Belberel.Sdk.Abstractions.Data;
-using Belberel.Sdk.Abstractions.Mangement;
 using Belberel.Sdk.Abstractions.Models.RestrictedContent;
-using Belberel.Sdk.Abstractions.Models.WatchedProductsOffer;
-using Belberel.Sdk.Abstractions.Utility;
 
 namespace Belberel.Sdk.Abstractions.Models
 {

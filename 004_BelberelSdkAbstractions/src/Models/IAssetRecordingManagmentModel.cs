@@ -1,7 +1,5 @@
 using System;
 using Dordenor.Video.Contracts.Messages;
-using Dordenor.Video.Devices.Contracts.Messages;
-using Dordenor.Video.Devices.Contracts.QueryObjects;
 
 namespace Belberel.Sdk.Abstractions.Models
 {

@@ -1,4 +1,3 @@
-using Dordenor.Sdk.Abstractions.Utils;
 using System;
 
 namespace Belberel.Sdk.Abstractions.Services

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Dordenor.Sdk.Abstractions.Data;
-using Dordenor.Video.Pvr.Contracts;
 using Dordenor.Video.Pvr.Messages;
 
 namespace Belberel.Sdk.Abstractions.Services

@@ -465,8 +465,8 @@ namespace Belberel.Sdk.XF.Controllers
 
         protected virtual async Task CapSessionLimitHandler(string error)
         {
-            await playerErrorHandler.HandleErrorAsync(PlayerError.MaximumSessionsLimitForContent, error,
-                playerEventFactory.ExecuteAsync("DestroyPlayerScope"));
+            await playerErrorHandler.HandleErrorAsync(PlayerError.MaximumSessionsLimitForContent, error);
+            await playerEventFactory.ExecuteAsync("DestroyPlayerScope");
         }
 
         protected async Task CheckIfAssetBecameCatchupAsync()
@@ -1213,7 +1213,7 @@ namespace Belberel.Sdk.XF.Controllers
             }
             else
             {
-                await recordingErrorManager.HandleErrorAsync(result.MessageCodename);
+                await recordingErrorManager.HandleErrorAsync(result.MessageCodename, result);
             }
 
             isRecordingActionInvoked = false;

@@ -6,7 +6,7 @@
 namespace Belberel.Sdk.XF.Models
 {
     using Dordenor.Sdk.Abstractions.Models;
-    using Dordenor.Sdk.Portable.Models;
+    using Belberel.Sdk.Portable.Models;
 
     public class TvGuideHourModel : BaseModel
     {

@@ -7,7 +7,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Dordenor.Sdk.Abstractions.Models.Data;
 
 namespace Dordenor.Sdk.Portable.Sentry.Data
 {

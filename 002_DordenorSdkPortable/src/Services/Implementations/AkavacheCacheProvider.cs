@@ -3,7 +3,6 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
     using Akavache;
     using Akavache.Sqlite3;
     using Dordenor.Sdk.Portable.Data;
-    using Dordenor.Sdk.Portable.Services.Contracts;
     using System;
     using System.Linq;
     using System.Reactive.Linq;

@@ -32,6 +32,6 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         /// <summary>
         /// App Data
         /// </summary>
-        public T Data { get; }
+        public T Data { get; set; }
     }
 }

@@ -32,6 +32,6 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         /// <summary>
         /// Configuration
         /// </summary>
-        public T Configuration { get; }
+        public T Configuration { get; set; }
     }
 }

@@ -15,7 +15,6 @@ using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Portable.Extensions;
 using Dordenor.Sdk.Portable.Infrastructure;
 using Dordenor.Sdk.Portable.Sentry.Data;
-using Dordenor.Sdk.Portable.Services.Implementations.Data;
 using Newtonsoft.Json;
 
 namespace Dordenor.Sdk.Portable.Services.Implementations

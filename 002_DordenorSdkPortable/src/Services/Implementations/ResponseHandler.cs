@@ -177,7 +177,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                     {
                         await httpClientService.DoSendRequestAsync<T>(
                             response.InputRequestMessage.CreateCopy(response.RequestStringContent, this.tokenManager.Token),
-                            Guid.NewGuid());
+                            Guid.NewGuid(), false);
                     }
 
                     result = true;

@@ -15,7 +15,6 @@ using Dordenor.Sdk.Abstractions.DataModels;
 using Dordenor.Sdk.Abstractions.Mapper;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Abstractions.Tiles;
-using Dordenor.Sdk.Portable.Common;
 using Dordenor.Sdk.Portable.Logging;
 
 namespace Dordenor.Sdk.Portable.Services.Implementations

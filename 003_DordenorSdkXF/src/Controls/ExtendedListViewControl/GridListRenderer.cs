@@ -348,7 +348,7 @@ namespace Dordenor.Sdk.XF.Controls.ExtendedListViewControl
             // measured. With window 1 on an 800-high screen, that means content of 1600 or more.
             var contentHeight = list.Content?.Height ?? 0;
 
-            return list.VirtualizationMode != VirtualizationMode.Off
+            return list.VirtualizationMode != ListVirtualizationMode.Off
                    && scrollHeight >= 0
                    && contentHeight >= (1 + list.VirtualizationWindow) * scrollHeight
                    && virtualizedItemHeight >= 0;

@@ -90,7 +90,7 @@ namespace Dordenor.Sdk.XF.Controls.ExtendedListViewControl
             // screen widths wide and an item width is known.
             var contentWidth = list.Content?.Width ?? 0;
 
-            return list.VirtualizationMode != VirtualizationMode.Off
+            return list.VirtualizationMode != ListVirtualizationMode.Off
                    && scrollWidth >= 0
                    && contentWidth >= (1 + list.VirtualizationWindow) * scrollWidth
                    && virtualizedItemSize >= 0;

@@ -91,7 +91,7 @@ namespace Dordenor.Sdk.XF.Controls.ExtendedListViewControl
             // screen, that is 1600 or more.
             var contentHeight = list.Content?.Height ?? 0;
 
-            return list.VirtualizationMode != VirtualizationMode.Off
+            return list.VirtualizationMode != ListVirtualizationMode.Off
                    && scrollHeight >= 0
                    && contentHeight >= (1 + list.VirtualizationWindow) * scrollHeight
                    && virtualizedItemSize >= 0;

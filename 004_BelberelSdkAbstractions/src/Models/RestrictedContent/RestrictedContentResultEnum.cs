@@ -9,6 +9,11 @@ namespace Belberel.Sdk.Abstractions.Models.RestrictedContent
         IsAdult = 4,
         IsParentalControlIsChannelLocked = 5,
         IsChannelLocked = 6,
-        IsParentalControl = 7
+        IsParentalControl = 7,
+        PinRequired,
+        IsAdult_IsParentalControl_IsChannelLocked = IsAdultIsParentalControlIsChannelLocked,
+        IsAdult_IsChannelLocked = IsAdultIsChannelLocked,
+        IsAdult_IsParentalControl = IsAdultIsParentalControl,
+        IsParentalControl_IsChannelLocked = IsParentalControlIsChannelLocked
     }
 }

@@ -190,7 +190,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
             try
             {
                 var isOrderByFavorites = (appDataContainer.Data.Favorites?.DisplayOption == ChannelListFavoritesDisplayOption.All) || forceOrderByFavourites;
-                var channels = await epgTileApiConnector.GetChannelsAsync<ChannelDataModel>(sortByChannelNumber: false, forceChannelReload: forceChannelReload).ConfigureAwait(false);
+                var channels = await epgTileApiConnector.GetChannelsAsync<ChannelDataModel>(false, null, forceChannelReload).ConfigureAwait(false);
                                
 
                 if (channels == null)
@@ -267,7 +267,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
 
         public async Task<T> GetSelectedChannelDataAsync<T>(string channelCodename) where T : ISelectedChannelModel
         {
-            var channel = (await epgTileApiConnector.GetChannelsAsync<ChannelDataModel>()
+            var channel = (await epgTileApiConnector.GetChannelsAsync<ChannelDataModel>(false)
                 .ConfigureAwait(false))
                 .FirstOrDefault(c => c.Codename == channelCodename);
 
@@ -368,7 +368,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
                     currentDay = day;
                     break;
                 }
-                else if (day.Date == current)
+                else if (day.Date == current && currentDay == null)
                 {
                     // for date usually from midnight till
                     currentDay = day;

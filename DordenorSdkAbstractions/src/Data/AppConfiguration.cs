@@ -1,0 +1,9 @@
+/*
+ * Base of the configuration an SDK part keeps while the app runs.
+ */
+namespace Dordenor.Sdk.Abstractions.Data
+{
+    public class AppConfiguration
+    {
+    }
+}

@@ -1,0 +1,9 @@
+/*
+ * Base of the models the SDK caches and maps.
+ */
+namespace Dordenor.Sdk.Abstractions.DataModels
+{
+    public class BaseDataModel
+    {
+    }
+}

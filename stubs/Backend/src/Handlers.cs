@@ -1,0 +1,501 @@
+// Backend stand-in: the endpoint table ("Service/Method" -> handler) working on the Store's data.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace Backend
+{
+    public class Handlers
+    {
+        private readonly Store store;
+        private readonly Dictionary<string, Func<JObject, JObject>> table;
+
+        public Handlers(Store store)
+        {
+            this.store = store;
+            this.table = new Dictionary<string, Func<JObject, JObject>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["checkmyip"] = a => new JObject { ["IpAddress"] = "127.0.0.1" },
+                ["DordenorGoBootstrap/Bootstrap"] = this.Bootstrap,
+                ["Configuration/GetSettings"] = a => new JObject { ["Settings"] = this.SettingsFor(L(a, "Settings")) },
+                ["Tile/GetTiles"] = a => new JObject { ["Tiles"] = new JArray(L(a, "TilesIds").Select(this.ById).Where(t => t != null)) },
+                ["Tile/GetTile"] = a => this.GetTile(a),
+                ["Tile/GetTilesByOriginEntityId"] = this.TilesByOrigin,
+                ["Tile/GetCategories"] = this.GetCategories,
+                ["Tile/Search"] = this.Search,
+                ["Tile/GetRecommendationTiles"] = a => new JObject { ["TilesIds"] = new JArray(this.store.Vods.OrderByDescending(v => (DateTimeOffset)v["PublishDate"]).Take(I(a, "Limit") ?? 10).Select(v => v["Id"])) },
+                ["VodTile/FilterVodTiles"] = this.FilterVods,
+                ["EpgTile/GetAvailableDays"] = a => new JObject { ["From"] = this.store.EpgFrom, ["To"] = this.store.EpgTo.AddDays(-1) },
+                ["EpgTile/FilterChannelTiles"] = a => new JObject { ["Channels"] = new JArray(new JObject { ["Codename"] = "all", ["Tiles"] = new JArray(this.FilterChannels(a)) }) },
+                ["EpgTile/FilterProgramTiles"] = this.FilterProgrammes,
+                ["EpgTile/FilterNowOnTvTiles"] = this.NowOnTv,
+                ["DordenorGoAccount/Authenticate"] = this.Authenticate,
+                ["DordenorGoAccount/Logout"] = a => { this.store.Tokens.TryRemove(Token(a) ?? "", out _); return new JObject(); },
+                ["DordenorGoAccount/Register"] = this.Register,
+                ["DordenorGoAccount/GetProfile"] = a => this.Profile(this.User(a)),
+                ["DordenorGoAccount/ChangePassword"] = a => this.SetPassword(a, true),
+                ["DordenorGoAccount/SetPassword"] = a => this.SetPassword(a, false),
+                ["DordenorGoAccount/RequestPasswordReset"] = a => new JObject(),
+                ["BelberelPlaylist/GetPlaylistMediaContents"] = this.GetPlaylist,
+                ["BelberelPlaylist/AddMediaContent"] = a => this.EditPlaylist(a, true),
+                ["BelberelPlaylist/RemoveMediaContent"] = a => this.EditPlaylist(a, false),
+                ["BelberelPlaylist/SetMediaContents"] = this.SetPlaylist,
+                ["BelberelPlaylist/GetContinueContents"] = this.GetContinue,
+                ["BelberelTransaction/GetUserRights"] = a => new JObject { ["Rights"] = this.Rights(this.User(a, false)) },
+                ["BelberelTransaction/GetUserProducts"] = a => new JObject { ["Products"] = this.Rights(this.User(a, false)) },
+                ["BelberelTransaction/GetProducts"] = a => new JObject { ["Products"] = new JArray(this.Products(L(a, "ProductListCodenames"))) },
+                ["BelberelTransaction/CheckContentRights"] = this.CheckContentRights,
+                ["BelberelTransaction/BuyExternal"] = a => new JObject { ["Success"] = false, ["PaymentStatus"] = "Unpaid", ["ProductCodename"] = S(a, "ProductCodename") },
+                ["BelberelTransaction/CancelPaymentOrder"] = a => new JObject(),
+                ["BelberelUser/GetUserAttributes"] = a => new JObject { ["Attributes"] = this.User(a).Attributes },
+                ["BelberelUser/SetUserAttributes"] = a => { this.User(a).Attributes.Merge(a["Attributes"]); return new JObject(); },
+                ["BelberelUser/GetUserMessages"] = this.GetMessages,
+                ["BelberelUser/MarkAsRead"] = a => { this.User(a).ReadMessages.UnionWith(L(a, "MessagesIds").Select(int.Parse)); return new JObject(); },
+                ["BelberelUser/SetUserPinCode"] = a => { this.User(a).Pin = S(a, "Pin"); return new JObject(); },
+                ["BelberelUser/UpdateUserPinCode"] = a => this.CheckPin(a, "OldPin", S(a, "NewPin")),
+                ["BelberelUser/ValidateUserPinCode"] = a => this.CheckPin(a, "Pin", null),
+                ["IpRegion/GetRegionsForIpAddress"] = a => new JObject { ["Regions"] = this.store.Catalog["Regions"] },
+                ["Devices/GetDevices"] = a => new JObject { ["Devices"] = new JArray(this.User(a).Devices) },
+                ["Devices/RegisterDevice"] = a => this.RegisterDevice(a, false),
+                ["Devices/ReplaceDevice"] = a => this.RegisterDevice(a, true),
+                ["Devices/RemoveDevice"] = a => { this.User(a).Devices.RemoveAll(d => (string)d["DeviceKey"] == S(a, "DeviceKey")); return new JObject(); },
+                ["Devices/SetPushToken"] = a => { this.User(a, false)?.Devices.Where(d => (string)d["DeviceKey"] == S(a, "DeviceKey")).ToList().ForEach(d => d["PushToken"] = a["PushToken"]); return new JObject(); },
+                ["Agreement/GetAgreements"] = a => new JObject { ["Agreements"] = new JArray(this.Agreements(null, S(a, "GroupCodename"))) },
+                ["Agreement/GetUserAgreements"] = a => new JObject { ["Agreements"] = new JArray(this.Agreements(this.User(a), null)) },
+                ["Agreement/SetUserAgreement"] = a => this.SetAgreements(a, new JArray(a)),
+                ["Agreement/SetUserAgreements"] = a => this.SetAgreements(a, (JArray)a["UserAgreementsToSet"] ?? new JArray()),
+                ["Player/AcquireContent"] = this.AcquireContent,
+            };
+        }
+
+        public static JObject Error(int code, string codename, string message) => new JObject
+        {
+            ["Result"] = new JObject { ["Success"] = false, ["Code"] = code, ["MessageCodename"] = codename, ["DisplayMessage"] = message },
+        };
+
+        public JObject Handle(string endpoint, JObject args)
+        {
+            JObject response;
+            lock (this.store)
+            {
+                if (this.table.TryGetValue(endpoint, out var handler))
+                {
+                    response = handler(args);
+                }
+                else if (this.store.Catalog["Static"]?[endpoint] is JObject fixedResponse)
+                {
+                    response = (JObject)fixedResponse.DeepClone();
+                }
+                else
+                {
+                    return null;
+                }
+            }
+
+            if (response["Result"] == null)
+            {
+                response.AddFirst(new JProperty("Result", new JObject { ["Success"] = true, ["Code"] = 0 }));
+            }
+
+            return response;
+        }
+
+        private static JToken Get(JObject a, string name) => a.GetValue(name, StringComparison.OrdinalIgnoreCase);
+
+        private static string S(JObject a, string name) => Get(a, name) is JValue v && v.Value != null ? v.ToString(CultureInfo.InvariantCulture) : null;
+
+        private static int? I(JObject a, string name) => int.TryParse(S(a, name), out int i) ? i : (int?)null;
+
+        private static bool B(JObject a, string name) => bool.TryParse(S(a, name), out bool b) && b;
+
+        private static List<string> L(JObject a, string name) => Get(a, name) is JArray arr
+            ? arr.Select(t => t.ToString()).ToList()
+            : (S(a, name)?.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).ToList() ?? new List<string>());
+
+        private static DateTimeOffset? D(JObject a, string name)
+        {
+            var value = Get(a, name);
+            if (value?.Type == JTokenType.Date)
+            {
+                return value.ToObject<DateTimeOffset>();
+            }
+
+            return DateTimeOffset.TryParse(S(a, name), CultureInfo.InvariantCulture, DateTimeStyles.AssumeLocal, out var d)
+                || DateTimeOffset.TryParse(S(a, name), CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out d) ? d : (DateTimeOffset?)null;
+        }
+
+        private static string Token(JObject a) => S(a, "Token") ?? S(a, "UserToken") ?? S(a, "TokenValue");
+
+        private static JObject Light(JObject tile) => new JObject { ["Id"] = tile["Id"], ["Type"] = tile["Type"], ["Codename"] = tile["Codename"], ["OriginEntityId"] = tile["OriginEntityId"] };
+
+        private static bool Has(JObject tile, string list, string codename) => tile[list].Any(c => (string)c["Codename"] == codename);
+
+        private static (List<JObject> Items, JObject Pagination) Page(IEnumerable<JObject> source, JObject a)
+        {
+            var all = source.ToList();
+            int limit = I(a, "Limit") ?? I(a, "Take") ?? Math.Max(all.Count, 1);
+            int page = Math.Max(I(a, "Page") ?? 1, 1);
+            int skip = I(a, "Skip") ?? I(a, "Offset") ?? (page - 1) * limit;
+            var pagination = new JObject { ["Page"] = skip / limit + 1, ["Limit"] = limit, ["TotalItems"] = all.Count, ["TotalPages"] = (all.Count + limit - 1) / limit };
+            return (all.Skip(skip).Take(limit).ToList(), pagination);
+        }
+
+        private UserState User(JObject a, bool required = true) => this.store.UserByToken(Token(a), required);
+
+        private JObject ById(string id) => this.store.TilesById.TryGetValue(id, out var tile) ? tile : null;
+
+        private JObject SettingsFor(IEnumerable<string> keys)
+        {
+            var result = new JObject();
+            foreach (var key in keys)
+            {
+                var prefix = key.EndsWith("*") ? key.TrimEnd('*') : null;
+                foreach (var setting in this.store.Settings.Properties().Where(p => prefix != null ? p.Name.StartsWith(prefix, StringComparison.Ordinal) : p.Name == key))
+                {
+                    result[setting.Name] = setting.Value;
+                }
+            }
+
+            return result;
+        }
+
+        private JObject Bootstrap(JObject a)
+        {
+            var catalog = this.store.Catalog;
+            return new JObject
+            {
+                ["ServerTime"] = DateTimeOffset.Now,
+                ["Settings"] = this.store.Settings,
+                ["CheckVersion"] = catalog["CheckVersion"],
+                ["Recommendations"] = catalog["Recommendations"],
+                ["IsDeviceAllowed"] = true,
+                ["AvailableCookiePoliceCodenames"] = catalog["CookiePolicyCodenames"],
+                ["Regions"] = catalog["Regions"],
+                ["Cms"] = catalog["Cms"],
+            };
+        }
+
+        private JObject GetTile(JObject a)
+        {
+            var tile = this.ById(S(a, "TileId") ?? S(a, "Id") ?? "") ?? this.store.FindTile(a);
+            return tile == null ? Error(404, "tile_not_found", "No such tile.") : new JObject { ["Tile"] = tile };
+        }
+
+        private JObject TilesByOrigin(JObject a)
+        {
+            var ids = L(a, "OriginEntityIds").Concat(L(a, "OriginEntityId")).ToList();
+            var type = S(a, "TileType") ?? S(a, "Type");
+            return new JObject { ["Tiles"] = new JArray(this.store.AllTiles.Where(t => ids.Contains((string)t["OriginEntityId"]) && (type == null || (string)t["Type"] == type))) };
+        }
+
+        private IEnumerable<JObject> FilterTiles(IEnumerable<JObject> tiles, JObject a)
+        {
+            var types = L(a, "TileTypes");
+            var orCollections = L(a, "OrCollectionCodenames");
+            var orCategories = L(a, "OrCategoryCodenames");
+            var andCategories = L(a, "AndCategoryCodenames");
+            var product = S(a, "ProductCodename");
+            var owned = B(a, "IsPurchased") ? this.Rights(this.User(a, false)).Select(r => (string)r["ProductCodename"]).ToList() : null;
+            return tiles.Where(t => (!types.Any() || types.Contains((string)t["Type"]))
+                && (!orCollections.Any() || orCollections.Any(c => Has(t, "Collections", c)))
+                && (!orCategories.Any() || orCategories.Any(c => Has(t, "Categories", c)))
+                && andCategories.All(c => Has(t, "Categories", c))
+                && (product == null || t["ProductCodenames"].Any(p => (string)p == product))
+                && (owned == null || t["ProductCodenames"].Any(p => owned.Contains((string)p))));
+        }
+
+        private JObject GetCategories(JObject a)
+        {
+            var types = L(a, "CategoryTypes");
+            var categories = this.FilterTiles(this.store.AllTiles, a).SelectMany(t => t["Categories"]).Select(c => (string)c["Codename"]).Distinct()
+                .Select(c => this.store.Categories[c]).Where(c => !types.Any() || types.Contains((string)c["Type"]));
+            return new JObject { ["Categories"] = new JArray(categories) };
+        }
+
+        private JObject FilterVods(JObject a)
+        {
+            IEnumerable<JObject> vods = this.FilterTiles(this.store.Vods, a);
+            var sort = Get(a, "Sort") is JArray s && s.Count > 0 ? (JObject)s[0] : null;
+            var field = (string)sort?["Field"] ?? (string)sort?["SortBy"] ?? "PublishDate";
+            bool desc = sort == null || (bool?)sort["Descending"] == true || (bool?)sort["SortDesc"] == true || string.Equals((string)sort["Direction"], "Desc", StringComparison.OrdinalIgnoreCase);
+            vods = desc ? vods.OrderByDescending(v => v[field]?.ToString()) : vods.OrderBy(v => v[field]?.ToString());
+            var (items, pagination) = Page(vods, a);
+            return new JObject { ["Tiles"] = new JArray(items), ["Pagination"] = pagination };
+        }
+
+        private JObject Search(JObject a)
+        {
+            var query = (S(a, "Query") ?? "").Trim();
+            var collection = (string)Get(a, "QueryFilters")?["collections"];
+            var found = query.Length == 0 ? new List<JObject>() : this.store.AllTiles
+                .Where(t => t["Title"].ToString().IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0 || (t["Description"]?.ToString() ?? "").IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0)
+                .Where(t => collection == null || Has(t, "Collections", collection))
+                .Where(t => (string)t["Type"] != "prg" || (DateTimeOffset)t["Stop"] > DateTimeOffset.Now).ToList();
+            var groups = found.GroupBy(t => (string)t["Type"]).Select(g => new JObject
+            {
+                ["GroupCodename"] = g.Key, ["TilesCount"] = g.Count(), ["Tiles"] = new JArray(g.Take(I(a, "Limit") ?? 20).Select(Light)),
+            });
+            return new JObject { ["SearchGroups"] = new JArray(groups), ["Tags"] = new JArray(), ["IsFuzzySearch"] = false };
+        }
+
+        private IEnumerable<JObject> FilterChannels(JObject a)
+        {
+            var collection = S(a, "CollectionCodename");
+            var codenames = L(a, "OrChannelCodenames");
+            var channels = this.store.Channels.Where(c => (collection == null || Has(c, "Collections", collection)) && (!codenames.Any() || codenames.Contains((string)c["Codename"])));
+            return B(a, "SortDesc") ? channels.OrderByDescending(c => (int)c["Number"]) : channels.OrderBy(c => (int)c["Number"]);
+        }
+
+        private JObject FilterProgrammes(JObject a)
+        {
+            var from = D(a, "From") ?? this.store.Today;
+            var to = D(a, "To") ?? from.AddDays(1);
+            var limit = I(a, "ProgramsLimit");
+            var programmes = new JObject();
+            foreach (var channel in this.FilterChannels(a))
+            {
+                var list = this.store.Programmes.Where(p => (string)p["ChannelCodename"] == (string)channel["Codename"] && (DateTimeOffset)p["Start"] < to && (DateTimeOffset)p["Stop"] > from);
+                list = B(a, "SortDesc") ? list.OrderByDescending(p => (DateTimeOffset)p["Start"]) : list.OrderBy(p => (DateTimeOffset)p["Start"]);
+                programmes[(string)channel["Codename"]] = new JArray((limit.HasValue ? list.Take(limit.Value) : list).Select(p =>
+                {
+                    var light = Light(p);
+                    light["From"] = light["Start"] = p["Start"];
+                    light["To"] = light["Stop"] = p["Stop"];
+                    return light;
+                }));
+            }
+
+            return new JObject { ["Programs"] = programmes };
+        }
+
+        private JObject NowOnTv(JObject a)
+        {
+            var now = DateTimeOffset.Now;
+            int next = (int?)this.store.Settings["Belberel.Epg.Mobile.Config.NowOnTVScreenNextAuditionsCount"] ?? 3;
+            var channels = this.FilterChannels(a).Select(c =>
+            {
+                var result = Light(c);
+                result["Title"] = c["Title"];
+                result["Programs"] = new JArray(this.store.Programmes.Where(p => (string)p["ChannelCodename"] == (string)c["Codename"] && (DateTimeOffset)p["Stop"] > now)
+                    .OrderBy(p => (DateTimeOffset)p["Start"]).Take(next + 1).Select(Light));
+                return result;
+            });
+            return new JObject { ["Channels"] = new JArray(channels) };
+        }
+
+        private JObject Authenticate(JObject a)
+        {
+            var login = S(a, "Login");
+            var user = this.store.Users.Values.FirstOrDefault(u => string.Equals((string)u.User["Login"], login, StringComparison.OrdinalIgnoreCase) && (string)u.User["Password"] == S(a, "Password"));
+            if (user == null)
+            {
+                return Error(9006, "bad_login_or_password", "Wrong login or password.");
+            }
+
+            var token = Guid.NewGuid().ToString("N");
+            this.store.Tokens[token] = (int)user.User["UserId"];
+            var expires = DateTimeOffset.Now.AddDays(B(a, "LongExpiration") ? 30 : 1);
+            return new JObject { ["Token"] = token, ["TokenValue"] = token, ["TokenExpirationTime"] = expires, ["UserId"] = user.User["UserId"], ["Profile"] = this.Profile(user) };
+        }
+
+        private JObject Register(JObject a)
+        {
+            var login = S(a, "Email") ?? S(a, "Login");
+            var password = S(a, "Password") ?? "";
+            if (password.Length < 6)
+            {
+                var error = Error(9509, "password_too_short", "The password is too short.");
+                error["PolicyConfig"] = new JObject { ["MinLength"] = 6 };
+                return error;
+            }
+
+            if (login == null || this.store.Users.Values.Any(u => string.Equals((string)u.User["Login"], login, StringComparison.OrdinalIgnoreCase)))
+            {
+                return Error(9510, "login_taken", "This e-mail is already registered.");
+            }
+
+            int userId = this.store.Users.Keys.Max() + 1;
+            var user = new UserState(new JObject { ["UserId"] = userId, ["Login"] = login, ["Email"] = login, ["Password"] = password, ["Products"] = new JArray() });
+            this.store.Users[userId] = user;
+            var token = Guid.NewGuid().ToString("N");
+            this.store.Tokens[token] = userId;
+            return new JObject { ["UserId"] = userId, ["TokenValue"] = token, ["TokenExpirationTime"] = DateTimeOffset.Now.AddDays(30), ["AuthorizationExpirationTimeInMinutes"] = 0 };
+        }
+
+        private JObject SetPassword(JObject a, bool checkOld)
+        {
+            var user = this.User(a).User;
+            if (checkOld && (string)user["Password"] != (S(a, "OldPassword") ?? S(a, "CurrentPassword")))
+            {
+                return Error(9006, "bad_password", "Wrong password.");
+            }
+
+            user["Password"] = S(a, "NewPassword") ?? S(a, "Password");
+            return new JObject();
+        }
+
+        private JObject Profile(UserState user)
+        {
+            var u = user.User;
+            var rights = this.Rights(user);
+            var owned = rights.Select(r => (string)r["ProductCodename"]).ToList();
+            var channels = this.store.Channels.Select(c => new JObject
+            {
+                ["Id"] = c["OriginEntityId"], ["Codename"] = c["Codename"], ["CanPlay"] = !c["ProductCodenames"].Any() || c["ProductCodenames"].Any(p => owned.Contains((string)p)),
+                ["CatchupEnabled"] = true, ["CatchupFrom"] = this.store.EpgFrom, ["CatchupBackDays"] = 7, ["NpvrEnabled"] = false, ["NpvrFrom"] = this.store.EpgFrom,
+                ["TimeshiftEnabled"] = true, ["TimeshiftSeconds"] = 7200,
+            });
+            return new JObject
+            {
+                ["UserId"] = u["UserId"], ["Login"] = u["Login"], ["Email"] = u["Email"], ["Attributes"] = user.Attributes,
+                ["Agreements"] = new JArray(this.Agreements(user, null)), ["AgreementCodenamesAfterLogin"] = new JArray(), ["ShowAgreementsPopup"] = false,
+                ["AvailableChannels"] = new JArray(channels), ["AvailablePpvs"] = new JArray(),
+                ["Contents"] = new JArray(this.store.Vods.Where(v => v["ProductCodenames"].Any(p => owned.Contains((string)p))).Select(v => new JObject { ["ContentCodename"] = v["Codename"], ["ContentId"] = v["OriginEntityId"] })),
+                ["Playlists"] = new JObject(user.Playlists.Select(p => new JProperty(p.Key, new JArray(p.Value.Select(i => new JObject { ["Codename"] = i["Codename"] }))))),
+                ["Products"] = rights, ["Regions"] = this.store.Catalog["Regions"],
+                ["CatchupEnabled"] = true, ["TimeshiftEnabled"] = true, ["NpvrEnabled"] = false, ["LpvrEnabled"] = false,
+                ["CatchupAgreementMissing"] = false, ["TimeshiftAgreementMissing"] = false, ["NpvrAgreementMissing"] = false, ["LpvrAgreementMissing"] = false,
+            };
+        }
+
+        private JArray Rights(UserState user)
+        {
+            var owned = user?.User["Products"] ?? new JArray();
+            return new JArray(this.Products(null).Where(p => owned.Any(o => (string)o == (string)p["ProductCodename"])).Select(p => new JObject
+            {
+                ["ProductCodename"] = p["ProductCodename"], ["ProductType"] = p["ProductType"], ["Title"] = p["Title"],
+                ["DateFrom"] = this.store.Today.AddDays(-30), ["DateTo"] = this.store.Today.AddDays(335),
+            }));
+        }
+
+        private IEnumerable<JObject> Products(List<string> lists) => this.store.Catalog["Products"].Cast<JObject>()
+            .Where(p => lists == null || !lists.Any() || p["ProductLists"].Any(l => lists.Contains((string)l)));
+
+        private JObject CheckContentRights(JObject a)
+        {
+            var tile = this.store.FindTile(new JObject { ["Codename"] = S(a, "ContentCodename") });
+            var needed = tile?["ProductCodenames"] ?? new JArray();
+            var owned = this.Rights(this.User(a, false)).Select(r => (string)r["ProductCodename"]).ToList();
+            bool has = tile != null && (!needed.Any() || needed.Any(p => owned.Contains((string)p)));
+            return new JObject { ["HasRights"] = has, ["IsPurchased"] = has, ["ContentCodename"] = S(a, "ContentCodename"), ["Products"] = new JArray(this.Products(null).Where(p => needed.Any(n => (string)n == (string)p["ProductCodename"]))) };
+        }
+
+        private JObject GetPlaylist(JObject a)
+        {
+            var user = this.User(a, false);
+            var (items, pagination) = Page(user?.Playlist(S(a, "PlaylistCodename")) ?? new List<JObject>(), a);
+            return new JObject { ["MediaContents"] = new JArray(items), ["MediaContentsPagination"] = pagination };
+        }
+
+        private JObject PlaylistItem(JToken identifier)
+        {
+            var tile = this.store.FindTile(identifier) ?? throw new ApiException(404, "content_not_found", "No such content.");
+            return new JObject { ["TileId"] = tile["Id"], ["Codename"] = tile["Codename"], ["ContentType"] = tile["Type"], ["ContentId"] = tile["OriginEntityId"], ["Title"] = tile["Title"], ["AddedDate"] = DateTimeOffset.Now };
+        }
+
+        private JObject EditPlaylist(JObject a, bool add)
+        {
+            var list = this.User(a).Playlist(S(a, "PlaylistCodename"));
+            var item = this.PlaylistItem(Get(a, "ContentEntityId"));
+            list.RemoveAll(i => (string)i["TileId"] == (string)item["TileId"]);
+            if (add)
+            {
+                list.Insert(0, item);
+            }
+
+            return new JObject();
+        }
+
+        private JObject SetPlaylist(JObject a)
+        {
+            var list = this.User(a).Playlist(S(a, "PlaylistCodename"));
+            list.Clear();
+            list.AddRange((Get(a, "ContentEntityIds") ?? new JArray()).Select(this.PlaylistItem));
+            return new JObject();
+        }
+
+        private JObject GetContinue(JObject a)
+        {
+            var user = this.User(a, false);
+            var ids = L(a, "ContentIds").Select(int.Parse).ToList();
+            var all = user?.Continue.Values.Where(c => !ids.Any() || ids.Contains((int)c["ContentId"])) ?? Enumerable.Empty<JObject>();
+            var (items, pagination) = Page(all, a);
+            return new JObject { ["ContinueList"] = new JArray(items), ["Pagination"] = pagination };
+        }
+
+        private JObject GetMessages(JObject a)
+        {
+            var user = this.User(a);
+            var messages = this.store.Catalog["Messages"].Cast<JObject>().Where(m => B(a, "IncludeRead") || !user.ReadMessages.Contains((int)m["Id"]));
+            return new JObject { ["Messages"] = new JArray(messages) };
+        }
+
+        private JObject CheckPin(JObject a, string pinArg, string newPin)
+        {
+            var user = this.User(a);
+            if (user.Pin != S(a, pinArg))
+            {
+                return Error(10601, "invalid_pin", "The PIN is not valid.");
+            }
+
+            user.Pin = newPin ?? user.Pin;
+            return new JObject { ["IsValid"] = true };
+        }
+
+        private JObject RegisterDevice(JObject a, bool replace)
+        {
+            var user = this.User(a);
+            user.Devices.RemoveAll(d => (string)d["DeviceKey"] == S(a, "DeviceKey"));
+            if (!replace && user.Devices.Count >= ((int?)this.store.Settings["Video.Devices.General.MaxUserDeviceCount"] ?? 5))
+            {
+                return Error(9120, "devices_limit_exceeded", "Too many devices.");
+            }
+
+            var device = (JObject)a.DeepClone();
+            device.Remove("Token");
+            device.Remove("UserToken");
+            device["RegistrationDate"] = DateTimeOffset.Now;
+            user.Devices.Add(device);
+            return new JObject { ["Device"] = device };
+        }
+
+        private IEnumerable<JObject> Agreements(UserState user, string group) => this.store.Catalog["Agreements"].Cast<JObject>()
+            .Where(g => group == null || (string)g["GroupCodename"] == group)
+            .Select(g =>
+            {
+                var agreement = (JObject)g.DeepClone();
+                agreement["Value"] = user != null && user.Agreements.TryGetValue((int)g["DefinitionId"], out bool value) ? value : (bool?)null;
+                return agreement;
+            });
+
+        private JObject SetAgreements(JObject a, JArray toSet)
+        {
+            var user = this.User(a);
+            foreach (JObject item in toSet)
+            {
+                user.Agreements[(int)item["AgreementDefinitionId"]] = (bool?)item["ValueToSet"] ?? false;
+            }
+
+            return new JObject();
+        }
+
+        private JObject AcquireContent(JObject a)
+        {
+            var tile = this.store.FindTile(Get(a, "ContentEntityId") ?? new JObject { ["Codename"] = S(a, "ContentCodename") ?? S(a, "Codename") });
+            if (tile == null)
+            {
+                return Error(404, "content_not_found", "No such content.");
+            }
+
+            var owned = this.Rights(this.User(a, false)).Select(r => (string)r["ProductCodename"]).ToList();
+            if (tile["ProductCodenames"].Any() && !tile["ProductCodenames"].Any(p => owned.Contains((string)p)))
+            {
+                return Error(9505, "content_not_purchased", "This content has not been purchased.");
+            }
+
+            return Error(9506, "no_stream", "Streams are not available from this backend stand-in.");
+        }
+    }
+}

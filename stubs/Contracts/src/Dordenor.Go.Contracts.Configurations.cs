@@ -1,0 +1,13 @@
+// Stand-in for the backend's Dordenor.Go.Contracts.Configurations contracts: data shapes with the members the SDKs use.
+namespace Dordenor.Go.Contracts.Configurations
+{
+    public class AuthenticationConfig
+    {
+        public enum DataType
+        {
+            Email,
+            Pin,
+            Plain
+        }
+    }
+}
