@@ -4,7 +4,7 @@
 using System.Collections.Generic;
 using Dordenor.Go.Contracts.Messages;
 using Dordenor.IpRestriction.Contract.Messages;
-using Dordenor.Sdk.Portable.Data;
+using Dordenor.Sdk.Portable.Services.Implementations;
 using Belberel.Sdk.Abstractions.Data;
 
 namespace Belberel.Sdk.Portable.Data

@@ -1,7 +1,7 @@
 /*
  * Features of the Belberel SDK that an app switches on or off.
  */
-using Dordenor.Sdk.Portable.Data;
+using Dordenor.Sdk.Portable.Services.Implementations;
 
 namespace Belberel.Sdk.Portable.Data
 {

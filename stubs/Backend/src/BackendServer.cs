@@ -148,7 +148,7 @@ namespace Backend
         }
     }
 
-    public class ApiException : Exception
+    internal class ApiException : Exception
     {
         public ApiException(int code, string codename, string message) : base(message)
         {

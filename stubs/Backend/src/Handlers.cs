@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Backend
 {
-    public class Handlers
+    internal class Handlers
     {
         private readonly Store store;
         private readonly Dictionary<string, Func<JObject, JObject>> table;
@@ -220,7 +220,7 @@ namespace Backend
             var sort = Get(a, "Sort") is JArray s && s.Count > 0 ? (JObject)s[0] : null;
             var field = (string)sort?["Field"] ?? (string)sort?["SortBy"] ?? "PublishDate";
             bool desc = sort == null || (bool?)sort["Descending"] == true || (bool?)sort["SortDesc"] == true || string.Equals((string)sort["Direction"], "Desc", StringComparison.OrdinalIgnoreCase);
-            vods = desc ? vods.OrderByDescending(v => v[field]?.ToString()) : vods.OrderBy(v => v[field]?.ToString());
+            vods = desc ? vods.OrderByDescending(v => v[field] as JValue) : vods.OrderBy(v => v[field] as JValue);
             var (items, pagination) = Page(vods, a);
             return new JObject { ["Tiles"] = new JArray(items), ["Pagination"] = pagination };
         }

@@ -8,7 +8,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Backend
 {
-    public class Store
+    internal class Store
     {
         public Store(string dataDir, string baseUrl)
         {
@@ -164,7 +164,7 @@ namespace Backend
         }
     }
 
-    public class UserState
+    internal class UserState
     {
         public UserState(JObject user)
         {

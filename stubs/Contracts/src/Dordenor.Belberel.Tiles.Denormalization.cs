@@ -18,6 +18,11 @@ namespace Dordenor.Belberel.Tiles.Denormalization
 
     public class TilePurchaseOption
     {
+        public string PlatformCodename { get; set; }
+
+        public List<string> Products { get; set; }
+
+        public FreeAccessType FreeAccessType { get; set; }
     }
 
     public class TileQualityLevel
@@ -26,6 +31,7 @@ namespace Dordenor.Belberel.Tiles.Denormalization
 
     public class TileRegionRestriction
     {
+        public string Codename { get; set; }
     }
 
     public class BaseTile
@@ -37,5 +43,10 @@ namespace Dordenor.Belberel.Tiles.Denormalization
 
     public class TileCategory
     {
+    }
+
+    public enum FreeAccessType
+    {
+        FREE
     }
 }

@@ -4,36 +4,59 @@ using System.Collections.Generic;
 
 namespace Dordenor.Belberel.Tiles.Messages
 {
-    public class ClearHistoryResponse
+    public class ClearHistoryResponse : Dordenor.Common.ServiceResponse
     {
     }
 
     public class ClearUserHistoryArgs
     {
+        public string Token { get; set; }
+
+        public string PlatformCodename { get; set; }
     }
 
     public class GetRecommendationTilesArgs
     {
+        public string PlatformCodename { get; set; }
     }
 
-    public class GetRecommendationTilesResponse
+    public class GetRecommendationTilesResponse : Dordenor.Common.ServiceResponse
     {
     }
 
     public class GetUserHistoryArgs
     {
+        public int Page { get; set; }
+
+        public int Limit { get; set; }
+
+        public string Token { get; set; }
+
+        public string PlatformCodename { get; set; }
     }
 
-    public class GetUserHistoryResponse
+    public class GetUserHistoryResponse : Dordenor.Common.ServiceResponse
     {
     }
 
     public class SearchArgs
     {
+        public string Query { get; set; }
+
+        public Dictionary<string, string> QueryFilters { get; set; }
+
+        public string TokenValue { get; set; }
+
+        public string PlatformCodename { get; set; }
     }
 
-    public class SearchResponse
+    public class SearchResponse : Dordenor.Common.ServiceResponse
     {
+        public List<SearchGroupResult> SearchGroups { get; set; }
+
+        public List<string> Tags { get; set; }
+
+        public bool IsFuzzySearch { get; set; }
     }
 
     public class SortInfo
@@ -87,5 +110,25 @@ namespace Dordenor.Belberel.Tiles.Messages
     public class GetCategoriesResponse : Dordenor.Common.ServiceResponse
     {
         public List<Denormalization.TileCategory> Categories { get; set; }
+    }
+
+    public class SearchTileResult
+    {
+        public string Id { get; set; }
+
+        public string Type { get; set; }
+
+        public string Codename { get; set; }
+
+        public int OriginEntityId { get; set; }
+    }
+
+    public class SearchGroupResult
+    {
+        public string GroupCodename { get; set; }
+
+        public int? TilesCount { get; set; }
+
+        public List<SearchTileResult> Tiles { get; set; }
     }
 }

@@ -255,26 +255,24 @@ namespace Dordenor.Video.Contracts.Messages
         public List<UserRightResult> Rights { get; set; }
 
         public List<ContentResult> Contents { get; set; }
+    }
 
-        public class UserRightResult
+    public class UserRightResult
+    {
+        public string ProductCodename { get; set; }
 
-        {
-            public string ProductCodename { get; set; }
+        public string ContentCodename { get; set; }
 
-            public string ContentCodename { get; set; }
+        public DateTimeOffset? DateFrom { get; set; }
 
-            public DateTimeOffset? DateFrom { get; set; }
+        public DateTimeOffset? DateTo { get; set; }
+    }
 
-            public DateTimeOffset? DateTo { get; set; }
-        }
+    public class ContentResult
+    {
+        public int Id { get; set; }
 
-        public class ContentResult
-
-        {
-            public int Id { get; set; }
-
-            public string ContentCodename { get; set; }
-        }
+        public string ContentCodename { get; set; }
     }
 
     public class MediaFileResult

@@ -6,17 +6,25 @@ namespace Dordenor.Video.PromoCodes.Contracts.Messages
 {
     public class GetPromoCodeDetailsArgs
     {
+        public string PromoCode { get; set; }
+
+        public string UserToken { get; set; }
+
+        public string PlatformCodename { get; set; }
     }
 
-    public class GetPromoCodeDetailsResponse
+    public class GetPromoCodeDetailsResponse : Dordenor.Common.ServiceResponse
     {
     }
 
     public class UseFreeCodeArgs
     {
+        public string Token { get; set; }
+
+        public string PlatformCodename { get; set; }
     }
 
-    public class UseFreeCodeResult
+    public class UseFreeCodeResult : Dordenor.Common.ServiceResponse
     {
     }
 }

@@ -29,6 +29,11 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
     public class AppDataContainer<T> : IAppDataContainer<T>
         where T : AppData
     {
+        public AppDataContainer(AppData appData)
+        {
+            Data = appData as T;
+        }
+
         /// <summary>
         /// App Data
         /// </summary>

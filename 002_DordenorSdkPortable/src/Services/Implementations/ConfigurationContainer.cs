@@ -29,6 +29,11 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
     public class ConfigurationContainer<T> : IConfigurationContainer<T>
         where T : AppConfiguration
     {
+        public ConfigurationContainer(AppConfiguration appConfiguration)
+        {
+            Configuration = appConfiguration as T;
+        }
+
         /// <summary>
         /// Configuration
         /// </summary>

@@ -138,7 +138,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             }
 
             await responseHandler.HandleAsync(response,
-                successAction: () =>
+                apiSuccessAction: () =>
                 {
                     HandleBootstrapResponse(response);
 

@@ -477,7 +477,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 args: args);
 
             await responseHandler.HandleAsync(response,
-                successHandler: () =>
+                apiSuccessAction: () =>
                 {
                     if (response.ApiResponse.Counter <= CapPingResponseCounter)
                     {
@@ -505,7 +505,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
                     previousPlaybackCondition = response.ApiResponse.PlaybackCondition;
                 },
-                businessFailHandler: () =>
+                apiErrorAction: () =>
                 {
                     if (response.ApiResponse.Result.Code == 9814)
                     {
@@ -517,7 +517,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     }
                     
                 },
-                networkFailHandler: () =>
+                responseErrorAction: () =>
                 {
                     if (tryNumber < capSessionInfo.CAPRetryCount && args.Status != EventType.Stop &&
                         ((int)response.StatusCode == 802 || (int)response.StatusCode == 800 || (int)response.StatusCode == 801))

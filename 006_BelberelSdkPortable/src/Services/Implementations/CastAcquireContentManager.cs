@@ -62,12 +62,12 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             });
 
             await responseHandler.HandleAsync(response,
-                successHandler: () =>
+                apiSuccessAction: () =>
                 {
                     shouldRepeatRequestFromInvalidDeviceKeyError = false;
                     castDrmData = ParseAcquireContentResponse(response.ApiResponse);
                 },
-                businessFailHandler: async () =>
+                apiErrorAction: async () =>
                 {
                     var errorCode = 0;
 

@@ -110,15 +110,15 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
             await responseHandler.HandleAsync(
                 result,
-                onNoError: () =>
+                apiSuccessAction: () =>
                 {
                     returnValue = true;
                 },
-                onError: () =>
+                apiErrorAction: () =>
                 {
                     errorAction?.Invoke();
                 },
-                onNoAction: null);
+                responseErrorAction: null);
 
             await GetContentListAsync(returnValue);
 
@@ -140,7 +140,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
             await responseHandler.HandleAsync(
                 result,
-                onNoError: () =>
+                apiSuccessAction: () =>
                 {
                     returnValue = true;
 
@@ -150,11 +150,11 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                         this.appDataContainer.Data.Favorites.Favorites.Remove(favoriteToRemove);
                     }
                 },
-                onError: () =>
+                apiErrorAction: () =>
                 {
                     errorAction?.Invoke();
                 },
-                onNoAction: null);
+                responseErrorAction: null);
 
             return returnValue;
         }

@@ -82,12 +82,12 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             });
 
             await responseHandler.HandleAsync(responseWrapper,
-                actionOnSuccess: async () =>
+                apiSuccessAction: async () =>
                  {
                      result = true;
                      await Task.FromResult(0);
                  },
-                actionOnError: async () =>
+                apiErrorAction: async () =>
                 {
                     await alertService.DisplayAlertAsync(appSettings.AppName, stringsService.Format(@"sdk.pinIsNotValid"), stringsService.Format(@"sdk.ok"));
                 });

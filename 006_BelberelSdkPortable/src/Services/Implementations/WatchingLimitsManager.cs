@@ -1,5 +1,5 @@
 /*
- * Daily watching limit set on the device: counts the seconds watched while the timer runs and reports when the limit is reached.
+ * Watching limit set on the device: counts the seconds watched while the timer runs and reports when the limit is reached.
  */
 using System;
 using System.Collections.Generic;

@@ -13,7 +13,6 @@ namespace Belberel.Sdk.XF.Services.Implementations
     using Dordenor.Sdk.Abstractions.Models;
     using Dordenor.Sdk.Abstractions.Services;
     using Dordenor.Sdk.Abstractions.Tiles;
-    using Dordenor.Sdk.Portable.Utilities;
     using System;
     using System.Collections.Generic;
     using System.Linq;

@@ -17,7 +17,11 @@ namespace Xamarin.Essentials
 
         public static bool Get(string key, bool defaultValue) => Read(key, defaultValue);
 
+        public static int Get(string key, int defaultValue) => Read(key, defaultValue);
+
         public static void Set(string key, string value) => Write(key, value);
+
+        public static void Set(string key, int value) => Write(key, value);
 
         public static void Set(string key, bool value) => Write(key, value);
 
