@@ -1,6 +1,6 @@
 /*
  * Builds the container from the app's modules (the platform's modules go before the app's last one), then configures
- * the SDK: strings, pages of every module assembly, backend configuration, connection state and app state.
+ * the SDK: strings, pages of every module assembly, connection state, backend configuration and app state.
  */
 using System.Collections.Generic;
 using System.Linq;
@@ -44,11 +44,6 @@ namespace Dordenor.Sdk.XF.AppStart
 
             await this.ConfigureUsingScopeAsync(appSettings, modules);
 
-            using (var scope = AppContainer.Container.BeginLifetimeScope())
-            {
-                await scope.Resolve<IConnectionStateManager>().InitializeAsync();
-            }
-
             StateManager.InitStateManager();
             this.isConfigured = true;
         }
@@ -65,6 +60,7 @@ namespace Dordenor.Sdk.XF.AppStart
 
             Application.Current.Resources["Strings"] = stringsService;
 
+            await scope.Resolve<IConnectionStateManager>().InitializeAsync();
             await this.GetAndRegisterConfigurationAsync(scope, configurationKeys);
         }
     }

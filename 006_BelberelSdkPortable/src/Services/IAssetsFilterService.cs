@@ -1,5 +1,4 @@
 using Belberel.Sdk.Abstractions.DataModels;
-using Belberel.Sdk.Abstractions.DataModels.Epg2Module;
 using Belberel.Sdk.Portable.Models;
 using System;
 using System.Collections.Generic;

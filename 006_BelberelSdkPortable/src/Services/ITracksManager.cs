@@ -1,4 +1,3 @@
-using Belberel.Sdk.Abstractions.DataModels.VideoModule;
 using Belberel.Sdk.Abstractions.Models;
 using System.Collections.Generic;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 using Dordenor.Go.Contracts.Messages;
-using Dordenor.Belberel.MobileManagement.Contracts.Messages;
 using Dordenor.Sdk.Abstractions.Data;
 using Dordenor.Sdk.Abstractions.Definitions;
 using Dordenor.Sdk.Abstractions.Services;

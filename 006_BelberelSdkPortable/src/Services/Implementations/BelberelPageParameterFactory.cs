@@ -1,5 +1,4 @@
 using Dordenor.Sdk.Abstractions.Models;
-using Dordenor.Video.Contracts.Models;
 using Belberel.Sdk.Abstractions.Models;
 using Belberel.Sdk.Abstractions.Services;
 using Belberel.Sdk.Portable.Utils;

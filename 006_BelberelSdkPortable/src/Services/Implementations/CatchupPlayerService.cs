@@ -3,7 +3,6 @@ namespace Belberel.Sdk.Portable.Services.Implementations
     using System;
     using System.Threading.Tasks;
     using Dordenor.Sdk.Abstractions.Models;
-    using Belberel.Player.Plugins.Abstractions.ViewModels;
     using Belberel.Sdk.Abstractions.Controllers;
     using Belberel.Sdk.Abstractions.Data;
     using Belberel.Sdk.Abstractions.Models;

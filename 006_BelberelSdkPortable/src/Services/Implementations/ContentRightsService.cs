@@ -3,23 +3,16 @@ namespace Belberel.Sdk.Portable.Services.Implementations
     using System.Threading.Tasks;
     using Dordenor.Sdk.Abstractions.Data;
     using Dordenor.Sdk.Abstractions.Services;
-    using Dordenor.Video.Epg2.Messages;
     using Dordenor.Video.Pvr.Messages;
     using Dordenor.Video.PromoCodes.Contracts;
     using Belberel.Sdk.Abstractions.Services;
     using Belberel.Sdk.Abstractions.DataModels;
     using Belberel.Sdk.Abstractions.Controllers;
     using System.Linq;
-    using Belberel.Sdk.Abstractions.Landingpages.DataModels;
-    using Belberel.Sdk.Portable.Localization;
     using Dordenor.Go.Contracts.Messages;
     using Belberel.Sdk.Abstractions.Data;
-    using Dordenor.Video.Banners.Contracts.Data;
-    using Belberel.Sdk.Abstractions.Providers;
     using Belberel.Sdk.Abstractions.Models;
-    using Belberel.Sdk.Portable.Landingpages.Controllers;
     using System;
-    using Belberel.Sdk.Abstractions.Landingpages.Services;
 
     public class ContentRightsService : IContentRightsService
     {

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using Belberel.Sdk.Abstractions.Data;
-using Belberel.Sdk.Abstractions.Injection;
 using Belberel.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Abstractions.Services;
 

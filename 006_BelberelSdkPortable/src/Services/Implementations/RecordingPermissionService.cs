@@ -1,7 +1,6 @@
 using Autofac;
 
 using Dordenor.Go.Contracts.Messages;
-using Dordenor.Belberel.MobileManagement.Contracts.Messages;
 using Dordenor.Sdk.Abstractions.Models;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Video.Epg.Messages;
