@@ -47,6 +47,7 @@ namespace Belberel.Sdk.XF.Droid
                 }
             }
 
+            AddPlatformModules(new Lib.Droid.AppStart.BelberelSdkLibDroidModule(), new AppStart.BelberelSdkXfDroidModule());
             base.OnCreate(bundle);
 
             SetPhoneTabletOrientation();

@@ -182,5 +182,10 @@ namespace Dordenor.Sdk.XF.Controllers
         {
             PropertyChanged?.Invoke(this, eventArgs);
         }
+
+        public void OnPropertyChanged(string propertyName)
+        {
+            OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
+        }
     }
 }

@@ -41,6 +41,7 @@ namespace Belberel.Sdk.Abstractions.DataModels
 		public bool VisibleOnlyIfBought { get; set; }
 		public TileAnalytics Analytics { get; set; }
 		public List<TileRegionRestriction> RegionRestrictions { get; set; }
+		public List<TilePurchaseOption> PurchaseOptions { get; set; }
 
 		public DateTimeOffset PublishDate { get; set; }
 		public DateTimeOffset EndPublishDate { get; set; }

@@ -11,6 +11,6 @@ namespace Belberel.Sdk.Abstractions.Definitions
 
         public string Password { get; set; }
 
-        public Dictionary<string, string> Properties { get; set; } = new Dictionary<string, string>();
+        public IDictionary<string, string> Properties { get; set; } = new Dictionary<string, string>();
     }
 }

@@ -8,7 +8,8 @@ namespace Belberel.Sdk.Abstractions.Models
     public enum TvGuideCellType
     {
         ChannelCell,
-        HourCell
+        HourCell,
+        Asset
     }
 
     public interface ITvGuideTileModel : IBaseTileModel, ITileTitle, ITileMetadataEpg, ITileMetadata,ITilePlayModel, ITileWatchingStatus, IRecordingStatusModel, ITileProgress, ITileTiming, IBaseChannelData, IRestrictedContentModel, IPlayAssetModel

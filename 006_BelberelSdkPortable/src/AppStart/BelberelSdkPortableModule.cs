@@ -7,6 +7,7 @@ using Belberel.Sdk.Portable.Data;
 using Belberel.Sdk.Portable.PlayerStatesConfigurations;
 using Belberel.Sdk.Portable.Services;
 using Belberel.Sdk.Portable.Services.Implementations;
+using Belberel.Sdk.Portable.Services.Implementations.MediaServices;
 using Belberel.Sdk.Portable.TracksManagers;
 using Belberel.Sdk.Abstractions.Data;
 using Belberel.Sdk.Abstractions.Infrastructure;

@@ -28,7 +28,6 @@ using SearchGroupResult = Dordenor.Belberel.Tiles.Messages.SearchGroupResult;
 using SearchTileResult = Dordenor.Belberel.Tiles.Messages.SearchTileResult;
 using TileCategory = Dordenor.Belberel.Tiles.Denormalization.TileCategory;
 using TileCountry = Dordenor.Belberel.Tiles.Denormalization.TileCountry;
-using MediaFileType = Dordenor.Video.Contracts.Messages.MediaFileType;
 using TileImage = Dordenor.Belberel.Tiles.Denormalization.TileImage;
 using TilePerson = Dordenor.Belberel.Tiles.Denormalization.TilePerson;
 using TilePublicationPeriod = Dordenor.Belberel.Tiles.Denormalization.TilePublicationPeriod;

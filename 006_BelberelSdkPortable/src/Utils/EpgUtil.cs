@@ -50,7 +50,7 @@ namespace Belberel.Sdk.Portable.Utils
                 return PlayButtonType.None;
             }
 
-            var status = asset.AssetType == AssetType.Vod ? AssetType.Vod : GetAssetStatus(asset.Start, asset.Stop);
+            var status = ((ITileProgress)asset).AssetType == AssetType.Vod ? AssetType.Vod : GetAssetStatus(asset.Start, asset.Stop);
             if (status == AssetType.EpgFuture)
             {
                 return PlayButtonType.None;

@@ -25,7 +25,7 @@ namespace Belberel.Sdk.XF.Resources
                 this.Add(item.Key, item.Value);
             }
 
-            Add("PlayColor", Color.FromRgba(255, 255, 255, 1));
+            Add("PlayColor", Color.FromRgba(255, 255, 255, 255));
             Add("WhiteColor", Color.White);
             Add("GrayColor", Color.FromRgba(255d, 255d, 255d, 0.8));
             Add("GradientGray", Color.FromRgba(0d, 0d, 0d, 0.5));

@@ -3,6 +3,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AColor = Android.Graphics;
 
+[assembly: ExportRenderer(typeof(Belberel.Sdk.XF.Controls.BelberelProgressbar), typeof(Belberel.Sdk.XF.Droid.Controls.BelberelProgressBarRenderer))]
+
 namespace Belberel.Sdk.XF.Droid.Controls
 {
 	public class BelberelProgressBarRenderer :  ProgressBarRenderer

@@ -13,6 +13,8 @@ using Belberel.Sdk.XF.Controls;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Belberel.Sdk.XF.Controls.ChromecastControl), typeof(Belberel.Sdk.XF.Droid.Controls.ChromecastControlRenderer))]
+
 namespace Belberel.Sdk.XF.Droid.Controls
 {
 	public class ChromecastControlRenderer : ViewRenderer<ChromecastControl, MediaRouteButton>

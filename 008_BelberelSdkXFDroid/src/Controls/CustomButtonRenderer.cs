@@ -11,6 +11,8 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(Belberel.Sdk.XF.Controls.CustomButton), typeof(Belberel.Sdk.XF.Droid.Controls.CustomButtonRenderer))]
+
 namespace Belberel.Sdk.XF.Droid.Controls
 {
 	public class CustomButtonRenderer : ButtonRenderer

@@ -14,6 +14,8 @@ using Xamarin.Forms.Platform.Android;
 using AColor = Android.Graphics.Color;
 using RelativeLayout = Xamarin.Forms.RelativeLayout;
 
+[assembly: ExportRenderer(typeof(Belberel.Sdk.XF.Controls.FloatingLabelGo), typeof(Belberel.Sdk.XF.Droid.Controls.FloatingLabelGoRendererDroid))]
+
 
 namespace Belberel.Sdk.XF.Droid.Controls
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
-using Belberel.Sdk.Abstractions.Helpers;
 using Belberel.Sdk.Abstractions.Infrastructure;
 using Belberel.Sdk.XF.Infrastructure;
 using Dordenor.Sdk.Abstractions.Helpers;

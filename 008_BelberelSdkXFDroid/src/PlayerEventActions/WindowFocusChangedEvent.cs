@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.OS;
-using Belberel.Sdk.Abstractions.Helpers.Extensions;
 using Belberel.Sdk.Abstractions.Infrastructure;
 using Belberel.Sdk.XF.Infrastructure;
 using Dordenor.Sdk.Abstractions.Services;

@@ -12,6 +12,8 @@ using Xamarin.Forms.Platform.Android;
 using Color = Android.Graphics.Color;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(Belberel.Sdk.XF.Views.SliderView), typeof(Belberel.Sdk.XF.Droid.Renderers.DroidSliderView))]
+
 namespace Belberel.Sdk.XF.Droid.Renderers
 {
     public class DroidSliderView : SliderRenderer, SeekBar.IOnSeekBarChangeListener, View.IOnTouchListener

@@ -7,6 +7,7 @@ using Dordenor.Sdk.Abstractions.AppStart;
 using Dordenor.Sdk.Abstractions.Data;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Portable.AppStart;
+using DordenorGo.Sdk.XF.Services.Implementations;
 using Jaldavel.Mobile.Services;
 
 namespace Jaldavel.Mobile.AppStart
@@ -42,6 +43,10 @@ namespace Jaldavel.Mobile.AppStart
                 .As<IStartActions>()
                 .As<IBootstrapData>()
                 .SingleInstance();
+
+            builder.RegisterType<JaldavelPagesConfigurationManager>()
+                .As<FormsPagesConfigurationManager>()
+                .InstancePerLifetimeScope();
         }
     }
 }

@@ -1,5 +1,5 @@
 /*
- * The result of the version check: the action and the version it refers to.
+ * The result of the version check: the action, the version it refers to and what to show the user.
  */
 namespace Dordenor.Sdk.Abstractions.Data
 {
@@ -8,5 +8,13 @@ namespace Dordenor.Sdk.Abstractions.Data
         public CheckVersionAction Action { get; set; }
 
         public string Version { get; set; }
+
+        public string DefaultTitle { get; set; }
+
+        public string DefaultText { get; set; }
+
+        public string HelpUrl { get; set; }
+
+        public string ShopUrl { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace Dordenor.Sdk.Abstractions.Data
         CheckVersionData CheckVersionData { get; set; }
 
         bool IsDeviceAllowed { get; set; }
+
+        string CookiePolicyCodename { get; set; }
     }
 }

@@ -13,6 +13,7 @@ namespace Dordenor.Sdk.Abstractions.Models
         private object additionalData;
         private string imageRole;
         private double tileWidth;
+        private double tileHeight;
 
         public string Id
         {
@@ -131,6 +132,21 @@ namespace Dordenor.Sdk.Abstractions.Models
 
                 tileWidth = value;
                 OnPropertyChanged(nameof(TileWidth));
+            }
+        }
+
+        public double TileHeight
+        {
+            get => tileHeight;
+            set
+            {
+                if (tileHeight == value)
+                {
+                    return;
+                }
+
+                tileHeight = value;
+                OnPropertyChanged(nameof(TileHeight));
             }
         }
     }

@@ -20,5 +20,7 @@ namespace Dordenor.Sdk.Abstractions.Models
         string ImageRole { get; set; }
 
         double TileWidth { get; set; }
+
+        double TileHeight { get; set; }
     }
 }

@@ -18,5 +18,7 @@ namespace Dordenor.Sdk.Abstractions.Services
         Task InitializeAsync();
 
         Task CheckInternetConnectionAsync();
+
+        Task CheckNetworkAlertVisibilityAsync();
     }
 }

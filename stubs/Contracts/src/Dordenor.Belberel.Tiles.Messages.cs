@@ -131,4 +131,16 @@ namespace Dordenor.Belberel.Tiles.Messages
 
         public List<SearchTileResult> Tiles { get; set; }
     }
+
+    public class CollectionTile : Denormalization.BaseTile
+    {
+    }
+
+    public class SeriesTile : Denormalization.BaseTile
+    {
+    }
+
+    public class CollectionContentTile
+    {
+    }
 }

@@ -23,6 +23,10 @@ namespace Dordenor.Belberel.Vod.Tiles.Messages
         public List<Dordenor.Belberel.Tiles.Messages.SortInfo> Sort { get; set; }
 
         public string ProductCodename { get; set; }
+
+        public string Token { get; set; }
+
+        public string PlatformCodename { get; set; }
     }
 
     public class GetVodTilesResponse : Dordenor.Common.ServiceResponse

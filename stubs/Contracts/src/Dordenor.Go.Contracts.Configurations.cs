@@ -10,4 +10,10 @@ namespace Dordenor.Go.Contracts.Configurations
             Plain
         }
     }
+
+    public enum ChannelListFavoritesDisplayOption
+    {
+        None,
+        All
+    }
 }

@@ -161,6 +161,72 @@ namespace Dordenor.Go.Contracts.Messages
     public class GetProfileResponse : Dordenor.Common.ServiceResponse
     {
         public SentryLevelLogging SentryLevel { get; set; }
+
+        public string Login { get; set; }
+
+        public Dictionary<string, object> Attributes { get; set; }
+
+        public List<Dordenor.IpRestriction.Contract.Messages.RegionResult> Regions { get; set; }
+
+        public Dictionary<string, List<Dordenor.Video.Contracts.Messages.PlaylistMediaContentResult>> Playlists { get; set; }
+
+        public List<AvailableChannelResult> AvailableChannels { get; set; }
+
+        public List<AvailablePpvResult> AvailablePpvs { get; set; }
+
+        public List<Dordenor.Video.Contracts.Messages.UserRightResult> Products { get; set; }
+
+        public List<Dordenor.Video.Contracts.Messages.ContentResult> Contents { get; set; }
+
+        public List<Dordenor.Video.Agreements.Messages.UserAgreementResult> Agreements { get; set; }
+
+        public List<string> AgreementCodenamesAfterLogin { get; set; }
+
+        public bool ShowAgreementsPopup { get; set; }
+
+        public bool CatchupEnabled { get; set; }
+
+        public bool CatchupAgreementMissing { get; set; }
+
+        public bool NpvrEnabled { get; set; }
+
+        public bool NpvrAgreementMissing { get; set; }
+
+        public bool LpvrEnabled { get; set; }
+
+        public bool LpvrAgreementMissing { get; set; }
+
+        public bool TimeshiftEnabled { get; set; }
+
+        public bool TimeshiftAgreementMissing { get; set; }
+    }
+
+    public class AvailableChannelResult
+    {
+        public int Id { get; set; }
+
+        public bool CanPlay { get; set; }
+
+        public bool CatchupEnabled { get; set; }
+
+        public DateTimeOffset? CatchupFrom { get; set; }
+
+        public int CatchupBackDays { get; set; }
+
+        public bool NpvrEnabled { get; set; }
+
+        public DateTimeOffset? NpvrFrom { get; set; }
+
+        public bool TimeshiftEnabled { get; set; }
+
+        public int? TimeshiftSeconds { get; set; }
+    }
+
+    public class AvailablePpvResult
+    {
+        public string ProgramCodename { get; set; }
+
+        public bool IsAvailable { get; set; }
     }
 
     public class RegisterResponse : Dordenor.Common.ServiceResponse
@@ -213,6 +279,8 @@ namespace Dordenor.Go.Contracts.Messages
 
     public class CheckVersionResponse
     {
+        public CheckVersionResponseAction Action { get; set; }
+
         public string Version { get; set; }
 
         public string DefaultTitle { get; set; }
@@ -233,5 +301,23 @@ namespace Dordenor.Go.Contracts.Messages
         public string Title { get; set; }
 
         public string Lead { get; set; }
+    }
+
+    public class TimedMediaFileResult : Dordenor.Video.Contracts.Messages.MediaFileResult
+    {
+        public DateTimeOffset Start { get; set; }
+
+        public DateTimeOffset Stop { get; set; }
+    }
+
+    public class DordenorGoVodTile : Dordenor.Belberel.Vod.Tiles.Contracts.VodTile
+    {
+    }
+
+    public enum CheckVersionResponseAction
+    {
+        None,
+        WarningForInfo,
+        ForceUpdate
     }
 }

@@ -6,6 +6,8 @@ namespace Dordenor.IpRestriction.Contract.Messages
 {
     public class CheckIpAddressForContentsArgs
     {
+        public List<int> ContentIds { get; set; }
+
         public string Token { get; set; }
     }
 

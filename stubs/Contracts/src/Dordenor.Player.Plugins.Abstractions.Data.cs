@@ -47,4 +47,58 @@ namespace Dordenor.Player.Plugins.Abstractions.Data
         VoD = Vod,
         Timeshifted = ChannelCatchup
     }
+
+    public class AdvertEventData
+    {
+        public AdvertEventType EventType { get; set; }
+
+        public string Title { get; set; }
+
+        public string Description { get; set; }
+
+        public int? AdPosition { get; set; }
+
+        public int? TotalAds { get; set; }
+    }
+
+    public enum AdvertEventType
+    {
+        AdStarted,
+        AdInfo,
+        AdPaused,
+        AdResumed,
+        Progress,
+        PlaybackStarted,
+        PlaybackEnded,
+        ContentPauseRequested,
+        ContentResumeRequested
+    }
+
+    public class NuragoTrackerConfiguration : Services.ITrackerConfiguration
+    {
+        public string UserId { get; set; }
+
+        public bool IsLoggingEnabled { get; set; }
+
+        public string PlayerId { get; set; }
+
+        public string ConfigUrl { get; set; }
+
+        public string MediaId { get; set; }
+
+        public string DeviceId { get; set; }
+
+        public int StartTimeMinutesMargin { get; set; }
+
+        public Dictionary<TrackingVideoType, string> ClipTypesMappings { get; set; }
+    }
+
+    public class YouboraTrackerConfiguration : Services.ITrackerConfiguration
+    {
+        public string UserId { get; set; }
+
+        public bool IsLoggingEnabled { get; set; }
+
+        public string AccountCode { get; set; }
+    }
 }

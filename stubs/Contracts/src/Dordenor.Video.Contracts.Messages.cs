@@ -53,9 +53,9 @@ namespace Dordenor.Video.Contracts.Messages
     {
         public int[] ContentIds { get; set; }
 
-        public int Page { get; set; }
+        public int? Page { get; set; }
 
-        public int Limit { get; set; }
+        public int? Limit { get; set; }
 
         public string Token { get; set; }
 
@@ -259,6 +259,8 @@ namespace Dordenor.Video.Contracts.Messages
 
     public class UserRightResult
     {
+        public ProductType ProductType { get; set; }
+
         public string ProductCodename { get; set; }
 
         public string ContentCodename { get; set; }
@@ -298,6 +300,10 @@ namespace Dordenor.Video.Contracts.Messages
         public string Url { get; set; }
 
         public string DisplayName { get; set; }
+
+        public string Language { get; set; }
+
+        public MediaTrackSubtype? Subtype { get; set; }
     }
 
     public enum MediaTrackSubtype
@@ -322,6 +328,35 @@ namespace Dordenor.Video.Contracts.Messages
 
     public enum MediaTrackType
     {
-        Subtitles
+        Subtitles,
+        Audio
+    }
+
+    public class CategoryResult
+    {
+        public string Name { get; set; }
+    }
+
+    public class CountryResult
+    {
+        public string Name { get; set; }
+    }
+
+    public class ImageResult
+    {
+        public string Role { get; set; }
+
+        public string Url { get; set; }
+    }
+
+    public class PersonResult
+    {
+        public int Id { get; set; }
+
+        public string Codename { get; set; }
+
+        public string FullName { get; set; }
+
+        public string RoleCodename { get; set; }
     }
 }

@@ -60,6 +60,10 @@ namespace Dordenor.Video.Contracts
     public class PlatformAnalyticsClientConfig
     {
         public GoogleAnalyticsConfig gaConfig { get; set; }
+
+        public NuragoConfig nuragoConfig { get; set; }
+
+        public YouboraConfig youboraConfig { get; set; }
     }
 
     public class GoogleAnalyticsConfig
@@ -74,5 +78,23 @@ namespace Dordenor.Video.Contracts
         Widevine,
         PlayReady,
         IcrossDrmV2
+    }
+
+    public class NuragoConfig
+    {
+        public bool Enabled { get; set; }
+
+        public string PlayerId { get; set; }
+
+        public string ConfigUrl { get; set; }
+
+        public string MediaId { get; set; }
+    }
+
+    public class YouboraConfig
+    {
+        public bool Enabled { get; set; }
+
+        public string AccountName { get; set; }
     }
 }

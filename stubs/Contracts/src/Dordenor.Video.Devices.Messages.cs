@@ -130,10 +130,10 @@ namespace Dordenor.Video.Devices.Messages
 
     public enum GeneralDeviceType
     {
-        Unknown,
-        Desktop,
-        Phone,
-        Tablet,
+        Unknown = 0,
+        Desktop = 2,
+        Phone = 3,
+        Tablet = 1,
         None = Unknown
     }
 

@@ -129,4 +129,74 @@ namespace Dordenor.Video.Epg.Messages
 
         public List<EpgProgramTileResult> Programs { get; set; }
     }
+
+    public class AvailableDay
+    {
+        public DateTimeOffset From { get; set; }
+
+        public DateTimeOffset To { get; set; }
+    }
+
+    public class EpgChannelTile : Dordenor.Belberel.Tiles.Denormalization.BaseTile
+    {
+        public string OrginalTitle { get; set; }
+
+        public List<Dordenor.Belberel.Tiles.Denormalization.TileImage> Images { get; set; }
+
+        public int OrderNumber { get; set; }
+
+        public bool HasPlayableStream { get; set; }
+
+        public bool HideInEpg { get; set; }
+
+        public IEnumerable<string> ProductCodenames { get; set; }
+    }
+
+    public class EpgProgramTile : Dordenor.Belberel.Tiles.Denormalization.BaseTile
+    {
+        public string OrginalTitle { get; set; }
+
+        public string Description { get; set; }
+
+        public DateTimeOffset Start { get; set; }
+
+        public DateTimeOffset Stop { get; set; }
+
+        public int? Date { get; set; }
+
+        public int? AgeRating { get; set; }
+
+        public bool IsAdultContent { get; set; }
+
+        public bool IsLive { get; set; }
+
+        public bool IsBlackouted { get; set; }
+
+        public bool IsCatchupEnabled { get; set; }
+
+        public bool IsTimeshiftEnabled { get; set; }
+
+        public int? TimeshiftSeconds { get; set; }
+
+        public bool IsNPvrEnabled { get; set; }
+
+        public bool HideInEpg { get; set; }
+
+        public DateTimeOffset? CatchupAvailableFrom { get; set; }
+
+        public DateTimeOffset? CatchupAvailableTo { get; set; }
+
+        public Dordenor.Belberel.Tiles.Denormalization.TileChannel TileChannel { get; set; }
+
+        public List<Dordenor.Belberel.Tiles.Denormalization.TilePerson> People { get; set; }
+
+        public List<Dordenor.Belberel.Tiles.Denormalization.TilePublicationPeriod> Publication { get; set; }
+
+        public List<Dordenor.Belberel.Tiles.Denormalization.TilePurchaseOption> PurchaseOptions { get; set; }
+    }
+
+    public class EpgPrimeTime
+    {
+        public TimeSpan Time { get; set; }
+    }
 }

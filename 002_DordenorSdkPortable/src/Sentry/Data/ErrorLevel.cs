@@ -6,6 +6,7 @@ namespace Dordenor.Sdk.Portable.Sentry.Data
     public enum ErrorLevel
     {
         Fatal,
+        Critical = Fatal,
         Error,
         Warning,
         Info,

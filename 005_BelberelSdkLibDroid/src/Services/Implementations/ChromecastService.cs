@@ -24,7 +24,7 @@ using Object = Java.Lang.Object;
 
 namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 {
-    public class ChromecastService : Object, IDroidChromecastService
+    public class ChromecastService : Object, IDroidChromecastService, RemoteMediaClient.IListener, RemoteMediaClient.IProgressListener
     {
         private readonly AppSettings appSettings;
 

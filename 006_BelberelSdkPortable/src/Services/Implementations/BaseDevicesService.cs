@@ -87,7 +87,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                         Name = device.Name,
                         OperatingSystem = device.DeviceType?.OperatingSystem,
                         VersionOs = device.DeviceType?.VersionOs,
-                        DeviceType = device.GeneralDeviceType,
+                        DeviceType = (Belberel.Sdk.Abstractions.Data.DeviceType)device.GeneralDeviceType,
                         CreateDate = device.CreateDate
                     });
                 }

@@ -98,7 +98,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             {
                 bootstrapData.CheckVersionData = new CheckVersionData
                 {
-                    Action = checkVersionResponse.Action,
+                    Action = (CheckVersionAction)checkVersionResponse.Action,
                     DefaultText = checkVersionResponse.DefaultText,
                     DefaultTitle = checkVersionResponse.DefaultTitle,
                     HelpUrl = checkVersionResponse.HelpUrl,

@@ -31,8 +31,8 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 this.capTargetUrl = regexMatchResult.Groups[3].Value;
                 
                 this.httpClientService.SetApiBaseUrl(
-                    baseUrl: regexMatchResult.Groups[1].Value, 
-                    prefix: regexMatchResult.Groups[2].Value);
+                    apiBaseUrl: regexMatchResult.Groups[1].Value, 
+                    apiVersion: regexMatchResult.Groups[2].Value);
             }
         }
         

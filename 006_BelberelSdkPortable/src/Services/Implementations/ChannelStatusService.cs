@@ -52,7 +52,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 .ToList();
             if (cachedChannelDescriptions.Count() < channelIds.Count())
             {
-                var channels = await this.epgTileApiConnector.GetChannelsAsync<ChannelDataModel>(true, refresh: userStateChanged);
+                var channels = await this.epgTileApiConnector.GetChannelsAsync<ChannelDataModel>(true, null, userStateChanged);
 
                 this.userStateManager.UpdateUserState(AdultContentSettingsKey);
 

@@ -66,7 +66,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                         From = response.ApiResponse.From,
                         To = response.ApiResponse.To
                     };
-                    await cacheProvider.StoreAsync(new KeyValuePair<string, AvailableDaysDataModel>(cacheKey, cachedDays), epgSettings.AvailableDaysCacheTimeout);
+                    await cacheProvider.StoreAsync<EpgCacheObject, AvailableDaysDataModel>(new KeyValuePair<string, AvailableDaysDataModel>(cacheKey, cachedDays), epgSettings.AvailableDaysCacheTimeout);
                 });
             }
 
@@ -246,7 +246,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                         Channels = cachedChannels
                     };
 
-                    await cacheProvider.StoreAsync(
+                    await cacheProvider.StoreAsync<EpgCacheObject, FilteredChannelsDataModel>(
                         new KeyValuePair<string, FilteredChannelsDataModel>(cacheKey, cacheData),
                         epgSettings.ChannelsCacheTimeout);
                 });
@@ -494,7 +494,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
                 cachedPrograms = cachedPrograms.Union(programs);
 
-                var parallelTask = cacheProvider.StoreAllAsync(programs
+                var parallelTask = cacheProvider.StoreAllAsync<EpgCacheObject, ProgramsForChannelsDataModel>(programs
                 .Select(a => new KeyValuePair<string, ProgramsForChannelsDataModel>(getCacheKey(a.ChannelCodename), a)), cacheTimeout);
                 parallelTaskService.Value.AddTask(parallelTask);
 
@@ -537,7 +537,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
                 cachedPrograms = cachedPrograms.Union(programs);
 
-                var parallelTask = cacheProvider.StoreAllAsync(programs
+                var parallelTask = cacheProvider.StoreAllAsync<EpgCacheObject, ProgramsForChannelsDataModel>(programs
                 .Select(a => new KeyValuePair<string, ProgramsForChannelsDataModel>(getCacheKey(a.ChannelCodename), a)), cacheTimeout);
                 parallelTaskService.Value.AddTask(parallelTask);
 

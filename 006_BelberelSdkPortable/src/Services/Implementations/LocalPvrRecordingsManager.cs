@@ -142,7 +142,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 Page = pageNumber,
                 Limit = GetRecordingsLimit,
                 RecordingFlags = RecordingFlags.None,
-                RecordingType = RecordingType.Prg,
+                RecordingType = Dordenor.Video.Pvr.Messages.RecordingType.Prg,
                 RecordStatusFilter = RecordStatus.Recording,
             });            
         }

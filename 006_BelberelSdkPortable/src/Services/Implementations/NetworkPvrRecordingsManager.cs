@@ -217,7 +217,7 @@ public class NetworkPvrRecordingsManager : INetworkPvrRecordingsManager
             deleteConfirmed = await this.alertService.DisplayAlertAsync(
                 title: this.stringsService.Format("sdk.removeRecording"),
                 message: this.stringsService.Format("sdk.recordDeleteQuestion", new { asset.Title }),
-                confirm: this.stringsService.Format("sdk.remove"),
+                ok: this.stringsService.Format("sdk.remove"),
                 cancel: this.stringsService.Format("sdk.cancel"));
         }
 

@@ -47,8 +47,8 @@ namespace Belberel.Sdk.XF.Droid.Services.Implementations
             var measurements = new PlayerMeasurements()
             {
                 DeviceHasNotch = NotchUtil.HasNotchInScreen(activity),
-                Width = (double) (screenSize.WidthPixels / Resources.System.DisplayMetrics.Density),
-                Height = (double) ((screenSize.HeightPixels - height) / Resources.System.DisplayMetrics.Density),
+                Width = (double) (screenSize.WidthPixels / Android.Content.Res.Resources.System.DisplayMetrics.Density),
+                Height = (double) ((screenSize.HeightPixels - height) / Android.Content.Res.Resources.System.DisplayMetrics.Density),
             };
             return measurements;
         }
@@ -60,8 +60,8 @@ namespace Belberel.Sdk.XF.Droid.Services.Implementations
 
             var measurements = new PlayerMeasurements()
             {
-                Left = topOffset.X / Resources.System.DisplayMetrics.Density,
-                Top = (topOffset.Y - statusBarHeight) / Resources.System.DisplayMetrics.Density,
+                Left = topOffset.X / Android.Content.Res.Resources.System.DisplayMetrics.Density,
+                Top = (topOffset.Y - statusBarHeight) / Android.Content.Res.Resources.System.DisplayMetrics.Density,
                 Height = container.Height,
                 Width = container.Width
             };

@@ -139,6 +139,10 @@ namespace Android.App
         {
         }
 
+        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
+        {
+        }
+
         internal static void Create(Activity a, Bundle b) => a.OnCreate(b);
 
         internal static void Start(Activity a) => a.OnStart();

@@ -161,6 +161,7 @@ namespace Android.Content.PM
         Unspecified = -1,
         Landscape = 0,
         Portrait = 1,
+        Sensor = 4,
         SensorLandscape = 6
     }
 
@@ -188,12 +189,26 @@ namespace Android.Content.Res
 
         public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics();
 
+        public Configuration Configuration { get; } = new Configuration();
+
         public class NotFoundException : Java.Lang.RuntimeException
         {
             public NotFoundException(string message) : base(message)
             {
             }
         }
+    }
+
+    public enum Orientation
+    {
+        Undefined = 0,
+        Portrait = 1,
+        Landscape = 2
+    }
+
+    public class Configuration : Java.Lang.Object
+    {
+        public Orientation Orientation { get; set; } = Orientation.Portrait;
     }
 
     public class ColorStateList : Java.Lang.Object

@@ -33,6 +33,13 @@ namespace Android.Provider
 
             public static string GetString(Android.Content.ContentResolver resolver, string name) => name == AndroidId ? "0123456789abcdef" : null;
         }
+
+        public sealed class System
+        {
+            public const string AccelerometerRotation = "accelerometer_rotation";
+
+            public static int GetInt(Android.Content.ContentResolver resolver, string name, int def) => name == AccelerometerRotation ? 1 : def;
+        }
     }
 }
 

@@ -9,6 +9,10 @@ namespace Android.Text
     {
         ClassText = 0x1,
         ClassNumber = 0x2,
+        ClassPhone = 0x3,
+        TextVariationUri = 0x10,
+        TextVariationEmailAddress = 0x20,
+        NumberFlagDecimal = 0x2000,
         TextVariationPassword = 0x80,
         NumberVariationPassword = 0x10
     }

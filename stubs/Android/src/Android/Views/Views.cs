@@ -79,6 +79,8 @@ namespace Android.Views
 
         public ViewStates Visibility { get; set; }
 
+        public StatusBarVisibility SystemUiVisibility { get; set; }
+
         public float ScaleX { get; set; } = 1;
 
         public float ScaleY { get; set; } = 1;
@@ -282,6 +284,10 @@ namespace Android.Views
         public void SetSoftInputMode(SoftInput mode)
         {
         }
+
+        public void AddFlags(WindowManagerFlags flags) => this.Attributes.Flags |= flags;
+
+        public void ClearFlags(WindowManagerFlags flags) => this.Attributes.Flags &= ~flags;
     }
 
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
@@ -296,7 +302,26 @@ namespace Android.Views
     [Flags]
     public enum WindowManagerFlags
     {
+        KeepScreenOn = 0x80,
         Fullscreen = 0x400
+    }
+
+    [Flags]
+    public enum SystemUiFlags
+    {
+        Visible = 0,
+        HideNavigation = 0x2,
+        Fullscreen = 0x4,
+        LayoutStable = 0x100,
+        LayoutHideNavigation = 0x200,
+        LayoutFullscreen = 0x400,
+        ImmersiveSticky = 0x1000
+    }
+
+    [Flags]
+    public enum StatusBarVisibility
+    {
+        Visible = 0
     }
 
     [Flags]

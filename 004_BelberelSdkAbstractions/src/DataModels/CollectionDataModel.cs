@@ -1,0 +1,9 @@
+/*
+ * A collection tile.
+ */
+namespace Belberel.Sdk.Abstractions.DataModels
+{
+    public class CollectionDataModel : BaseCollectionDataModel
+    {
+    }
+}

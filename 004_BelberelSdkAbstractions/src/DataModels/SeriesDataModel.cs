@@ -1,0 +1,9 @@
+/*
+ * A series tile.
+ */
+namespace Belberel.Sdk.Abstractions.DataModels
+{
+    public class SeriesDataModel : BaseCollectionDataModel
+    {
+    }
+}

@@ -1,0 +1,50 @@
+/*
+ * Lists the VOD assets of the backend as tiles in the layout its parameter names; loading starts when the page is built.
+ */
+using System.Collections.ObjectModel;
+using System.Threading.Tasks;
+using Autofac;
+using Dordenor.Sdk.Abstractions.Models;
+using Dordenor.Sdk.Portable.Infrastructure;
+using Dordenor.Sdk.XF.Tiles;
+using Belberel.Sdk.Abstractions.Services;
+using DordenorGo.Sdk.Abstractions.Models;
+using Xamarin.Forms;
+
+namespace DordenorGo.Sdk.XF.Pages
+{
+    public class CollectionPage : ContentPage
+    {
+        private const int PageSize = 50;
+        private readonly VodsPageParameters parameters;
+
+        public CollectionPage(VodsPageParameters parameters)
+        {
+            this.parameters = parameters;
+            Title = parameters.PageType;
+            Content = new ListView
+            {
+                HasUnevenRows = true,
+                ItemsSource = Tiles,
+                ItemTemplate = new TileDataTemplateSelector()
+            };
+            Loading = LoadTilesAsync();
+        }
+
+        public ObservableCollection<IBaseTileModel> Tiles { get; } = new ObservableCollection<IBaseTileModel>();
+
+        public Task Loading { get; }
+
+        private async Task LoadTilesAsync()
+        {
+            using (var scope = AppContainer.Container.BeginLifetimeScope())
+            {
+                var vods = await scope.Resolve<IVodService>().GetVodsAsync(parameters.LayoutKind, 1, PageSize);
+                foreach (var vod in vods)
+                {
+                    Tiles.Add(vod);
+                }
+            }
+        }
+    }
+}

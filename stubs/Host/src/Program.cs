@@ -1,0 +1,75 @@
+// Stands in for the Android system: starts the backend stand-in unless JALDAVEL_API_HOST is set, creates the app's
+// MainApplication and MainActivity, runs them through their lifecycle and waits until the app is loaded and shows a page.
+using System;
+using System.Linq;
+using System.Threading;
+using Android.App;
+using Android.Runtime;
+using Dordenor.Sdk.XF;
+using Jaldavel.Mobile.Droid;
+using Xamarin.Forms;
+
+namespace Host
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            var index = Array.IndexOf(args, "--seconds");
+            var seconds = index >= 0 && index + 1 < args.Length ? int.Parse(args[index + 1]) : 60;
+            Backend.BackendServer backend = null;
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALDAVEL_API_HOST")))
+            {
+                backend = Backend.BackendServer.Start(0);
+                Environment.SetEnvironmentVariable("JALDAVEL_API_HOST", backend.BaseUrl);
+                Console.WriteLine("Backend stand-in listening on " + backend.BaseUrl);
+            }
+
+            try
+            {
+                var instrumentation = new Instrumentation();
+                var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+                instrumentation.CallApplicationOnCreate(application);
+                var activity = new MainActivity();
+                instrumentation.CallActivityOnCreate(activity, null);
+                instrumentation.CallActivityOnStart(activity);
+                instrumentation.CallActivityOnResume(activity);
+
+                var deadline = DateTime.UtcNow.AddSeconds(seconds);
+                while (!(Xamarin.Forms.Application.Current is DordenorSdkXfApp app && app.IsAppLoaded && FrontPage(app) != null))
+                {
+                    if (DateTime.UtcNow > deadline)
+                    {
+                        Console.Error.WriteLine($"The app did not report loaded within {seconds} s.");
+                        return 2;
+                    }
+
+                    Thread.Sleep(100);
+                }
+
+                Console.WriteLine("App loaded, first page: " + FrontPage(Xamarin.Forms.Application.Current).GetType().Name);
+                return 0;
+            }
+            catch (Exception ex)
+            {
+                Console.Error.WriteLine("The app crashed: " + ex);
+                return 1;
+            }
+            finally
+            {
+                backend?.Dispose();
+            }
+        }
+
+        static Page FrontPage(Xamarin.Forms.Application app)
+        {
+            var page = app.NavigationProxy.ModalStack.LastOrDefault() ?? app.MainPage;
+            while ((page is FlyoutPage flyout ? flyout.Detail : (page as IPageContainer<Page>)?.CurrentPage) is Page inner)
+            {
+                page = inner;
+            }
+
+            return page;
+        }
+    }
+}
