@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using Autofac;
 using Dordenor.Sdk.Abstractions.AppStart;
 using Dordenor.Sdk.Abstractions.Data;
-using Dordenor.Sdk.Abstractions.Definitions;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Portable.AppStart;
 using Dordenor.Sdk.Portable.Infrastructure;
@@ -34,7 +33,7 @@ namespace Dordenor.Sdk.XF.AppStart
             this.DeviceIdiom = DeviceInfo.Idiom;
             var builder = new ContainerBuilder();
             builder.Properties["DeviceIdiom"] = this.DeviceIdiom;
-            builder.RegisterInstance(appSettings).As<AppSettings>().As<IAppSettings>();
+            builder.RegisterInstance(appSettings);
             foreach (var module in modules)
             {
                 builder.RegisterModule(module);

@@ -160,6 +160,7 @@ namespace Backend
             tile["RegionRestrictions"] = new JArray();
             tile["PublishDate"] = this.Today.AddDays(-30);
             tile["EndPublishDate"] = this.Today.AddYears(1);
+            tile["Publication"] = new JArray(new JObject { ["PlatformCodename"] = "android", ["From"] = tile["PublishDate"], ["To"] = tile["EndPublishDate"] });
             return tile;
         }
     }

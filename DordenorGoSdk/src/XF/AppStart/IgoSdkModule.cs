@@ -1,6 +1,6 @@
 /*
  * Startup module of the DordenorGo layer: its bootstrap manager, start actions, page configuration (the Collection
- * page first, for guests and users alike) and metadata service. Its profiles and pages are found by name.
+ * page first, for guests and users alike), start-up pages and metadata service. Its profiles and pages are found by name.
  */
 using System;
 using System.Collections.Generic;
@@ -9,6 +9,8 @@ using Dordenor.Sdk.Abstractions.AppStart;
 using Dordenor.Sdk.Abstractions.Data;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Portable.AppStart;
+using Belberel.Sdk.Abstractions.Models;
+using Belberel.Sdk.Abstractions.Services;
 using DordenorGo.Sdk.Abstractions.Infrastructure;
 using DordenorGo.Sdk.Abstractions.Models;
 using DordenorGo.Sdk.Abstractions.Services;
@@ -36,6 +38,12 @@ namespace DordenorGo.Sdk.XF.AppStart
                 .As<IStartActions>()
                 .As<IBootstrapData>()
                 .SingleInstance();
+
+            builder.RegisterType<StartupPagesManager>()
+                .As<IStartupPagesManager>()
+                .SingleInstance();
+
+            builder.RegisterInstance(new PlayerConfig { AssetPageKey = "Asset" });
 
             builder.RegisterType<MetadataService>()
                 .As<IMetadataService>()
