@@ -47,7 +47,13 @@ namespace Host
                     Thread.Sleep(100);
                 }
 
-                Console.WriteLine("App loaded, first page: " + FrontPage(Xamarin.Forms.Application.Current).GetType().Name);
+                var page = FrontPage(Xamarin.Forms.Application.Current);
+                Console.WriteLine("App loaded, first page: " + page.GetType().Name);
+                if ((page as ContentPage)?.Content is ListView list)
+                {
+                    PrintItems(page, list, deadline);
+                }
+
                 return 0;
             }
             catch (Exception ex)
@@ -58,6 +64,29 @@ namespace Host
             finally
             {
                 backend?.Dispose();
+            }
+        }
+
+        // Prints what the page's list shows once its items have stopped arriving.
+        static void PrintItems(Page page, ListView list, DateTime deadline)
+        {
+            var items = new object[0];
+            while (DateTime.UtcNow < deadline)
+            {
+                Thread.Sleep(250);
+                var now = list.ItemsSource?.Cast<object>().ToArray() ?? new object[0];
+                if (now.Length > 0 && now.Length == items.Length)
+                {
+                    break;
+                }
+
+                items = now;
+            }
+
+            Console.WriteLine($"{page.GetType().Name} lists {items.Length} items:");
+            foreach (var item in items)
+            {
+                Console.WriteLine("  " + (item.GetType().GetProperty("Title")?.GetValue(item) ?? item));
             }
         }
 
