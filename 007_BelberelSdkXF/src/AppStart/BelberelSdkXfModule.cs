@@ -1,3 +1,4 @@
+using System.Windows.Input;
 using Autofac;
 using Dordenor.Sdk.Portable.AppStart;
 using Dordenor.Sdk.XF.Utils;
@@ -7,6 +8,7 @@ using Belberel.Sdk.Abstractions.Services;
 using Belberel.Sdk.Portable.Services;
 using Belberel.Sdk.Portable.Services.Implementations;
 using Belberel.Sdk.Portable.Utils;
+using Belberel.Sdk.XF.Commands;
 using Belberel.Sdk.XF.Controllers;
 using Belberel.Sdk.XF.PlayerEventActions;
 using Belberel.Sdk.XF.Services;
@@ -45,6 +47,7 @@ namespace Belberel.Sdk.XF.AppStart
 			builder.RegisterType<PlayerCertificateService>().As<IPlayerCertificateService>().InstancePerLifetimeScope();
 			builder.RegisterType<TvGuideService>().As<ITvGuideService>().InstancePerLifetimeScope();
 			builder.RegisterType<UserMessageService>().As<IUserMessageService>().SingleInstance();
+			builder.RegisterType<OpenFaqCommand>().Named<ICommand>(nameof(OpenFaqCommand)).InstancePerLifetimeScope();
 
 			builder.RegisterType<OnAppPausedEvent>().Keyed<IPlayerEvent>("OnAppPaused").InstancePerLifetimeScope();
 			builder.RegisterType<OnIncommingCallRingEvent>().Keyed<IPlayerEvent>("OnIncommingCallRing")
