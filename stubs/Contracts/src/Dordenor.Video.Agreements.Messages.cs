@@ -75,35 +75,8 @@ namespace Dordenor.Video.Agreements.Messages
         public bool? Value { get; set; }
     }
 
-    public class UserAgreementResult
+    public class UserAgreementResult : AgreementResult
     {
-        public int DefinitionId { get; set; }
-
-        public string DefinitionCodename { get; set; }
-
-        public string DefinitionName { get; set; }
-
-        public string DefinitionText { get; set; }
-
-        public Dordenor.Video.Agreements.AgreementRule DefinitionRule { get; set; }
-
-        public Dordenor.Video.Agreements.AgreementType DefinitionType { get; set; }
-
-        public string DefinitionExternalId { get; set; }
-
-        public string DefinitionDocumentUrl { get; set; }
-
-        public string DefinitionDocumentUrlDescription { get; set; }
-
-        public string GroupCodename { get; set; }
-
-        public string GroupName { get; set; }
-
-        public DateTimeOffset? LastChangeDate { get; set; }
-
-        public string LastChangeIp { get; set; }
-
-        public bool? Value { get; set; }
     }
 
     public class UserAgreementToSet

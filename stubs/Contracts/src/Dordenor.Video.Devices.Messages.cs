@@ -84,29 +84,8 @@ namespace Dordenor.Video.Devices.Messages
     {
     }
 
-    public class ReplaceDeviceArgs
+    public class ReplaceDeviceArgs : RegisterDeviceArgs
     {
-        public ConnectionType ConnectionType { get; set; }
-
-        public string DeviceKey { get; set; }
-
-        public string DeviceName { get; set; }
-
-        public GeneralDeviceType GeneralDeviceType { get; set; }
-
-        public bool IsJailbreakOrRooted { get; set; }
-
-        public string Model { get; set; }
-
-        public string OperatingSystem { get; set; }
-
-        public string VersionOs { get; set; }
-
-        public string PushToken { get; set; }
-
-        public string UserToken { get; set; }
-
-        public string PlatformCodename { get; set; }
     }
 
     public class ReplaceDeviceResponse : Dordenor.Common.ServiceResponse
