@@ -32,6 +32,9 @@ namespace Jaldavel.Mobile
 
             var appSettings = new JaldavelAppSettings();
             appSettings.UpdateApiHost(Environment.GetEnvironmentVariable("JALDAVEL_API_HOST"));
+            appSettings.Dsn = Environment.GetEnvironmentVariable("JALDAVEL_SENTRY_DSN") ?? appSettings.Dsn;
+            appSettings.OneSignalAppId = Environment.GetEnvironmentVariable("JALDAVEL_ONESIGNAL_APP_ID") ?? appSettings.OneSignalAppId;
+            appSettings.CapSecretKey = Environment.GetEnvironmentVariable("JALDAVEL_CAP_SECRET_KEY") ?? appSettings.CapSecretKey;
             DirectionUtil.AppSettings = appSettings;
 
             var bootstrap = new BootstrapXF();

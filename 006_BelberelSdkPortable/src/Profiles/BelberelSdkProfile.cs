@@ -165,6 +165,12 @@ namespace Belberel.Sdk.Portable.Profiles
                 customMapper?.Invoke(src, dest);
             });
 
+            CreateMap<Dordenor.Go.Messages.DordenorGoProgramTile, ProgramDataModel>((src, dest) =>
+            {
+                var customMapper = mapperConfiguration.GetCustomMapAction<EpgProgramTile, ProgramDataModel>();
+                customMapper?.Invoke(src, dest);
+            });
+
             CreateMap<Dordenor.Belberel.Vod.Tiles.Contracts.VodTile, VodDataModel>((src, dest) =>
             {
                 if (src.People != null)

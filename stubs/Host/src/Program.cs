@@ -3,10 +3,7 @@
 using System;
 using System.Linq;
 using System.Threading;
-using Android.App;
-using Android.Runtime;
 using Dordenor.Sdk.XF;
-using Jaldavel.Mobile.Droid;
 using Xamarin.Forms;
 
 namespace Host
@@ -17,23 +14,15 @@ namespace Host
         {
             var index = Array.IndexOf(args, "--seconds");
             var seconds = index >= 0 && index + 1 < args.Length ? int.Parse(args[index + 1]) : 60;
-            Backend.BackendServer backend = null;
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("JALDAVEL_API_HOST")))
+            var backend = AndroidSystem.StartBackend();
+            if (backend != null)
             {
-                backend = Backend.BackendServer.Start(0);
-                Environment.SetEnvironmentVariable("JALDAVEL_API_HOST", backend.BaseUrl);
                 Console.WriteLine("Backend stand-in listening on " + backend.BaseUrl);
             }
 
             try
             {
-                var instrumentation = new Instrumentation();
-                var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
-                instrumentation.CallApplicationOnCreate(application);
-                var activity = new MainActivity();
-                instrumentation.CallActivityOnCreate(activity, null);
-                instrumentation.CallActivityOnStart(activity);
-                instrumentation.CallActivityOnResume(activity);
+                AndroidSystem.Launch();
 
                 var deadline = DateTime.UtcNow.AddSeconds(seconds);
                 while (!(Xamarin.Forms.Application.Current is DordenorSdkXfApp app && app.IsAppLoaded && FrontPage(app) != null))

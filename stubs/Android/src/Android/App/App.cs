@@ -211,6 +211,7 @@ namespace Android.App
         public int Show(FragmentTransaction transaction, string tag)
         {
             this.dialog = this.OnCreateDialog(this.Arguments);
+            this.dialog.Cancelled = () => this.OnCancel(this.dialog);
             this.dialog.Show();
             return transaction.Commit();
         }
@@ -222,11 +223,31 @@ namespace Android.App
         }
     }
 
+    // A dialog on screen until dismissed; whoever drives the host finds it in Showing and answers or cancels it.
     public class Dialog : Java.Lang.Object, IDialogInterface
     {
+        static readonly List<Dialog> ShowingDialogs = new List<Dialog>();
+
+        public static event EventHandler<Dialog> DialogShown;
+
+        public static Dialog[] Showing
+        {
+            get
+            {
+                lock (ShowingDialogs)
+                {
+                    return ShowingDialogs.ToArray();
+                }
+            }
+        }
+
         public Window Window { get; } = new Window();
 
-        protected virtual string Title => null;
+        public virtual string Title => null;
+
+        public virtual string Text => null;
+
+        internal Action Cancelled { get; set; }
 
         public void SetCanceledOnTouchOutside(bool cancel)
         {
@@ -234,11 +255,28 @@ namespace Android.App
 
         public void Show()
         {
-            Console.WriteLine("Dialog shown: " + this.Title);
+            lock (ShowingDialogs)
+            {
+                ShowingDialogs.Add(this);
+            }
+
+            Console.WriteLine("Dialog shown: " + this.Title + (string.IsNullOrEmpty(this.Text) ? string.Empty : " - " + this.Text));
+            DialogShown?.Invoke(null, this);
         }
 
         public void Dismiss()
         {
+            lock (ShowingDialogs)
+            {
+                ShowingDialogs.Remove(this);
+            }
+        }
+
+        // As the back key or a touch outside does: the dialog goes and its owner is told it was cancelled.
+        public void Cancel()
+        {
+            this.Dismiss();
+            this.Cancelled?.Invoke();
         }
     }
 

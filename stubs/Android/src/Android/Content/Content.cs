@@ -149,8 +149,20 @@ namespace Android.Content
     {
     }
 
+    public enum DialogButtonType
+    {
+        Negative = -2,
+        Positive = -1,
+    }
+
     public class DialogClickEventArgs : EventArgs
     {
+        public DialogClickEventArgs(DialogButtonType which)
+        {
+            this.Which = which;
+        }
+
+        public DialogButtonType Which { get; }
     }
 }
 

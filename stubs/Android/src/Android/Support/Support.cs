@@ -1,5 +1,6 @@
 // Stand-in for the Android support libraries (Xamarin.Android.Support v4, v7 AppCompat, v7 MediaRouter, Design).
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Views;
 
@@ -40,9 +41,44 @@ namespace Android.Support.V7.App
 
     public class AlertDialog : AppCompatDialog
     {
-        string title;
+        readonly Dictionary<DialogButtonType, (string Text, EventHandler<DialogClickEventArgs> Handler)> buttons =
+            new Dictionary<DialogButtonType, (string, EventHandler<DialogClickEventArgs>)>();
 
-        protected override string Title => this.title;
+        string title;
+        View view;
+
+        public override string Title => this.title;
+
+        // The texts that the dialog's views show, as a user reads them.
+        public override string Text => string.Join(" ", Texts(this.view));
+
+        public string ButtonText(DialogButtonType which) => this.buttons.TryGetValue(which, out var button) ? button.Text : null;
+
+        // A tap on one of the dialog's buttons: the dialog goes and the button's handler runs.
+        public void Click(DialogButtonType which)
+        {
+            this.Dismiss();
+            if (this.buttons.TryGetValue(which, out var button))
+            {
+                button.Handler?.Invoke(this, new DialogClickEventArgs(which));
+            }
+        }
+
+        static IEnumerable<string> Texts(View view)
+        {
+            if (view is Android.Widget.TextView textView && !string.IsNullOrEmpty(textView.Text))
+            {
+                yield return textView.Text;
+            }
+
+            for (var i = 0; i < ((view as ViewGroup)?.ChildCount ?? 0); i++)
+            {
+                foreach (var text in Texts(((ViewGroup)view).GetChildAt(i)))
+                {
+                    yield return text;
+                }
+            }
+        }
 
         public class Builder : Java.Lang.Object
         {
@@ -60,11 +96,23 @@ namespace Android.Support.V7.App
 
             public Builder SetCustomTitle(View customTitleView) => this;
 
-            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                this.dialog.buttons[DialogButtonType.Negative] = (text, handler);
+                return this;
+            }
 
-            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) => this;
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
+            {
+                this.dialog.buttons[DialogButtonType.Positive] = (text, handler);
+                return this;
+            }
 
-            public Builder SetView(View view) => this;
+            public Builder SetView(View view)
+            {
+                this.dialog.view = view;
+                return this;
+            }
 
             public AlertDialog Create() => this.dialog;
         }

@@ -10,6 +10,7 @@ namespace Xamarin.Forms.Platform.Android
     public class FormsAppCompatActivity : global::Android.Support.V7.App.AppCompatActivity
     {
         readonly HashSet<Page> watched = new HashSet<Page>();
+        readonly List<Page> shown = new List<Page>();
         Application application;
         Page root;
         Page leaf;
@@ -18,6 +19,9 @@ namespace Xamarin.Forms.Platform.Android
         public static int ToolbarResource { get; set; }
 
         public static int TabLayoutResource { get; set; }
+
+        // The pages that came to the front, in order, as the console reports them.
+        public IReadOnlyList<Page> PagesShown => this.shown;
 
         protected void LoadApplication(Application application)
         {
@@ -84,6 +88,7 @@ namespace Xamarin.Forms.Platform.Android
             newLeaf?.SendAppearing();
             if (newLeaf != null)
             {
+                this.shown.Add(newLeaf);
                 Console.WriteLine("Page shown: " + newLeaf.GetType().Name);
             }
         }

@@ -1,0 +1,60 @@
+/*
+ * The one start of the app that the tests share: the backend stand-in and the app started as the host program
+ * starts it (stubs/Host AndroidSystem), waited for until it reports loaded. Tests that use it join the AppStart
+ * collection, so they run one at a time, and leave the app as they found it.
+ */
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using Backend;
+using Dordenor.Sdk.Portable.Infrastructure;
+using Dordenor.Sdk.XF;
+using Host;
+using Jaldavel.Mobile.Droid;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Jaldavel.Tests.Start
+{
+    [CollectionDefinition("AppStart", DisableParallelization = true)]
+    public class AppStartCollection
+    {
+    }
+
+    public sealed class StartedApp
+    {
+        private static readonly Lazy<Task<StartedApp>> Started = new Lazy<Task<StartedApp>>(StartAsync);
+
+        private StartedApp(BackendServer backend, MainActivity activity)
+        {
+            this.Backend = backend;
+            this.Activity = activity;
+        }
+
+        public static Task<StartedApp> Current => Started.Value;
+
+        public BackendServer Backend { get; }
+
+        public MainActivity Activity { get; }
+
+        public DordenorSdkXfApp App => (DordenorSdkXfApp)Xamarin.Forms.Application.Current;
+
+        public IContainer Container => AppContainer.Container;
+
+        // The page in front, as the user sees it.
+        public Page FrontPage => this.Activity.PagesShown.LastOrDefault();
+
+        private static async Task<StartedApp> StartAsync()
+        {
+            var backend = AndroidSystem.StartBackend();
+            var activity = AndroidSystem.Launch();
+            for (var i = 0; i < 300 && !((DordenorSdkXfApp)Xamarin.Forms.Application.Current).IsAppLoaded; i++)
+            {
+                await Task.Delay(100);
+            }
+
+            return new StartedApp(backend, activity);
+        }
+    }
+}
