@@ -7,7 +7,7 @@ using Newtonsoft.Json.Linq;
 
 namespace Backend
 {
-    internal class Handlers
+    internal partial class Handlers
     {
         private readonly Store store;
         private readonly Dictionary<string, Func<JObject, JObject>> table;
@@ -68,6 +68,7 @@ namespace Backend
                 ["Agreement/SetUserAgreements"] = a => this.SetAgreements(a, (JArray)a["UserAgreementsToSet"] ?? new JArray()),
                 ["Player/AcquireContent"] = this.AcquireContent,
             };
+            this.AddPvrEndpoints();
         }
 
         public static JObject Error(int code, string codename, string message) => new JObject
@@ -344,7 +345,7 @@ namespace Backend
             var channels = this.store.Channels.Select(c => new JObject
             {
                 ["Id"] = c["OriginEntityId"], ["Codename"] = c["Codename"], ["CanPlay"] = !c["ProductCodenames"].Any() || c["ProductCodenames"].Any(p => owned.Contains((string)p)),
-                ["CatchupEnabled"] = true, ["CatchupFrom"] = this.store.EpgFrom, ["CatchupBackDays"] = 7, ["NpvrEnabled"] = false, ["NpvrFrom"] = this.store.EpgFrom,
+                ["CatchupEnabled"] = true, ["CatchupFrom"] = this.store.EpgFrom, ["CatchupBackDays"] = 7, ["NpvrEnabled"] = c["IsNPvrEnabled"], ["NpvrFrom"] = this.store.EpgFrom,
                 ["TimeshiftEnabled"] = true, ["TimeshiftSeconds"] = 7200,
             });
             return new JObject
@@ -355,7 +356,7 @@ namespace Backend
                 ["Contents"] = new JArray(this.store.Vods.Where(v => v["ProductCodenames"].Any(p => owned.Contains((string)p))).Select(v => new JObject { ["ContentCodename"] = v["Codename"], ["ContentId"] = v["OriginEntityId"] })),
                 ["Playlists"] = new JObject(user.Playlists.Select(p => new JProperty(p.Key, new JArray(p.Value.Select(i => new JObject { ["Codename"] = i["Codename"] }))))),
                 ["Products"] = rights, ["Regions"] = this.store.Catalog["Regions"],
-                ["CatchupEnabled"] = true, ["TimeshiftEnabled"] = true, ["NpvrEnabled"] = false, ["LpvrEnabled"] = false,
+                ["CatchupEnabled"] = true, ["TimeshiftEnabled"] = true, ["NpvrEnabled"] = true, ["LpvrEnabled"] = true,
                 ["CatchupAgreementMissing"] = false, ["TimeshiftAgreementMissing"] = false, ["NpvrAgreementMissing"] = false, ["LpvrAgreementMissing"] = false,
             };
         }

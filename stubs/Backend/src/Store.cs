@@ -27,6 +27,8 @@ namespace Backend
                 tile["LogoUrl"] = tile["ChannelIcon"] = logo;
                 tile["HasPlayableStream"] = tile["IsPublished"] = tile["IsTimeshiftEnabled"] = tile["IsCatchupEnabled"] = true;
                 tile["HideInEpg"] = false;
+                tile["IsNPvrEnabled"] = (bool?)c["Npvr"] ?? false;
+                tile["IsLPvrEnabled"] = (bool?)c["Lpvr"] ?? false;
                 this.Channels.Add(tile);
             }
 
@@ -57,6 +59,7 @@ namespace Backend
                     prg["ChannelId"] = channel["OriginEntityId"];
                     prg["TileChannel"] = new JObject { ["Id"] = channel["OriginEntityId"], ["Codename"] = channel["Codename"], ["Title"] = channel["Title"], ["LogoUrl"] = channel["LogoUrl"], ["IsPublished"] = true };
                     prg["IsTimeshiftEnabled"] = prg["IsCatchupEnabled"] = true;
+                    prg["IsNPvrEnabled"] = channel["IsNPvrEnabled"];
                     prg["TimeshiftSeconds"] = 7200;
                     prg["CatchupAvailableFrom"] = stop;
                     prg["CatchupAvailableTo"] = start.AddDays(7);

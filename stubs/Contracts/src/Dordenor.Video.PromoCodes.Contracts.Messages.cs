@@ -15,10 +15,13 @@ namespace Dordenor.Video.PromoCodes.Contracts.Messages
 
     public class GetPromoCodeDetailsResponse : Dordenor.Common.ServiceResponse
     {
+        public string ProductCodename { get; set; }
     }
 
     public class UseFreeCodeArgs
     {
+        public string PromoCode { get; set; }
+
         public string Token { get; set; }
 
         public string PlatformCodename { get; set; }

@@ -106,6 +106,10 @@ namespace Dordenor.Video.Pvr.Messages
 
     public class GetQuotaResponse : Dordenor.Common.ServiceResponse
     {
+        // The user's recording space and what the recordings take of it, in seconds.
+        public int Quota { get; set; }
+
+        public int UsedQuota { get; set; }
     }
 
     public class SetQuotaArgs
@@ -132,7 +136,7 @@ namespace Dordenor.Video.Pvr.Messages
 
         public class RecordingOrderResult
         {
-            public object RecordingOrderConditions { get; set; }
+            public Dictionary<string, object> RecordingOrderConditions { get; set; }
         }
     }
 
