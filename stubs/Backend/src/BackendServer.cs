@@ -1,9 +1,11 @@
-// Backend stand-in: a loopback HTTP server answering {host}v1/{Service}/{Method} from the shipped data set.
+// Backend stand-in: a loopback HTTP server answering {host}v1/{Service}/{Method} from the shipped data set, and
+// files/{size}.bin with that many bytes (the speed test's downloads).
 using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -73,6 +75,17 @@ namespace Backend
 
         private void Serve(HttpListenerContext context)
         {
+            if (Regex.Match(context.Request.Url.AbsolutePath, @"^/files/(\d{1,8})\.bin$") is Match file && file.Success)
+            {
+                // A file of the named size, for the speed test to download.
+                var data = new byte[int.Parse(file.Groups[1].Value)];
+                new Random().NextBytes(data);
+                context.Response.ContentType = "application/octet-stream";
+                context.Response.OutputStream.Write(data, 0, data.Length);
+                context.Response.Close();
+                return;
+            }
+
             int status = 200;
             JObject payload;
             try

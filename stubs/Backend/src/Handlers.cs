@@ -37,7 +37,8 @@ namespace Backend
                 ["DordenorGoAccount/GetProfile"] = a => this.Profile(this.User(a)),
                 ["DordenorGoAccount/ChangePassword"] = a => this.SetPassword(a, true),
                 ["DordenorGoAccount/SetPassword"] = a => this.SetPassword(a, false),
-                ["DordenorGoAccount/RequestPasswordReset"] = a => new JObject(),
+                ["DordenorGoAccount/RequestPasswordReset"] = a => this.store.Users.Values.Any(u => string.Equals((string)u.User["Email"], S(a, "Email"), StringComparison.OrdinalIgnoreCase))
+                    ? new JObject() : Error(9002, "email_not_found", "No account has this e-mail."),
                 ["BelberelPlaylist/GetPlaylistMediaContents"] = this.GetPlaylist,
                 ["BelberelPlaylist/AddMediaContent"] = a => this.EditPlaylist(a, true),
                 ["BelberelPlaylist/RemoveMediaContent"] = a => this.EditPlaylist(a, false),
@@ -60,8 +61,8 @@ namespace Backend
                 ["Devices/GetDevices"] = a => new JObject { ["Devices"] = new JArray(this.User(a).Devices) },
                 ["Devices/RegisterDevice"] = a => this.RegisterDevice(a, false),
                 ["Devices/ReplaceDevice"] = a => this.RegisterDevice(a, true),
-                ["Devices/RemoveDevice"] = a => { this.User(a).Devices.RemoveAll(d => (string)d["DeviceKey"] == S(a, "DeviceKey")); return new JObject(); },
-                ["Devices/SetPushToken"] = a => { this.User(a, false)?.Devices.Where(d => (string)d["DeviceKey"] == S(a, "DeviceKey")).ToList().ForEach(d => d["PushToken"] = a["PushToken"]); return new JObject(); },
+                ["Devices/RemoveDevice"] = a => { this.User(a).Devices.RemoveAll(d => (string)d["Key"] == S(a, "DeviceKey")); return new JObject(); },
+                ["Devices/SetPushToken"] = a => { this.User(a, false)?.Devices.Where(d => (string)d["Key"] == S(a, "DeviceKey")).ToList().ForEach(d => d["PushToken"] = a["PushToken"]); return new JObject(); },
                 ["Agreement/GetAgreements"] = a => new JObject { ["Agreements"] = new JArray(this.Agreements(null, S(a, "GroupCodename"))) },
                 ["Agreement/GetUserAgreements"] = a => new JObject { ["Agreements"] = new JArray(this.Agreements(this.User(a), null)) },
                 ["Agreement/SetUserAgreement"] = a => this.SetAgreements(a, new JArray(a)),
@@ -168,13 +169,22 @@ namespace Backend
             {
                 ["ServerTime"] = DateTimeOffset.Now,
                 ["Settings"] = this.store.Settings,
-                ["CheckVersion"] = catalog["CheckVersion"],
+                ["CheckVersion"] = this.CheckVersion(S(a, "AppVersion")),
                 ["Recommendations"] = catalog["Recommendations"],
                 ["IsDeviceAllowed"] = true,
                 ["AvailableCookiePoliceCodenames"] = catalog["CookiePolicyCodenames"],
                 ["Regions"] = catalog["Regions"],
                 ["Cms"] = catalog["Cms"],
             };
+        }
+
+        // ForceUpdate below the data's minimum version, WarningForInfo below its current one.
+        private JObject CheckVersion(string appVersion)
+        {
+            var check = (JObject)this.store.Catalog["CheckVersion"].DeepClone();
+            bool Below(string key) => Version.TryParse(appVersion, out var app) && Version.TryParse((string)check[key], out var version) && app < version;
+            check["Action"] = Below("MinimumVersion") ? "ForceUpdate" : Below("Version") ? "WarningForInfo" : "None";
+            return check;
         }
 
         private JObject GetTile(JObject a)
@@ -294,7 +304,7 @@ namespace Backend
                 return Error(9006, "bad_login_or_password", "Wrong login or password.");
             }
 
-            var token = Guid.NewGuid().ToString("N");
+            var token = Guid.NewGuid().ToString();
             this.store.Tokens[token] = (int)user.User["UserId"];
             var expires = DateTimeOffset.Now.AddDays(B(a, "LongExpiration") ? 30 : 1);
             return new JObject { ["Token"] = token, ["TokenValue"] = token, ["TokenExpirationTime"] = expires, ["UserId"] = user.User["UserId"], ["Profile"] = this.Profile(user) };
@@ -303,11 +313,9 @@ namespace Backend
         private JObject Register(JObject a)
         {
             var login = S(a, "Email") ?? S(a, "Login");
-            var password = S(a, "Password") ?? "";
-            if (password.Length < 6)
+            var password = S(a, "Password");
+            if (this.PasswordRefused(password) is JObject error)
             {
-                var error = Error(9509, "password_too_short", "The password is too short.");
-                error["PolicyConfig"] = new JObject { ["MinLength"] = 6 };
                 return error;
             }
 
@@ -319,21 +327,48 @@ namespace Backend
             int userId = this.store.Users.Keys.Max() + 1;
             var user = new UserState(new JObject { ["UserId"] = userId, ["Login"] = login, ["Email"] = login, ["Password"] = password, ["Products"] = new JArray() });
             this.store.Users[userId] = user;
-            var token = Guid.NewGuid().ToString("N");
+            foreach (var agreement in (Get(a, "Agreements") as JObject)?.Properties() ?? Enumerable.Empty<JProperty>())
+            {
+                var definition = this.store.Catalog["Agreements"].FirstOrDefault(g => (string)g["DefinitionCodename"] == agreement.Name || (string)g["DefinitionId"] == agreement.Name);
+                if (definition != null)
+                {
+                    user.Agreements[(int)definition["DefinitionId"]] = (bool)agreement.Value;
+                }
+            }
+
+            var token = Guid.NewGuid().ToString();
             this.store.Tokens[token] = userId;
-            return new JObject { ["UserId"] = userId, ["TokenValue"] = token, ["TokenExpirationTime"] = DateTimeOffset.Now.AddDays(30), ["AuthorizationExpirationTimeInMinutes"] = 0 };
+            return new JObject { ["UserId"] = userId, ["TokenValue"] = token, ["TokenExpirationTime"] = DateTimeOffset.Now.AddDays(30), ["AuthorizationExpirationTimeInMinutes"] = this.store.Catalog["Registration"]["AuthorizationExpirationTimeInMinutes"] };
         }
 
         private JObject SetPassword(JObject a, bool checkOld)
         {
             var user = this.User(a).User;
-            if (checkOld && (string)user["Password"] != (S(a, "OldPassword") ?? S(a, "CurrentPassword")))
+            if (checkOld && (string)user["Password"] != S(a, "OldPassword"))
             {
                 return Error(9006, "bad_password", "Wrong password.");
             }
 
-            user["Password"] = S(a, "NewPassword") ?? S(a, "Password");
+            if (this.PasswordRefused(S(a, "NewPassword")) is JObject error)
+            {
+                return error;
+            }
+
+            user["Password"] = S(a, "NewPassword");
             return new JObject();
+        }
+
+        private JObject PasswordRefused(string password)
+        {
+            int minLength = (int)this.store.Catalog["Registration"]["MinPasswordLength"];
+            if ((password ?? "").Length >= minLength)
+            {
+                return null;
+            }
+
+            var error = Error(9509, "password_too_short", "The password is too short.");
+            error["PolicyConfig"] = new JObject { ["MinLength"] = minLength };
+            return error;
         }
 
         private JObject Profile(UserState user)
@@ -350,7 +385,8 @@ namespace Backend
             return new JObject
             {
                 ["UserId"] = u["UserId"], ["Login"] = u["Login"], ["Email"] = u["Email"], ["Attributes"] = user.Attributes,
-                ["Agreements"] = new JArray(this.Agreements(user, null)), ["AgreementCodenamesAfterLogin"] = new JArray(), ["ShowAgreementsPopup"] = false,
+                ["Agreements"] = new JArray(this.Agreements(user, null)), ["AgreementCodenamesAfterLogin"] = new JArray(this.Agreements(user, null).Where(g => g["Value"].Type == JTokenType.Null).Select(g => g["DefinitionCodename"])),
+                ["ShowAgreementsPopup"] = this.Agreements(user, null).Any(g => (string)g["DefinitionRule"] == "Mandatory" && (bool?)g["Value"] != true),
                 ["AvailableChannels"] = new JArray(channels), ["AvailablePpvs"] = new JArray(),
                 ["Contents"] = new JArray(this.store.Vods.Where(v => v["ProductCodenames"].Any(p => owned.Contains((string)p))).Select(v => new JObject { ["ContentCodename"] = v["Codename"], ["ContentId"] = v["OriginEntityId"] })),
                 ["Playlists"] = new JObject(user.Playlists.Select(p => new JProperty(p.Key, new JArray(p.Value.Select(i => new JObject { ["Codename"] = i["Codename"] }))))),
@@ -447,16 +483,31 @@ namespace Backend
         private JObject RegisterDevice(JObject a, bool replace)
         {
             var user = this.User(a);
-            user.Devices.RemoveAll(d => (string)d["DeviceKey"] == S(a, "DeviceKey"));
-            if (!replace && user.Devices.Count >= ((int?)this.store.Settings["Video.Devices.General.MaxUserDeviceCount"] ?? 5))
+            var settings = this.store.Settings;
+            if (replace && user.Devices.RemoveAll(d => (string)d["Key"] == S(a, "DeviceToReplaceKey")) == 0)
             {
-                return Error(9120, "devices_limit_exceeded", "Too many devices.");
+                return Error(9122, "invalid_device_key", "No such device to replace.");
             }
 
-            var device = (JObject)a.DeepClone();
-            device.Remove("Token");
-            device.Remove("UserToken");
-            device["RegistrationDate"] = DateTimeOffset.Now;
+            user.Devices.RemoveAll(d => (string)d["Key"] == S(a, "DeviceKey"));
+            var windowStart = DateTimeOffset.Now.AddSeconds(-(int)settings["Video.Devices.General.MaxNewDevicesInTimeWindowSeconds"]);
+            if (!replace && user.Devices.Count >= (int)settings["Video.Devices.General.MaxUserDeviceCount"])
+            {
+                return Error(9104, "devices_limit_exceeded", "Too many devices.");
+            }
+
+            // The time window counts the new devices still on the user's list.
+            if (!replace && user.Devices.Count(d => (DateTimeOffset)d["CreateDate"] > windowStart) >= (int)settings["Video.Devices.General.MaxNewDevicesInTimeWindowCount"])
+            {
+                return Error(9107, "devices_time_window_exceeded", "Too many new devices.");
+            }
+
+            var device = new JObject
+            {
+                ["Id"] = user.Devices.Select(d => (int)d["Id"]).DefaultIfEmpty(0).Max() + 1, ["Key"] = S(a, "DeviceKey"), ["Name"] = S(a, "DeviceName"),
+                ["DeviceType"] = new JObject { ["OperatingSystem"] = S(a, "OperatingSystem"), ["VersionOs"] = S(a, "VersionOs") },
+                ["GeneralDeviceType"] = Get(a, "GeneralDeviceType"), ["CreateDate"] = DateTimeOffset.Now, ["PushToken"] = Get(a, "PushToken"),
+            };
             user.Devices.Add(device);
             return new JObject { ["Device"] = device };
         }

@@ -56,6 +56,10 @@ namespace Dordenor.Go.Contracts.Messages
 
     public class BelberelLocalChangePasswordArgs
     {
+        public string OldPassword { get; set; }
+
+        public string NewPassword { get; set; }
+
         public bool LongExpiration { get; set; }
 
         public string Token { get; set; }
@@ -69,6 +73,8 @@ namespace Dordenor.Go.Contracts.Messages
 
     public class BelberelSetLocalPasswordArgs
     {
+        public string NewPassword { get; set; }
+
         public bool LongExpiration { get; set; }
 
         public string Token { get; set; }
@@ -82,6 +88,8 @@ namespace Dordenor.Go.Contracts.Messages
 
     public class RequestLocalPasswordResetArgs
     {
+        public string Email { get; set; }
+
         public string PlatformCodename { get; set; }
     }
 

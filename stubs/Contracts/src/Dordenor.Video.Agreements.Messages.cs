@@ -16,6 +16,10 @@ namespace Dordenor.Video.Agreements.Messages
 
     public class SetUserAgreementArgs
     {
+        public int AgreementDefinitionId { get; set; }
+
+        public bool ValueToSet { get; set; }
+
         public string UserToken { get; set; }
     }
 

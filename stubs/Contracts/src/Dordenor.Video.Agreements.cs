@@ -6,7 +6,8 @@ namespace Dordenor.Video.Agreements
 {
     public enum AgreementRule
     {
-        Mandatory
+        Mandatory,
+        Optional
     }
 
     public enum AgreementType

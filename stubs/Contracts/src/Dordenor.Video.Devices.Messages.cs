@@ -86,6 +86,7 @@ namespace Dordenor.Video.Devices.Messages
 
     public class ReplaceDeviceArgs : RegisterDeviceArgs
     {
+        public string DeviceToReplaceKey { get; set; }
     }
 
     public class ReplaceDeviceResponse : Dordenor.Common.ServiceResponse

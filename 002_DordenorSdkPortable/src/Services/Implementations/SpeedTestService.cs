@@ -48,7 +48,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             {
                 resultInfo = new SpeedTestInfo()
                 {
-                    Message = stringService.Format("errorOccurred"),
+                    Message = stringService.Format("sdk.errorOccurred"),
                     MeasuredSpeed = 0,
                     SpeedTo = 0
                 };
@@ -111,7 +111,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                             await sentryClient.CaptureAsync(new Sentry.Data.SentryEvent(ex));
                             resultInfo = new SpeedTestInfo()
                             {
-                                Message = stringService.Format("errorOccurred"),
+                                Message = stringService.Format("sdk.errorOccurred"),
                                 MeasuredSpeed = 0,
                                 SpeedTo = 0
                             };

@@ -203,6 +203,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             {
                 ConnectionType = ConnectionType,
                 DeviceKey = string.IsNullOrEmpty(DeviceId) ? deviceInfo.Id : DeviceId,
+                DeviceToReplaceKey = deviceToReplaceKey,
                 DeviceName = deviceInfo.Model,
                 GeneralDeviceType = DeviceType,
                 IsJailbreakOrRooted = deviceInfo.IsRooted,

@@ -1,7 +1,8 @@
 /*
  * Start of the app once the bootstrap has built the container: registers the DordenorGo tiles, checks the app
- * version against the backend's answer, and opens the first page of the page configuration. A forced update shows
- * only the update page; an informative one opens over the first page. Holds what the bootstrap learnt (IBootstrapData).
+ * version against the backend's answer, restores the saved session, opens the start-up pages that the user's profile
+ * asks for and then the first page of the page configuration. A forced update shows only the update page; an
+ * informative one opens over the first page. Holds what the bootstrap learnt (IBootstrapData).
  */
 using System.Threading.Tasks;
 using Autofac;
@@ -69,6 +70,8 @@ namespace DordenorGo.Sdk.XF.AppStart
                 return;
             }
 
+            await userManager.LogInAgainAsync();
+            await ShowStartupPagesAsync();
             await OpenFirstPageAsync();
 
             if (checkVersionAction == CheckVersionAction.WarningForInfo)
@@ -81,6 +84,14 @@ namespace DordenorGo.Sdk.XF.AppStart
         {
             bootstrap.ConfigureTiles(new IgoTilesProfile());
             return Task.CompletedTask;
+        }
+
+        protected virtual async Task ShowStartupPagesAsync()
+        {
+            if (userManager.IsLoggedIn && userManager.UserProfile?.ShowAgreementsPopup == true)
+            {
+                await startupPagesManager.ShowAgreementsAsync();
+            }
         }
 
         protected void LoadAccessibilityIconsConfiguration(IAccessibilityIconsConfiguration configuration)

@@ -1,4 +1,6 @@
-// Stands in for the OneSignal push SDK (v3 style): initialisation is recorded, no push service is reached and no ids become available.
+// Stands in for the OneSignal push SDK (v3 style): no push service is reached; once initialised with an app id it
+// hands out a player id and push token of its own making, and OpenNotification delivers a push as if the user had
+// opened it, to the handler set in StartInit.
 using System;
 using Com.OneSignal.Abstractions;
 
@@ -11,6 +13,10 @@ namespace Com.OneSignal
         public string AppId { get; private set; }
 
         public bool IsInitialized { get; private set; }
+
+        public string PlayerId { get; private set; }
+
+        public string PushToken { get; private set; }
 
         internal Action<OSNotificationOpenedResult> NotificationOpened { get; set; }
 
@@ -26,6 +32,18 @@ namespace Com.OneSignal
 
         public void IdsAvailable(Action<string, string> idsAvailable)
         {
+            if (this.IsInitialized && !string.IsNullOrEmpty(this.AppId))
+            {
+                this.PlayerId = this.PlayerId ?? Guid.NewGuid().ToString();
+                this.PushToken = this.PushToken ?? Guid.NewGuid().ToString("N") + Guid.NewGuid().ToString("N");
+                idsAvailable(this.PlayerId, this.PushToken);
+            }
+        }
+
+        // What a tap on a delivered push does: the opened result goes to the app's handler.
+        public void OpenNotification(OSNotification notification)
+        {
+            this.NotificationOpened?.Invoke(new OSNotificationOpenedResult { notification = notification });
         }
 
         public class Builder
