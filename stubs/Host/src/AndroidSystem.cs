@@ -1,9 +1,12 @@
 // Stands in for the Android system's part in starting the app: the backend stand-in and the settings that the app
-// takes at start (API host, crash-report DSN, push app id, CAP key), then MainApplication and MainActivity through
-// their lifecycle. The host program and the tests start the app through it.
+// takes at start (API host, crash-report DSN, push app id, CAP key), the app's files folder, then MainApplication and
+// MainActivity through their lifecycle, started by a launcher or by a link. The host program and the tests start the
+// app through it.
 using System;
+using System.IO;
 using System.Security.Cryptography;
 using Android.App;
+using Android.Content;
 using Android.Runtime;
 using Backend;
 using Jaldavel.Mobile.Droid;
@@ -29,12 +32,16 @@ namespace Host
             return backend;
         }
 
-        // Creates the application and its main activity and runs them to the resumed state, as Android does on a launch.
-        public static MainActivity Launch()
+        // Creates the application and its main activity and runs them to the resumed state, as Android does on a launch
+        // (with a link: on opening the link). The app's home is its files folder, which the app's personal folder is in.
+        public static MainActivity Launch(string link = null)
         {
+            Environment.SetEnvironmentVariable("HOME", Path.Combine(AppContext.BaseDirectory, "files"));
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments, Environment.SpecialFolderOption.DoNotVerify));
             var instrumentation = new Instrumentation();
             instrumentation.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
             var activity = new MainActivity();
+            activity.Intent = link == null ? new Intent(Intent.ActionMain) : new Intent(Intent.ActionView, Android.Net.Uri.Parse(link));
             instrumentation.CallActivityOnCreate(activity, null);
             instrumentation.CallActivityOnStart(activity);
             instrumentation.CallActivityOnResume(activity);

@@ -1,5 +1,6 @@
 // Stands in for the Android system: starts the backend stand-in unless JALDAVEL_API_HOST is set, creates the app's
-// MainApplication and MainActivity, runs them through their lifecycle and waits until the app is loaded and shows a page.
+// MainApplication and MainActivity (opening the link given with --link), runs them through their lifecycle and waits
+// until the app is loaded and shows a page.
 using System;
 using System.Linq;
 using System.Threading;
@@ -14,6 +15,8 @@ namespace Host
         {
             var index = Array.IndexOf(args, "--seconds");
             var seconds = index >= 0 && index + 1 < args.Length ? int.Parse(args[index + 1]) : 60;
+            var linkIndex = Array.IndexOf(args, "--link");
+            var link = linkIndex >= 0 && linkIndex + 1 < args.Length ? args[linkIndex + 1] : null;
             var backend = AndroidSystem.StartBackend();
             if (backend != null)
             {
@@ -22,7 +25,7 @@ namespace Host
 
             try
             {
-                AndroidSystem.Launch();
+                AndroidSystem.Launch(link);
 
                 var deadline = DateTime.UtcNow.AddSeconds(seconds);
                 while (!(Xamarin.Forms.Application.Current is DordenorSdkXfApp app && app.IsAppLoaded && FrontPage(app) != null))

@@ -100,6 +100,9 @@ namespace Android.App
 
         public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
 
+        // The intent that started the activity.
+        public Intent Intent { get; set; }
+
         public void RunOnUiThread(Action action)
         {
             action();
@@ -139,6 +142,10 @@ namespace Android.App
         {
         }
 
+        protected virtual void OnNewIntent(Intent intent)
+        {
+        }
+
         public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig)
         {
         }
@@ -154,6 +161,8 @@ namespace Android.App
         internal static void Stop(Activity a) => a.OnStop();
 
         internal static void Destroy(Activity a) => a.OnDestroy();
+
+        internal static void NewIntent(Activity a, Intent intent) => a.OnNewIntent(intent);
     }
 
     public class Instrumentation : Java.Lang.Object
@@ -183,6 +192,9 @@ namespace Android.App
         public void CallActivityOnStop(Activity activity) => Activity.Stop(activity);
 
         public void CallActivityOnDestroy(Activity activity) => Activity.Destroy(activity);
+
+        // An intent for a running single-task activity, such as a link opened while the app runs.
+        public void CallActivityOnNewIntent(Activity activity, Intent intent) => Activity.NewIntent(activity, intent);
     }
 
     public class Fragment : Java.Lang.Object

@@ -93,6 +93,7 @@ namespace Android.Content
 
     public class Intent : Java.Lang.Object
     {
+        public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionView = "android.intent.action.VIEW";
         public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
         public const string CategoryDefault = "android.intent.category.DEFAULT";
@@ -104,12 +105,21 @@ namespace Android.Content
             this.Action = action;
         }
 
+        public Intent(string action, Android.Net.Uri uri) : this(action)
+        {
+            this.Data = uri;
+        }
+
         public Intent(Context packageContext, Type type)
         {
             this.Component = type;
         }
 
         public string Action { get; }
+
+        public Android.Net.Uri Data { get; }
+
+        public string DataString => this.Data?.ToString();
 
         internal Type Component { get; }
 

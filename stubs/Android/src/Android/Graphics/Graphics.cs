@@ -77,6 +77,12 @@ namespace Android.Graphics
         public static Typeface DefaultBold { get; } = new Typeface();
     }
 
+    [System.Flags]
+    public enum PaintFlags
+    {
+        UnderlineText = 8
+    }
+
     public enum TypefaceStyle
     {
         Normal = 0,
@@ -105,6 +111,33 @@ namespace Android.Graphics.Drawables
     {
         public ColorDrawable(Color color)
         {
+        }
+    }
+
+    // A gradient of its colours along its orientation.
+    public class GradientDrawable : Drawable
+    {
+        public GradientDrawable(Orientation orientation, int[] colors)
+        {
+        }
+
+        public sealed class Orientation : Java.Lang.Object
+        {
+            public static Orientation LeftRight { get; } = new Orientation();
+
+            public static Orientation TlBr { get; } = new Orientation();
+
+            public static Orientation TopBottom { get; } = new Orientation();
+
+            public static Orientation TrBl { get; } = new Orientation();
+
+            public static Orientation RightLeft { get; } = new Orientation();
+
+            public static Orientation BrTl { get; } = new Orientation();
+
+            public static Orientation BottomTop { get; } = new Orientation();
+
+            public static Orientation BlTr { get; } = new Orientation();
         }
     }
 }

@@ -112,7 +112,7 @@ namespace Android.Views
         public void GetWindowVisibleDisplayFrame(Rect outRect)
         {
             var metrics = Resources.System.DisplayMetrics;
-            outRect.Set(0, (int)(24 * metrics.Density), metrics.WidthPixels, metrics.HeightPixels);
+            outRect.Set(0, (int)(24 * metrics.Density), metrics.WidthPixels, metrics.HeightPixels - Android.Views.InputMethods.InputMethodManager.KeyboardHeight);
         }
 
         public void GetLocationOnScreen(int[] location)
@@ -457,15 +457,39 @@ namespace Android.Views.InputMethods
         None = 0
     }
 
+    [Flags]
+    public enum ShowFlags
+    {
+        Implicit = 1,
+        Forced = 2
+    }
+
+    // The soft keyboard: while it is shown it takes the lower part of the window, which lays out again as it comes
+    // and goes.
     public class InputMethodManager : Java.Lang.Object
     {
+        static View window;
+
         public bool IsAcceptingText { get; private set; }
 
-        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
+        internal static int KeyboardHeight { get; private set; }
+
+        // The keyboard comes up for a view of the window, as on a tap in a text field.
+        public bool ShowSoftInput(View view, ShowFlags flags)
+        {
+            window = view.RootView;
+            return this.Set(true, Android.Content.Res.Resources.System.DisplayMetrics.HeightPixels * 2 / 5);
+        }
+
+        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => this.Set(false, 0);
+
+        bool Set(bool shown, int height)
         {
             var wasShown = this.IsAcceptingText;
-            this.IsAcceptingText = false;
-            return wasShown;
+            this.IsAcceptingText = shown;
+            KeyboardHeight = height;
+            window?.ViewTreeObserver.OnGlobalLayout(window);
+            return wasShown != shown;
         }
     }
 }

@@ -63,6 +63,8 @@ namespace Android.Widget
 
         public InputTypes InputType { get; set; }
 
+        public Android.Graphics.PaintFlags PaintFlags { get; set; }
+
         public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
 
         public ColorStateList HintTextColors { get; private set; } = ColorStateList.ValueOf(Android.Graphics.Color.Argb(0x61, 0, 0, 0));

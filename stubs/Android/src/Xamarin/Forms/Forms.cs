@@ -1,5 +1,6 @@
 // Stand-in for Xamarin.Forms.Platform.Android (Forms class): Init puts headless platform services in place so that
-// Xamarin.Forms core runs without a device; nothing is drawn.
+// Xamarin.Forms core runs without a device, and registers the renderers and effects that the loaded assemblies export;
+// nothing is drawn.
 using System;
 using System.IO;
 using System.Linq;
@@ -43,6 +44,7 @@ namespace Xamarin.Forms
             Device.PlatformServices = new HeadlessPlatformServices();
             Device.Info = new HeadlessDeviceInfo();
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             IsInitialized = true;
         }
 

@@ -1,8 +1,10 @@
 // Stand-in for Xamarin.Forms.Platform.Android (FormsAppCompatActivity): loads the Application headless, drives its
-// start, sleep and resume, sends appearing to the page in front and reports it on the console.
+// start, sleep and resume, hands a VIEW intent's link to it, gives the pages shown (main page and modals) and their
+// views their renderers in the window, sends appearing to the page in front and reports it on the console.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Android.Content;
 using Android.OS;
 
 namespace Xamarin.Forms.Platform.Android
@@ -11,6 +13,7 @@ namespace Xamarin.Forms.Platform.Android
     {
         readonly HashSet<Page> watched = new HashSet<Page>();
         readonly List<Page> shown = new List<Page>();
+        readonly List<Page> rendered = new List<Page>();
         Application application;
         Page root;
         Page leaf;
@@ -38,6 +41,13 @@ namespace Xamarin.Forms.Platform.Android
             application.ModalPopped += (s, e) => this.ShowFront();
             application.SendStart();
             this.ShowFront();
+            this.CheckForAppLink(this.Intent);
+        }
+
+        protected override void OnNewIntent(Intent intent)
+        {
+            base.OnNewIntent(intent);
+            this.CheckForAppLink(intent);
         }
 
         protected override void OnPause()
@@ -60,8 +70,17 @@ namespace Xamarin.Forms.Platform.Android
             }
         }
 
+        void CheckForAppLink(Intent intent)
+        {
+            if (intent?.Action == Intent.ActionView && !string.IsNullOrWhiteSpace(intent.DataString))
+            {
+                this.application?.SendOnAppLinkRequestReceived(new Uri(intent.DataString));
+            }
+        }
+
         void ShowFront()
         {
+            this.Render();
             var newRoot = this.application.NavigationProxy.ModalStack.LastOrDefault() ?? this.application.MainPage;
             var newLeaf = newRoot;
             while (newLeaf != null)
@@ -90,6 +109,23 @@ namespace Xamarin.Forms.Platform.Android
             {
                 this.shown.Add(newLeaf);
                 Console.WriteLine("Page shown: " + newLeaf.GetType().Name);
+            }
+        }
+
+        // The main page and the modals have their renderers in the window.
+        void Render()
+        {
+            var roots = new[] { this.application.MainPage }.Concat(this.application.NavigationProxy.ModalStack).Where(p => p != null).ToList();
+            foreach (var page in this.rendered.Except(roots).ToList())
+            {
+                this.rendered.Remove(page);
+                Platform.DisposeRenderer(page);
+            }
+
+            foreach (var page in roots.Except(this.rendered).ToList())
+            {
+                this.rendered.Add(page);
+                Platform.AddRenderer(page, (global::Android.Views.ViewGroup)this.Window.DecorView);
             }
         }
 

@@ -1,8 +1,11 @@
-// Stand-in for Xamarin.Forms.Platform.Android: renderers, Platform and extensions. A renderer is a plain Android
-// view group that follows its element; no native drawing happens.
+// Stand-in for Xamarin.Forms.Platform.Android: renderers, effects, Platform and extensions. A renderer is a plain
+// Android view group that follows its element, with the renderers of the element's children inside it; no native
+// drawing happens.
 using System;
 using System.ComponentModel;
+using System.Linq;
 using Android.Content;
+using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using AButton = Android.Widget.Button;
 using AColor = Android.Graphics.Color;
@@ -10,6 +13,13 @@ using AProgressBar = Android.Widget.ProgressBar;
 using AView = Android.Views.View;
 using AViewGroup = Android.Views.ViewGroup;
 using SeekBar = Android.Widget.SeekBar;
+using TextView = Android.Widget.TextView;
+
+[assembly: ExportRenderer(typeof(Button), typeof(Xamarin.Forms.Platform.Android.ButtonRenderer))]
+[assembly: ExportRenderer(typeof(Label), typeof(Xamarin.Forms.Platform.Android.LabelRenderer))]
+[assembly: ExportRenderer(typeof(ProgressBar), typeof(Xamarin.Forms.Platform.Android.ProgressBarRenderer))]
+[assembly: ExportRenderer(typeof(Slider), typeof(Xamarin.Forms.Platform.Android.SliderRenderer))]
+[assembly: ExportRenderer(typeof(NavigationPage), typeof(Xamarin.Forms.Platform.Android.AppCompat.NavigationPageRenderer))]
 
 namespace Xamarin.Forms.Platform.Android
 {
@@ -46,7 +56,11 @@ namespace Xamarin.Forms.Platform.Android
         }
     }
 
-    public abstract class VisualElementRenderer<TElement> : FormsViewGroup, IVisualElementRenderer where TElement : VisualElement
+    public abstract class PlatformEffect : PlatformEffect<AViewGroup, AView>
+    {
+    }
+
+    public abstract class VisualElementRenderer<TElement> : FormsViewGroup, IVisualElementRenderer, IEffectControlProvider where TElement : VisualElement
     {
         protected VisualElementRenderer(Context context) : base(context)
         {
@@ -71,15 +85,49 @@ namespace Xamarin.Forms.Platform.Android
             if (oldElement != null)
             {
                 oldElement.PropertyChanged -= this.OnElementPropertyChanged;
+                oldElement.ChildAdded -= this.OnChildAdded;
+                oldElement.ChildRemoved -= this.OnChildRemoved;
+                this.DisposeChildren(oldElement);
             }
 
             this.Element = (TElement)element;
             if (this.Element != null)
             {
                 this.Element.PropertyChanged += this.OnElementPropertyChanged;
+                this.Element.ChildAdded += this.OnChildAdded;
+                this.Element.ChildRemoved += this.OnChildRemoved;
             }
 
             this.OnElementChanged(new ElementChangedEventArgs<TElement>(oldElement, this.Element));
+            EffectUtilities.RegisterEffectControlProvider(this, oldElement, this.Element);
+            foreach (var child in ((IElementController)element)?.LogicalChildren ?? Enumerable.Empty<Element>())
+            {
+                Platform.AddRenderer(child as VisualElement, this);
+            }
+        }
+
+        void IEffectControlProvider.RegisterEffect(Effect effect)
+        {
+            if (effect is PlatformEffect platformEffect)
+            {
+                platformEffect.SetContainer(this);
+                platformEffect.SetControl(this.EffectControl);
+            }
+        }
+
+        internal virtual AView EffectControl => this;
+
+        // The element's children get their renderers inside this one as they come and go, as the platform's packager does.
+        void OnChildAdded(object sender, ElementEventArgs e) => Platform.AddRenderer(e.Element as VisualElement, this);
+
+        void OnChildRemoved(object sender, ElementEventArgs e) => Platform.DisposeRenderer(e.Element as VisualElement);
+
+        void DisposeChildren(VisualElement element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                Platform.DisposeRenderer(child as VisualElement);
+            }
         }
 
         public void UpdateLayout()
@@ -101,6 +149,9 @@ namespace Xamarin.Forms.Platform.Android
             if (disposing && this.Element != null)
             {
                 this.Element.PropertyChanged -= this.OnElementPropertyChanged;
+                this.Element.ChildAdded -= this.OnChildAdded;
+                this.Element.ChildRemoved -= this.OnChildRemoved;
+                this.DisposeChildren(this.Element);
             }
 
             base.Dispose(disposing);
@@ -119,6 +170,8 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public TNativeView Control { get; private set; }
+
+        internal override AView EffectControl => this.Control;
 
         protected virtual TNativeView CreateNativeControl() => default(TNativeView);
 
@@ -150,6 +203,36 @@ namespace Xamarin.Forms.Platform.Android
             if (e.NewElement != null && this.Control == null)
             {
                 this.SetNativeControl(new AButton(this.Context));
+            }
+        }
+    }
+
+    public class LabelRenderer : ViewRenderer<Label, TextView>
+    {
+        public LabelRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<Label> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                if (this.Control == null)
+                {
+                    this.SetNativeControl(new TextView(this.Context));
+                }
+
+                this.Control.Text = e.NewElement.Text;
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (e.PropertyName == Label.TextProperty.PropertyName)
+            {
+                this.Control.Text = this.Element.Text;
             }
         }
     }
@@ -214,11 +297,36 @@ namespace Xamarin.Forms.Platform.Android
         public static void SetRenderer(VisualElement bindable, IVisualElementRenderer value) => bindable.SetValue(RendererProperty, value);
 
         [Obsolete("Use CreateRendererWithContext.")]
-        public static IVisualElementRenderer CreateRenderer(VisualElement element)
+        public static IVisualElementRenderer CreateRenderer(VisualElement element) => CreateRendererWithContext(element, Forms.Context);
+
+        public static IVisualElementRenderer CreateRendererWithContext(VisualElement element, Context context)
         {
-            var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, Forms.Context) ?? new DefaultRenderer(Forms.Context);
+            var renderer = Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(element, context) ?? new DefaultRenderer(context);
             renderer.SetElement(element);
             return renderer;
+        }
+
+        // Gives the element its renderer, in the parent view, unless it has one.
+        internal static void AddRenderer(VisualElement element, AViewGroup parent)
+        {
+            if (element != null && GetRenderer(element) == null)
+            {
+                var renderer = CreateRendererWithContext(element, parent.Context);
+                SetRenderer(element, renderer);
+                parent.AddView(renderer.View);
+            }
+        }
+
+        // Takes the element's renderer out of its parent view and disposes it, with those of the element's children.
+        internal static void DisposeRenderer(VisualElement element)
+        {
+            var renderer = element == null ? null : GetRenderer(element);
+            if (renderer != null)
+            {
+                SetRenderer(element, null);
+                renderer.View.RemoveFromParent();
+                renderer.Dispose();
+            }
         }
 
         sealed class DefaultRenderer : VisualElementRenderer<VisualElement>
@@ -260,6 +368,15 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
     {
         public NavigationPageRenderer(Context context) : base(context)
         {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<NavigationPage> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null && this.ChildCount == 0)
+            {
+                this.AddView(new global::Android.Support.V7.Widget.Toolbar(this.Context));
+            }
         }
     }
 }
