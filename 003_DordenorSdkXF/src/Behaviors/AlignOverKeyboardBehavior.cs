@@ -29,9 +29,6 @@ namespace Dordenor.Sdk.XF.Behaviors
         }
 
         private readonly Lazy<IKeyboardService> keyboardService = new Lazy<IKeyboardService>(() =>
-        {
-            using (var scope = AppContainer.Container.BeginLifetimeScope())
-                return scope.Resolve<IKeyboardService>();
-        });
+            AppContainer.Container.Resolve<IKeyboardService>());
     }
 }

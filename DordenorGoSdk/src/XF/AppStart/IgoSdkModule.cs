@@ -1,6 +1,7 @@
 /*
  * Startup module of the DordenorGo layer: its bootstrap manager, start actions, page configuration (the Collection
- * page first, for guests and users alike), start-up pages and metadata service. Its profiles and pages are found by name.
+ * page first, for guests and users alike), start-up pages, metadata service and deep link navigation. Its profiles and
+ * pages are found by name.
  */
 using System;
 using System.Collections.Generic;
@@ -51,6 +52,10 @@ namespace DordenorGo.Sdk.XF.AppStart
 
             builder.RegisterType<FormsPagesConfigurationManager>()
                 .AsSelf()
+                .InstancePerLifetimeScope();
+
+            builder.RegisterType<DeepLinkNavigationService>()
+                .As<IDeepLinkNavigationService>()
                 .InstancePerLifetimeScope();
 
             var pagesConfig = new PagesConfig("Collection", new Dictionary<string, (Type PageType, object Parameter)>
