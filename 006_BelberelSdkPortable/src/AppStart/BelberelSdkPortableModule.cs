@@ -1,9 +1,11 @@
+using System;
 using Autofac;
 using Dordenor.Sdk.Portable.AppStart;
 using Dordenor.Sdk.Portable.Data;
 using Dordenor.Sdk.Portable.Definitions;
 using Belberel.Sdk.Abstractions.Services;
 using Belberel.Sdk.Portable.Data;
+using Belberel.Sdk.Portable.Extensions;
 using Belberel.Sdk.Portable.PlayerStatesConfigurations;
 using Belberel.Sdk.Portable.Services;
 using Belberel.Sdk.Portable.Services.Implementations;
@@ -81,6 +83,22 @@ namespace Belberel.Sdk.Portable.AppStart
 					builder.RegisterType<BannersService>()
 		                .As<IBannersService>()
 		                .InstancePerLifetimeScope();
+	                    
+					builder.RegisterType<BannerLayoutTemplateMapper>()
+		                .As<IBannerLayoutTemplateMapper>();
+
+					foreach (BannerDataServiceType type in Enum.GetValues(typeof(BannerDataServiceType)))
+					{
+						builder.RegisterType<BannerDataService>()
+							.Keyed<IBannerDataService>(type);
+					}
+
+					foreach (var layout in IndexExtensions.GetFieldValues<string>(typeof(BelberelConstants.Banners.Layout)))
+					{
+						builder.RegisterType<BannerLayoutSizeWithRatio>()
+							.WithParameter(TypedParameter.From(new BannerLayoutData(16 / 9d)))
+							.Keyed<IBannerLayoutSizeService>(layout);
+					}
 	                    
 					builder.RegisterType<BlockedAuditionOnPlayerManager>()
 		                .As<IBlockedAuditionOnPlayerManager>()

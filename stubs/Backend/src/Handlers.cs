@@ -67,6 +67,9 @@ namespace Backend
                 ["Agreement/SetUserAgreement"] = a => this.SetAgreements(a, new JArray(a)),
                 ["Agreement/SetUserAgreements"] = a => this.SetAgreements(a, (JArray)a["UserAgreementsToSet"] ?? new JArray()),
                 ["Player/AcquireContent"] = this.AcquireContent,
+                ["QueryHistory/GetUserHistory"] = a => { var (items, pagination) = Page(this.User(a).Queries, a); return new JObject { ["Queries"] = new JArray(items), ["Pagination"] = pagination }; },
+                ["QueryHistory/ClearUserHistory"] = a => { this.User(a).Queries.Clear(); return new JObject(); },
+                ["DordenorGoBanners/GetBanners"] = this.GetBanners,
             };
         }
 
@@ -132,7 +135,7 @@ namespace Backend
 
         private static bool Has(JObject tile, string list, string codename) => tile[list].Any(c => (string)c["Codename"] == codename);
 
-        private static (List<JObject> Items, JObject Pagination) Page(IEnumerable<JObject> source, JObject a)
+        private static (List<T> Items, JObject Pagination) Page<T>(IEnumerable<T> source, JObject a)
         {
             var all = source.ToList();
             int limit = I(a, "Limit") ?? I(a, "Take") ?? Math.Max(all.Count, 1);
@@ -228,7 +231,14 @@ namespace Backend
         private JObject Search(JObject a)
         {
             var query = (S(a, "Query") ?? "").Trim();
-            var collection = (string)Get(a, "QueryFilters")?["collections"];
+            var collection = (string)(Get(a, "QueryFilters") as JObject)?["collections"];
+            var user = this.User(a, false);
+            if (user != null && query.Length > 0)
+            {
+                user.Queries.Remove(query);
+                user.Queries.Insert(0, query);
+            }
+
             var found = query.Length == 0 ? new List<JObject>() : this.store.AllTiles
                 .Where(t => t["Title"].ToString().IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0 || (t["Description"]?.ToString() ?? "").IndexOf(query, StringComparison.OrdinalIgnoreCase) >= 0)
                 .Where(t => collection == null || Has(t, "Collections", collection))
@@ -245,7 +255,7 @@ namespace Backend
             var collection = S(a, "CollectionCodename");
             var codenames = L(a, "OrChannelCodenames");
             var channels = this.store.Channels.Where(c => (collection == null || Has(c, "Collections", collection)) && (!codenames.Any() || codenames.Contains((string)c["Codename"])));
-            return B(a, "SortDesc") ? channels.OrderByDescending(c => (int)c["Number"]) : channels.OrderBy(c => (int)c["Number"]);
+            return B(a, "SortDesc") ? channels.OrderByDescending(c => (int)c["OrderNumber"]) : channels.OrderBy(c => (int)c["OrderNumber"]);
         }
 
         private JObject FilterProgrammes(JObject a)
@@ -479,6 +489,20 @@ namespace Backend
             }
 
             return new JObject();
+        }
+
+        private JObject GetBanners(JObject a)
+        {
+            var slot = this.store.Catalog["Banners"][S(a, "SlotCodename") ?? ""];
+            var now = DateTimeOffset.Now;
+            var banners = (slot?["Banners"] ?? new JArray()).Select(b =>
+            {
+                var banner = (JObject)b.DeepClone();
+                var channel = (string)banner["ChannelCodename"];
+                banner["TileId"] = channel == null ? banner["TileId"] : this.store.Programmes.FirstOrDefault(p => (string)p["ChannelCodename"] == channel && (DateTimeOffset)p["Start"] <= now && (DateTimeOffset)p["Stop"] > now)?["Id"];
+                return banner;
+            });
+            return new JObject { ["Slot"] = slot == null ? null : new JObject { ["Codename"] = S(a, "SlotCodename"), ["Template"] = slot["Template"] }, ["Banners"] = new JArray(banners) };
         }
 
         private JObject AcquireContent(JObject a)

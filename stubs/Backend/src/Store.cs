@@ -23,7 +23,7 @@ namespace Backend
             {
                 var logo = $"{baseUrl}images/chn/{c["Codename"]}.png";
                 var tile = this.Tile("chn", c, logo, "logo");
-                tile["Number"] = c["Number"];
+                tile["OrderNumber"] = c["Number"];
                 tile["LogoUrl"] = tile["ChannelIcon"] = logo;
                 tile["HasPlayableStream"] = tile["IsPublished"] = tile["IsTimeshiftEnabled"] = tile["IsCatchupEnabled"] = true;
                 tile["HideInEpg"] = false;
@@ -188,6 +188,8 @@ namespace Backend
         public Dictionary<int, bool> Agreements { get; } = new Dictionary<int, bool>();
 
         public HashSet<int> ReadMessages { get; } = new HashSet<int>();
+
+        public List<string> Queries { get; } = new List<string>();
 
         public List<JObject> Playlist(string codename) => this.Playlists.TryGetValue(codename ?? "", out var list) ? list : this.Playlists[codename ?? ""] = new List<JObject>();
     }

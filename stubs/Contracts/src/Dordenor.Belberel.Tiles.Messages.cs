@@ -22,6 +22,7 @@ namespace Dordenor.Belberel.Tiles.Messages
 
     public class GetRecommendationTilesResponse : Dordenor.Common.ServiceResponse
     {
+        public List<string> TilesIds { get; set; }
     }
 
     public class GetUserHistoryArgs
@@ -37,6 +38,7 @@ namespace Dordenor.Belberel.Tiles.Messages
 
     public class GetUserHistoryResponse : Dordenor.Common.ServiceResponse
     {
+        public List<string> Queries { get; set; }
     }
 
     public class SearchArgs

@@ -13,6 +13,12 @@ namespace Dordenor.Belberel.Vod.Tiles.Contracts
 
         public int? DurationSeconds { get; set; }
 
+        public DateTimeOffset PublishDate { get; set; }
+
+        public int? Year { get; set; }
+
+        public List<TileCategory> Categories { get; set; }
+
         public int? AgeRating { get; set; }
 
         public bool IsAdultContent { get; set; }

@@ -116,6 +116,14 @@ namespace Dordenor.Go.Contracts.Messages
     public class DordenorGoBannerResult
     {
         public string TileId { get; set; }
+
+        public string Title { get; set; }
+
+        public string Text { get; set; }
+
+        public string ImageUrl { get; set; }
+
+        public string LinkUrl { get; set; }
     }
 
     public class DordenorGoGetBannersResponse : Dordenor.Common.ServiceResponse
