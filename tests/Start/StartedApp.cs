@@ -1,9 +1,11 @@
 /*
  * The one start of the app that the tests share: the backend stand-in and the app started as the host program
- * starts it (stubs/Host AndroidSystem), waited for until it reports loaded. Tests that use it join the AppStart
- * collection, so they run one at a time, and leave the app as they found it.
+ * starts it (stubs/Host AndroidSystem) on a fresh install (no files folder left from an earlier run), waited for until
+ * it reports loaded. Tests that use it join the AppStart collection, so they run one at a time, and leave the app as
+ * they found it.
  */
 using System;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
@@ -47,6 +49,12 @@ namespace Jaldavel.Tests.Start
 
         private static async Task<StartedApp> StartAsync()
         {
+            var files = Path.Combine(AppContext.BaseDirectory, "files");
+            if (Directory.Exists(files))
+            {
+                Directory.Delete(files, true);
+            }
+
             var backend = AndroidSystem.StartBackend();
             var activity = AndroidSystem.Launch();
             for (var i = 0; i < 300 && !((DordenorSdkXfApp)Xamarin.Forms.Application.Current).IsAppLoaded; i++)
