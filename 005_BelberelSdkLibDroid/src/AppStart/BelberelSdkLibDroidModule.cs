@@ -8,6 +8,8 @@ using Belberel.Sdk.Lib.Droid.Infrastructure;
 using Belberel.Sdk.Lib.Droid.PlayerStatesConfigurations;
 using Belberel.Sdk.Lib.Droid.Services;
 using Belberel.Sdk.Lib.Droid.Services.Implementations;
+using Dordenor.Player.Plugins.Abstractions.Services;
+using Dordenor.Player.Plugins.Trackers;
 using Dordenor.Sdk.Portable.AppStart;
 
 namespace Belberel.Sdk.Lib.Droid.AppStart
@@ -31,6 +33,8 @@ namespace Belberel.Sdk.Lib.Droid.AppStart
             builder.RegisterType<DroidPlayerLogic>().As<IPlayerLogic>().InstancePerLifetimeScope();
             builder.RegisterType<ExoPlayerViewProvider>().As<IExoPlayerViewProvider>().InstancePerLifetimeScope();
             builder.RegisterType<PlayerMeasurementsCalculator>().As<IPlayerMeasurementsCalculator>().InstancePerLifetimeScope();
+            builder.RegisterType<NuragoTrackingService>().Keyed<ITrackingService>(TrackerType.Nurago).InstancePerLifetimeScope();
+            builder.RegisterType<YouboraTrackingService>().Keyed<ITrackingService>(TrackerType.Youbora).InstancePerLifetimeScope();
 
             builder.RegisterType<PlayerFloatingStateConfiguration>().Keyed<IPlayerStateConfiguration>("Floating").InstancePerLifetimeScope();
             builder.RegisterType<PlayerFloatingHiddenLeftStateConfiguration>().Keyed<IPlayerStateConfiguration>("FloatingHiddenLeft").InstancePerLifetimeScope();

@@ -1,6 +1,8 @@
 // Backend stand-in: a loopback HTTP server answering {host}v1/{Service}/{Method} from the shipped data set.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -14,17 +16,31 @@ namespace Backend
     {
         private readonly HttpListener listener = new HttpListener();
         private readonly Handlers handlers;
+        private readonly Store store;
 
         private BackendServer(int port, string dataDir)
         {
             this.BaseUrl = $"http://127.0.0.1:{port}/";
-            this.handlers = new Handlers(new Store(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"), this.BaseUrl));
+            this.store = new Store(dataDir ?? Path.Combine(AppContext.BaseDirectory, "data"), this.BaseUrl);
+            this.handlers = new Handlers(this.store);
             this.listener.Prefixes.Add(this.BaseUrl);
             this.listener.Start();
             Task.Run(this.LoopAsync);
         }
 
         public string BaseUrl { get; }
+
+        // The crash-report events received so far.
+        public IReadOnlyList<JObject> CrashReports
+        {
+            get
+            {
+                lock (this.store)
+                {
+                    return this.store.CrashReports.ToList();
+                }
+            }
+        }
 
         public static BackendServer Start(int port = 0, string dataDir = null)
         {
@@ -79,12 +95,13 @@ namespace Backend
             {
                 var path = context.Request.Url.AbsolutePath.Trim('/').Split('/');
                 var args = ReadArgs(context.Request);
-                string key = path.Length >= 3 ? path[path.Length - 2] + "/" + path[path.Length - 1] : path[path.Length - 1];
+                string key = path.Length == 3 && path[0] == "api" && path[2] == "store" ? "api/store"
+                    : path.Length >= 3 ? path[path.Length - 2] + "/" + path[path.Length - 1] : path[path.Length - 1];
                 payload = this.handlers.Handle(key, args);
                 if (payload == null)
                 {
+                    // no such endpoint: 404 with an empty body, as a web server answers it
                     status = 404;
-                    payload = Handlers.Error(404, "not_found", $"No endpoint {context.Request.Url.AbsolutePath}");
                 }
             }
             catch (ApiException ex)
@@ -99,7 +116,7 @@ namespace Backend
 
             try
             {
-                var bytes = Encoding.UTF8.GetBytes(payload.ToString(Formatting.None));
+                var bytes = payload == null ? Array.Empty<byte>() : Encoding.UTF8.GetBytes(payload.ToString(Formatting.None));
                 context.Response.StatusCode = status;
                 context.Response.ContentType = "application/json; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;

@@ -67,6 +67,7 @@ namespace Backend
                 ["Agreement/SetUserAgreement"] = a => this.SetAgreements(a, new JArray(a)),
                 ["Agreement/SetUserAgreements"] = a => this.SetAgreements(a, (JArray)a["UserAgreementsToSet"] ?? new JArray()),
                 ["Player/AcquireContent"] = this.AcquireContent,
+                ["api/store"] = a => { this.store.CrashReports.Add(a); return new JObject { ["id"] = a["event_id"] }; },
             };
         }
 

@@ -112,6 +112,9 @@ namespace Backend
 
         public ConcurrentDictionary<string, int> Tokens { get; } = new ConcurrentDictionary<string, int>();
 
+        // Crash-report events as they came to api/<project>/store/.
+        public List<JObject> CrashReports { get; } = new List<JObject>();
+
         public IEnumerable<JObject> AllTiles => this.TilesById.Values;
 
         public JObject FindTile(JToken identifier)

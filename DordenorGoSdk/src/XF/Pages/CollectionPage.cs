@@ -1,11 +1,13 @@
 /*
  * Lists the VOD assets of the backend as tiles in the layout its parameter names; loading starts when the page is built.
+ * Its screen view goes to analytics under its page type.
  */
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using Autofac;
 using Dordenor.Sdk.Abstractions.Models;
 using Dordenor.Sdk.Portable.Infrastructure;
+using Dordenor.Sdk.XF.Pages;
 using Dordenor.Sdk.XF.Tiles;
 using Belberel.Sdk.Abstractions.Services;
 using DordenorGo.Sdk.Abstractions.Models;
@@ -13,7 +15,7 @@ using Xamarin.Forms;
 
 namespace DordenorGo.Sdk.XF.Pages
 {
-    public class CollectionPage : ContentPage
+    public class CollectionPage : BaseContentPage
     {
         private const int PageSize = 50;
         private readonly VodsPageParameters parameters;
@@ -22,6 +24,7 @@ namespace DordenorGo.Sdk.XF.Pages
         {
             this.parameters = parameters;
             Title = parameters.PageType;
+            AnaliticsPageName = parameters.PageType;
             Content = new ListView
             {
                 HasUnevenRows = true,

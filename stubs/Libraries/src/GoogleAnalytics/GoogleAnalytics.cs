@@ -1,4 +1,7 @@
-// Stands in for Plugin.GoogleAnalytics: keeps the configuration and counts what would be sent; nothing leaves the machine.
+// Stands in for Plugin.GoogleAnalytics: keeps the configuration and the screen views, and counts what would be sent;
+// nothing leaves the machine.
+using System.Collections.Generic;
+
 namespace Plugin.GoogleAnalytics
 {
     public class GoogleAnalytics
@@ -31,9 +34,12 @@ namespace Plugin.GoogleAnalytics
 
         public int SentHits { get; private set; }
 
+        public List<string> SentViews { get; } = new List<string>();
+
         public void SendView(string screenName)
         {
             this.SentHits++;
+            this.SentViews.Add(screenName);
         }
 
         public void SendEvent(string category, string action, string label = null, long value = 0)
