@@ -71,6 +71,7 @@ namespace Backend
                 ["QueryHistory/GetUserHistory"] = a => { var (items, pagination) = Page(this.User(a).Queries, a); return new JObject { ["Queries"] = new JArray(items), ["Pagination"] = pagination }; },
                 ["QueryHistory/ClearUserHistory"] = a => { this.User(a).Queries.Clear(); return new JObject(); },
                 ["DordenorGoBanners/GetBanners"] = this.GetBanners,
+                ["api/store"] = a => { this.store.CrashReports.Add(a); return new JObject { ["id"] = a["event_id"] }; },
             };
             this.AddPvrEndpoints();
         }
