@@ -1,5 +1,6 @@
 /*
  * Lists the VOD assets of the backend as tiles in the layout its parameter names; loading starts when the page is built.
+ * A tapped tile opens its asset page.
  */
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
@@ -7,6 +8,8 @@ using Autofac;
 using Dordenor.Sdk.Abstractions.Models;
 using Dordenor.Sdk.Portable.Infrastructure;
 using Dordenor.Sdk.XF.Tiles;
+using Dordenor.Sdk.XF.Services;
+using Belberel.Sdk.Abstractions.Models;
 using Belberel.Sdk.Abstractions.Services;
 using DordenorGo.Sdk.Abstractions.Models;
 using Xamarin.Forms;
@@ -22,18 +25,34 @@ namespace DordenorGo.Sdk.XF.Pages
         {
             this.parameters = parameters;
             Title = parameters.PageType;
-            Content = new ListView
+            var list = new ListView
             {
                 HasUnevenRows = true,
                 ItemsSource = Tiles,
                 ItemTemplate = new TileDataTemplateSelector()
             };
+            list.ItemTapped += async (sender, e) => await OpenAssetAsync(e.Item as IPlayAssetModel);
+            Content = list;
             Loading = LoadTilesAsync();
         }
 
         public ObservableCollection<IBaseTileModel> Tiles { get; } = new ObservableCollection<IBaseTileModel>();
 
         public Task Loading { get; }
+
+        // Opens the asset page of a tapped tile, which plays it.
+        private async Task OpenAssetAsync(IPlayAssetModel tile)
+        {
+            if (tile == null)
+            {
+                return;
+            }
+
+            using (var scope = AppContainer.Container.BeginLifetimeScope())
+            {
+                await scope.Resolve<INavigationService>().NavigationPages.NavigateToAsync(scope.Resolve<PlayerConfig>().AssetPageKey, tile);
+            }
+        }
 
         private async Task LoadTilesAsync()
         {
