@@ -684,7 +684,8 @@ namespace Belberel.Sdk.Lib.Droid.Infrastructure
         }
 
         /// <summary>
-        /// Maps the SDK's DRM type to ExoPlayer's scheme UUID; any other type throws.
+        /// Maps the SDK's DRM type to ExoPlayer's scheme UUID (IcrossDrmV2, this platform's description, delivers
+        /// Widevine licences); any other type throws.
         /// </summary>
         private Java.Util.UUID GetDrmSchemeUuid(DrmSystemType type)
         {
@@ -693,6 +694,7 @@ namespace Belberel.Sdk.Lib.Droid.Infrastructure
                 case DrmSystemType.PlayReady:
                     return C.PlayreadyUuid;
                 case DrmSystemType.Widevine:
+                case DrmSystemType.IcrossDrmV2:
                     return C.WidevineUuid;
                 default:
                     throw new Java.Lang.IllegalStateException("Unsupported type: " + type);

@@ -74,14 +74,16 @@ namespace Backend
         private void Serve(HttpListenerContext context)
         {
             int status = 200;
-            JObject payload;
+            JObject payload = null;
+            string manifest = null;
             try
             {
                 var path = context.Request.Url.AbsolutePath.Trim('/').Split('/');
+                manifest = path.Length == 2 && path[0] == "media" ? this.handlers.Manifest(path[1]) : null;
                 var args = ReadArgs(context.Request);
                 string key = path.Length >= 3 ? path[path.Length - 2] + "/" + path[path.Length - 1] : path[path.Length - 1];
-                payload = this.handlers.Handle(key, args);
-                if (payload == null)
+                payload = manifest != null ? null : this.handlers.Handle(key, args);
+                if (payload == null && manifest == null)
                 {
                     status = 404;
                     payload = Handlers.Error(404, "not_found", $"No endpoint {context.Request.Url.AbsolutePath}");
@@ -99,9 +101,9 @@ namespace Backend
 
             try
             {
-                var bytes = Encoding.UTF8.GetBytes(payload.ToString(Formatting.None));
+                var bytes = Encoding.UTF8.GetBytes(manifest ?? payload.ToString(Formatting.None));
                 context.Response.StatusCode = status;
-                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentType = manifest != null ? "application/dash+xml" : "application/json; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();

@@ -67,6 +67,7 @@ namespace Backend
                 ["Agreement/SetUserAgreement"] = a => this.SetAgreements(a, new JArray(a)),
                 ["Agreement/SetUserAgreements"] = a => this.SetAgreements(a, (JArray)a["UserAgreementsToSet"] ?? new JArray()),
                 ["Player/AcquireContent"] = this.AcquireContent,
+                ["Cap/Ping"] = this.Ping,
             };
         }
 
@@ -483,19 +484,117 @@ namespace Backend
 
         private JObject AcquireContent(JObject a)
         {
-            var tile = this.store.FindTile(Get(a, "ContentEntityId") ?? new JObject { ["Codename"] = S(a, "ContentCodename") ?? S(a, "Codename") });
+            var tile = this.store.FindTile(Get(a, "Id") ?? Get(a, "ContentEntityId") ?? new JObject { ["Codename"] = S(a, "ContentCodename") ?? S(a, "Codename") });
             if (tile == null)
             {
                 return Error(404, "content_not_found", "No such content.");
             }
 
-            var owned = this.Rights(this.User(a, false)).Select(r => (string)r["ProductCodename"]).ToList();
+            var user = this.User(a, false);
+            var owned = this.Rights(user).Select(r => (string)r["ProductCodename"]).ToList();
             if (tile["ProductCodenames"].Any() && !tile["ProductCodenames"].Any(p => owned.Contains((string)p)))
             {
                 return Error(9505, "content_not_purchased", "This content has not been purchased.");
             }
 
-            return Error(9506, "no_stream", "Streams are not available from this backend stand-in.");
+            // The main media file is the title's DASH manifest; a CAP session follows its playback, and the signature
+            // covers both with the secret key that the app shares.
+            var url = $"{this.store.BaseUrl}media/{tile["Codename"]}.mpd";
+            var session = Guid.NewGuid().ToString("N");
+            var cap = new JObject
+            {
+                ["CAPPublicUrl"] = $"{this.store.BaseUrl}v1/Cap/Ping", ["CAPIntervalSeconds"] = 60, ["CAPRetryCount"] = 3, ["CAPRetrySeconds"] = 2,
+                ["CAPConnectionTimeoutSeconds"] = 10, ["SessionId"] = session,
+            };
+            this.store.CapSessions[session] = new JObject { ["User"] = user?.User["UserId"], ["Tile"] = tile, ["Counter"] = 0 };
+            var signed = string.Concat(url, cap["CAPPublicUrl"], cap["CAPIntervalSeconds"], cap["CAPRetryCount"], cap["CAPRetrySeconds"], cap["CAPConnectionTimeoutSeconds"], session);
+            return new JObject
+            {
+                ["MediaFiles"] = new JArray(new JObject { ["RoleCodename"] = "main", ["Formats"] = new JArray(new JObject { ["Type"] = "Dash", ["Url"] = url, ["MediaTracks"] = new JArray() }) }),
+                ["DrmInfo"] = new JArray(tile["ProductCodenames"].Any()
+                    ? new[] { new JObject { ["DrmSystem"] = "IcrossDrmV2", ["LicenseServerUrl"] = $"{this.store.BaseUrl}drm/license", ["DrmChallengeCustomData"] = session } }
+                    : new JObject[0]),
+                ["AdditionalInfo"] = user?.Attributes.DeepClone() ?? new JObject(),
+                ["Cap"] = cap,
+                ["Signature"] = Sign(signed),
+            };
+        }
+
+        // A CAP ping: checks the session and the app's signature, keeps the progress it reports (continue watching) and
+        // answers with the session's own counter, signed.
+        private JObject Ping(JObject a)
+        {
+            var session = this.store.CapSessions.TryGetValue(S(a, "SessionId") ?? "", out var s) ? s : null;
+            var status = Enum.TryParse(S(a, "Status"), out CapEvent e) ? e.ToString() : S(a, "Status");
+            var fields = string.Concat(S(a, "SessionId"), S(a, "Counter"), status, S(a, "DurationSeconds"), S(a, "ProgressSeconds"));
+            if (session == null || !string.Equals(Sign(fields), S(a, "Signature"), StringComparison.OrdinalIgnoreCase))
+            {
+                return Error(9812, "cap_session_invalid", "The CAP session is not valid.");
+            }
+
+            var tile = (JObject)session["Tile"];
+            int progress = I(a, "ProgressSeconds") ?? -1;
+            if (session["User"].Type != JTokenType.Null && progress >= 0 && (string)tile["Type"] != "chn")
+            {
+                int duration = (int?)tile["DurationSeconds"] ?? 0;
+                this.store.Users[(int)session["User"]].Continue[(int)tile["OriginEntityId"]] = new JObject
+                {
+                    ["ContentId"] = tile["OriginEntityId"], ["DenormalizedId"] = tile["Id"], ["ProgressSeconds"] = progress,
+                    ["ProgressPercent"] = duration > 0 ? Math.Round(100.0 * progress / duration, 1) : 0, ["IsWatched"] = duration > 0 && progress >= duration * 0.95,
+                };
+            }
+
+            int counter = (int)session["Counter"] + 1;
+            session["Counter"] = counter;
+            return new JObject
+            {
+                ["Counter"] = counter, ["PlaybackCondition"] = 0,
+                ["Signature"] = Sign(string.Concat(S(a, "SessionId"), S(a, "Counter"), counter, status, S(a, "DurationSeconds"), S(a, "ProgressSeconds"), 0, 0)),
+            };
+        }
+
+        // The title's MPEG-DASH manifest: a static presentation of the title's length, or for a channel a live one with
+        // its timeshift window; its video heights, audio and subtitle languages come from the catalogue's streams.
+        public string Manifest(string file)
+        {
+            JObject tile;
+            lock (this.store)
+            {
+                tile = this.store.FindTile(new JObject { ["Codename"] = file.EndsWith(".mpd") ? file.Substring(0, file.Length - 4) : null });
+            }
+
+            if (tile == null)
+            {
+                return null;
+            }
+
+            var streams = this.store.Catalog["Streams"];
+            var stream = streams[(string)tile["Codename"]] ?? streams["default"];
+            var live = (string)tile["Type"] == "chn";
+            var timing = live
+                ? $"type=\"dynamic\" availabilityStartTime=\"{this.store.EpgFrom.UtcDateTime:yyyy-MM-ddTHH:mm:ssZ}\" timeShiftBufferDepth=\"PT{(int?)tile["TimeshiftSeconds"] ?? 7200}S\" minimumUpdatePeriod=\"PT10S\" suggestedPresentationDelay=\"PT10S\""
+                : $"type=\"static\" mediaPresentationDuration=\"PT{(int?)tile["DurationSeconds"] ?? 0}S\"";
+            var sets = new List<string> { "<AdaptationSet contentType=\"video\" mimeType=\"video/mp4\">" + string.Concat(stream["Heights"].Select(h => $"<Representation id=\"v{h}\" bandwidth=\"{(int)h * 4000}\" width=\"{(int)h * 16 / 9}\" height=\"{h}\" codecs=\"avc1.64001f\"/>")) + "</AdaptationSet>" };
+            sets.AddRange(stream["Audio"].Select(l => $"<AdaptationSet contentType=\"audio\" mimeType=\"audio/mp4\" lang=\"{l}\"><Representation id=\"a-{l}\" bandwidth=\"128000\" codecs=\"mp4a.40.2\" audioSamplingRate=\"48000\"/></AdaptationSet>"));
+            sets.AddRange(stream["Subtitles"].Select(l => $"<AdaptationSet contentType=\"text\" mimeType=\"application/ttml+xml\" lang=\"{l}\"><Representation id=\"t-{l}\" bandwidth=\"1000\"/></AdaptationSet>"));
+            return $"<?xml version=\"1.0\" encoding=\"UTF-8\"?>\n<MPD xmlns=\"urn:mpeg:dash:schema:mpd:2011\" profiles=\"urn:mpeg:dash:profile:isoff-live:2011\" minBufferTime=\"PT2S\" {timing}><Period id=\"0\" start=\"PT0S\">{string.Concat(sets)}</Period></MPD>";
+        }
+
+        // SHA-1 of the text and the CAP secret key that the host shares with the app, as lower-case hex.
+        private static string Sign(string text)
+        {
+            using (var sha1 = System.Security.Cryptography.SHA1.Create())
+            {
+                var hash = sha1.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text + Environment.GetEnvironmentVariable("JALDAVEL_CAP_SECRET_KEY")));
+                return string.Concat(hash.Select(b => b.ToString("x2")));
+            }
+        }
+
+        private enum CapEvent
+        {
+            Play,
+            Pause,
+            Stop,
         }
     }
 }

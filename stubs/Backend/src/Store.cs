@@ -12,6 +12,7 @@ namespace Backend
     {
         public Store(string dataDir, string baseUrl)
         {
+            this.BaseUrl = baseUrl;
             JObject Load(string name) => JObject.Parse(File.ReadAllText(Path.Combine(dataDir, name)).Replace("{BaseUrl}", baseUrl));
             this.Settings = Load("settings.json");
             this.Catalog = Load("catalog.json");
@@ -88,6 +89,8 @@ namespace Backend
             }
         }
 
+        public string BaseUrl { get; }
+
         public JObject Settings { get; }
 
         public JObject Catalog { get; }
@@ -111,6 +114,9 @@ namespace Backend
         public ConcurrentDictionary<int, UserState> Users { get; } = new ConcurrentDictionary<int, UserState>();
 
         public ConcurrentDictionary<string, int> Tokens { get; } = new ConcurrentDictionary<string, int>();
+
+        // CAP sessions opened by acquire content: the user, the tile and the last ping counter.
+        public ConcurrentDictionary<string, JObject> CapSessions { get; } = new ConcurrentDictionary<string, JObject>();
 
         public IEnumerable<JObject> AllTiles => this.TilesById.Values;
 

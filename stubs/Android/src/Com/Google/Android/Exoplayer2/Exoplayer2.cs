@@ -1,10 +1,15 @@
 // Stand-in for the ExoPlayer 2.8 binding (Xamarin ExoPlayer): the player core. It decodes nothing; it walks the
-// playback states (idle, buffering, ready) and reports them to its listeners, keeping a clock for the position.
+// playback states (idle, buffering, ready) and reports them to its listeners, keeping a clock for the position. A DASH
+// source's manifest gives the duration (a live one its timeshift window, which slides while paused) and the tracks,
+// which it selects as the track selector's parameters say and reports back.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using Android.Content;
 using Com.Google.Android.Exoplayer2.Source;
+using Com.Google.Android.Exoplayer2.Source.Dash;
+using Com.Google.Android.Exoplayer2.Source.Dash.Manifest;
 using Com.Google.Android.Exoplayer2.Trackselection;
 
 namespace Com.Google.Android.Exoplayer2
@@ -58,15 +63,36 @@ namespace Com.Google.Android.Exoplayer2
         static readonly int[] RendererTypes = { C.TrackTypeVideo, C.TrackTypeAudio, C.TrackTypeText };
         readonly List<IPlayerEventListener> listeners = new List<IPlayerEventListener>();
         readonly Stopwatch clock = new Stopwatch();
+        readonly DefaultTrackSelector trackSelector;
         int state = StateIdle;
         bool playWhenReady;
         long position;
+        DateTime positionTime = DateTime.UtcNow;
+        DashManifest manifest;
+        TrackGroupArray[] rendererGroups = new TrackGroupArray[0];
+
+        internal SimpleExoPlayer(TrackSelector trackSelector)
+        {
+            this.trackSelector = trackSelector as DefaultTrackSelector;
+            if (this.trackSelector != null)
+            {
+                this.trackSelector.Invalidated = this.SelectTracks;
+            }
+        }
 
         public float Volume { get; set; } = 1f;
 
-        public long Duration => C.TimeUnset;
+        public long Duration => this.manifest == null ? C.TimeUnset : this.manifest.Dynamic ? this.manifest.TimeShiftBufferDepthMs : this.manifest.DurationMs;
 
-        public long CurrentPosition => this.position + this.clock.ElapsedMilliseconds;
+        // A live window moves on with the clock, so a paused position falls back in it.
+        public long CurrentPosition
+        {
+            get
+            {
+                var now = this.position + this.clock.ElapsedMilliseconds - (this.manifest?.Dynamic == true ? (long)(DateTime.UtcNow - this.positionTime).TotalMilliseconds : 0);
+                return Math.Max(0, this.Duration == C.TimeUnset ? now : Math.Min(now, this.Duration));
+            }
+        }
 
         public long ContentPosition => this.CurrentPosition;
 
@@ -76,7 +102,11 @@ namespace Com.Google.Android.Exoplayer2
 
         public bool IsPlayingAd => false;
 
-        public Java.Lang.Object CurrentManifest => null;
+        public Java.Lang.Object CurrentManifest => this.manifest;
+
+        public TrackGroupArray CurrentTrackGroups { get; private set; } = new TrackGroupArray();
+
+        public TrackSelectionArray CurrentTrackSelections { get; private set; } = new TrackSelectionArray();
 
         public bool PlayWhenReady
         {
@@ -126,8 +156,7 @@ namespace Com.Google.Android.Exoplayer2
         public void SeekTo(int windowIndex, long positionMs)
         {
             this.CurrentWindowIndex = windowIndex;
-            this.position = Math.Max(0, positionMs);
-            this.clock.Reset();
+            this.SetPosition(Math.Max(0, this.Duration == C.TimeUnset ? positionMs : Math.Min(positionMs, this.Duration)));
             this.Each(l => l.OnPositionDiscontinuity(1));
             if (this.state != StateIdle)
             {
@@ -139,15 +168,25 @@ namespace Com.Google.Android.Exoplayer2
 
         public void Prepare(IMediaSource mediaSource, bool resetPosition, bool resetState)
         {
+            this.Report(StateBuffering);
+            var sources = (mediaSource as MergingMediaSource)?.Sources ?? new[] { mediaSource };
+            var dash = sources.OfType<DashMediaSource>().FirstOrDefault();
+            this.manifest = dash == null ? null : DashManifest.Load(dash.ManifestUri.ToString());
+            var groups = (this.manifest?.TrackGroups ?? new List<TrackGroup>()).Concat(sources.OfType<SingleSampleMediaSource>().Select(s => new TrackGroup(s.Format))).ToList();
+            this.rendererGroups = RendererTypes.Select(type => new TrackGroupArray(groups.Where(g => TypeOf(g.GetFormat(0)) == type).ToArray())).ToArray();
+            this.CurrentTrackGroups = new TrackGroupArray(this.rendererGroups.SelectMany(r => Enumerable.Range(0, r.Length).Select(r.Get)).ToArray());
             if (resetPosition)
             {
                 this.CurrentWindowIndex = 0;
-                this.position = 0;
-                this.clock.Reset();
+                this.SetPosition(this.manifest?.Dynamic == true ? Math.Max(0, this.Duration - this.manifest.PresentationDelayMs) : 0);
             }
 
-            this.Report(StateBuffering);
-            this.Each(l => l.OnTracksChanged(new TrackGroupArray(), new TrackSelectionArray()));
+            if (this.trackSelector != null)
+            {
+                this.trackSelector.CurrentMappedTrackInfo = new MappingTrackSelector.MappedTrackInfo(this.rendererGroups);
+            }
+
+            this.SelectTracks();
             this.Report(StateReady);
         }
 
@@ -157,16 +196,46 @@ namespace Com.Google.Android.Exoplayer2
             this.listeners.Clear();
         }
 
-        void Report(int newState)
+        static int TypeOf(Format format) => Util.MimeTypes.IsVideo(format.SampleMimeType) ? C.TrackTypeVideo : Util.MimeTypes.IsAudio(format.SampleMimeType) ? C.TrackTypeAudio : C.TrackTypeText;
+
+        // Picks a track per renderer as the selector's parameters say (by default the best video, the first audio and
+        // no text) and reports the selection to the listeners.
+        void SelectTracks()
         {
-            this.state = newState;
-            this.position = this.CurrentPosition;
+            var parameters = this.trackSelector?.Parameters ?? new DefaultTrackSelector.ParametersBuilder();
+            this.CurrentTrackSelections = new TrackSelectionArray(this.rendererGroups.Select((groups, renderer) =>
+            {
+                if (groups.Length == 0 || parameters.Disabled.Contains(renderer) || (RendererTypes[renderer] == C.TrackTypeText && !parameters.Overrides.ContainsKey(renderer)))
+                {
+                    return null;
+                }
+
+                if (parameters.Overrides.TryGetValue(renderer, out var selection) && selection.GroupIndex < groups.Length)
+                {
+                    return new FixedTrackSelection(groups.Get(selection.GroupIndex), selection.Tracks.FirstOrDefault());
+                }
+
+                var group = groups.Get(0);
+                return new FixedTrackSelection(group, Enumerable.Range(0, group.Length).OrderByDescending(i => group.GetFormat(i).Height).First());
+            }).ToArray());
+            this.Each(l => l.OnTracksChanged(this.CurrentTrackGroups, this.CurrentTrackSelections));
+        }
+
+        void SetPosition(long positionMs)
+        {
+            this.position = positionMs;
+            this.positionTime = DateTime.UtcNow;
             this.clock.Reset();
-            if (newState == StateReady && this.playWhenReady)
+            if (this.state == StateReady && this.playWhenReady)
             {
                 this.clock.Start();
             }
+        }
 
+        void Report(int newState)
+        {
+            this.state = newState;
+            this.SetPosition(this.CurrentPosition);
             this.Each(l => l.OnPlayerStateChanged(this.playWhenReady, newState));
         }
 
@@ -181,7 +250,7 @@ namespace Com.Google.Android.Exoplayer2
 
     public sealed class ExoPlayerFactory
     {
-        public static SimpleExoPlayer NewSimpleInstance(IRenderersFactory renderersFactory, TrackSelector trackSelector) => new SimpleExoPlayer();
+        public static SimpleExoPlayer NewSimpleInstance(IRenderersFactory renderersFactory, TrackSelector trackSelector) => new SimpleExoPlayer(trackSelector);
     }
 
     public class DefaultRenderersFactory : Java.Lang.Object, IRenderersFactory
@@ -197,21 +266,21 @@ namespace Com.Google.Android.Exoplayer2
     {
         public const int NoValue = -1;
 
-        public string Id { get; private set; }
+        public string Id { get; internal set; }
 
-        public string SampleMimeType { get; private set; }
+        public string SampleMimeType { get; internal set; }
 
-        public string Language { get; private set; }
+        public string Language { get; internal set; }
 
-        public int Bitrate { get; private set; } = NoValue;
+        public int Bitrate { get; internal set; } = NoValue;
 
-        public int Width { get; private set; } = NoValue;
+        public int Width { get; internal set; } = NoValue;
 
-        public int Height { get; private set; } = NoValue;
+        public int Height { get; internal set; } = NoValue;
 
-        public int ChannelCount { get; private set; } = NoValue;
+        public int ChannelCount { get; internal set; } = NoValue;
 
-        public int SampleRate { get; private set; } = NoValue;
+        public int SampleRate { get; internal set; } = NoValue;
 
         public static Format CreateTextSampleFormat(string id, string sampleMimeType, int selectionFlags, string language) => new Format { Id = id, SampleMimeType = sampleMimeType, Language = language };
     }

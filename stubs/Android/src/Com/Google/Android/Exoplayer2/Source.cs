@@ -1,6 +1,11 @@
-// Stand-in for the ExoPlayer 2.8 binding (Xamarin ExoPlayer): media sources, track selection and DRM. Sources only
-// carry what they were built from; there is no loading.
+// Stand-in for the ExoPlayer 2.8 binding (Xamarin ExoPlayer): media sources, the DASH manifest (loaded over HTTP and
+// parsed for its timing and adaptation sets), track selection and DRM. Sources only carry what they were built from.
+using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Xml;
+using System.Xml.Linq;
 using Android.OS;
 using Com.Google.Android.Exoplayer2.Source;
 using Com.Google.Android.Exoplayer2.Source.Dash;
@@ -27,14 +32,20 @@ namespace Com.Google.Android.Exoplayer2.Source
     {
         public MergingMediaSource(params IMediaSource[] mediaSources)
         {
+            this.Sources = mediaSources;
         }
+
+        internal IMediaSource[] Sources { get; }
     }
 
     public class SingleSampleMediaSource : Java.Lang.Object, IMediaSource
     {
         public SingleSampleMediaSource(global::Android.Net.Uri uri, IDataSourceFactory dataSourceFactory, Format format, long durationUs)
         {
+            this.Format = format;
         }
+
+        internal Format Format { get; }
     }
 
     public sealed class ExtractorMediaSource : Java.Lang.Object, IMediaSource
@@ -109,7 +120,10 @@ namespace Com.Google.Android.Exoplayer2.Source.Dash
     {
         public DashMediaSource(global::Android.Net.Uri manifestUri, IDataSourceFactory manifestDataSourceFactory, IDashChunkSourceFactory chunkSourceFactory, Handler eventHandler, IMediaSourceEventListener eventListener)
         {
+            this.ManifestUri = manifestUri;
         }
+
+        internal global::Android.Net.Uri ManifestUri { get; }
     }
 
     public class DefaultDashChunkSource : Java.Lang.Object
@@ -127,7 +141,68 @@ namespace Com.Google.Android.Exoplayer2.Source.Dash.Manifest
 {
     public class DashManifest : Java.Lang.Object
     {
-        public long SuggestedPresentationDelayMs { get; } = C.TimeUnset;
+        public long SuggestedPresentationDelayMs { get; private set; } = C.TimeUnset;
+
+        public bool Dynamic { get; private set; }
+
+        public long DurationMs { get; private set; } = C.TimeUnset;
+
+        public long TimeShiftBufferDepthMs { get; private set; } = C.TimeUnset;
+
+        // The live edge lies this far behind the window's end (ExoPlayer's default when the manifest names none).
+        internal long PresentationDelayMs => this.SuggestedPresentationDelayMs == C.TimeUnset ? 30000 : this.SuggestedPresentationDelayMs;
+
+        // One group a video, audio or text adaptation set, one format a representation.
+        internal List<TrackGroup> TrackGroups { get; } = new List<TrackGroup>();
+
+        // Loads and parses the manifest at the url; null when it cannot be had.
+        internal static DashManifest Load(string url)
+        {
+            try
+            {
+                using (var client = new HttpClient())
+                {
+                    return Parse(XDocument.Parse(client.GetStringAsync(url).GetAwaiter().GetResult()).Root);
+                }
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+
+        static DashManifest Parse(XElement mpd)
+        {
+            long Ms(string duration) => duration == null ? C.TimeUnset : (long)XmlConvert.ToTimeSpan(duration).TotalMilliseconds;
+            var manifest = new DashManifest
+            {
+                Dynamic = (string)mpd.Attribute("type") == "dynamic",
+                DurationMs = Ms((string)mpd.Attribute("mediaPresentationDuration")),
+                TimeShiftBufferDepthMs = Ms((string)mpd.Attribute("timeShiftBufferDepth")),
+                SuggestedPresentationDelayMs = Ms((string)mpd.Attribute("suggestedPresentationDelay")),
+            };
+            foreach (var set in mpd.Descendants().Where(e => e.Name.LocalName == "AdaptationSet"))
+            {
+                var type = (string)set.Attribute("contentType") ?? ((string)set.Attribute("mimeType"))?.Split('/')[0];
+                var formats = set.Elements().Where(e => e.Name.LocalName == "Representation").Select(r => new Format
+                {
+                    Id = (string)r.Attribute("id"),
+                    SampleMimeType = type == "video" ? "video/avc" : type == "audio" ? "audio/mp4a-latm" : (string)set.Attribute("mimeType") ?? "application/ttml+xml",
+                    Language = (string)set.Attribute("lang"),
+                    Bitrate = (int?)r.Attribute("bandwidth") ?? Format.NoValue,
+                    Width = (int?)r.Attribute("width") ?? Format.NoValue,
+                    Height = (int?)r.Attribute("height") ?? Format.NoValue,
+                    ChannelCount = type == "audio" ? 2 : Format.NoValue,
+                    SampleRate = (int?)r.Attribute("audioSamplingRate") ?? Format.NoValue,
+                }).ToArray();
+                if (formats.Length > 0)
+                {
+                    manifest.TrackGroups.Add(new TrackGroup(formats));
+                }
+            }
+
+            return manifest;
+        }
     }
 }
 
@@ -141,19 +216,57 @@ namespace Com.Google.Android.Exoplayer2.Trackselection
     {
     }
 
+    public interface ITrackSelection : global::Android.Runtime.IJavaObject
+    {
+        TrackGroup TrackGroup { get; }
+
+        Format SelectedFormat { get; }
+    }
+
+    public sealed class FixedTrackSelection : Java.Lang.Object, ITrackSelection
+    {
+        public FixedTrackSelection(TrackGroup group, int track)
+        {
+            this.TrackGroup = group;
+            this.SelectedFormat = group.GetFormat(track);
+        }
+
+        public TrackGroup TrackGroup { get; }
+
+        public Format SelectedFormat { get; }
+    }
+
+    // The selection of each renderer, null where it plays nothing.
     public sealed class TrackSelectionArray : Java.Lang.Object
     {
+        readonly ITrackSelection[] selections;
+
+        public TrackSelectionArray(params ITrackSelection[] selections)
+        {
+            this.selections = selections;
+        }
+
+        public int Length => this.selections.Length;
+
+        public ITrackSelection Get(int index) => this.selections[index];
     }
 
     public abstract class MappingTrackSelector : TrackSelector
     {
-        public MappedTrackInfo CurrentMappedTrackInfo { get; } = new MappedTrackInfo();
+        public MappedTrackInfo CurrentMappedTrackInfo { get; internal set; } = new MappedTrackInfo(new TrackGroupArray[0]);
 
         public sealed class MappedTrackInfo : Java.Lang.Object
         {
-            public int Length => 0;
+            readonly TrackGroupArray[] rendererTrackGroups;
 
-            public TrackGroupArray GetTrackGroups(int rendererIndex) => new TrackGroupArray();
+            internal MappedTrackInfo(TrackGroupArray[] rendererTrackGroups)
+            {
+                this.rendererTrackGroups = rendererTrackGroups;
+            }
+
+            public int Length => this.rendererTrackGroups.Length;
+
+            public TrackGroupArray GetTrackGroups(int rendererIndex) => this.rendererTrackGroups[rendererIndex];
         }
     }
 
@@ -163,10 +276,17 @@ namespace Com.Google.Android.Exoplayer2.Trackselection
         {
         }
 
-        public ParametersBuilder BuildUponParameters() => new ParametersBuilder();
+        internal ParametersBuilder Parameters { get; private set; } = new ParametersBuilder();
+
+        // The player re-selects its tracks when the parameters change.
+        internal Action Invalidated { get; set; }
+
+        public ParametersBuilder BuildUponParameters() => new ParametersBuilder(this.Parameters);
 
         public void SetParameters(ParametersBuilder parametersBuilder)
         {
+            this.Parameters = new ParametersBuilder(parametersBuilder);
+            this.Invalidated?.Invoke();
         }
 
         public void SetTunnelingAudioSessionId(int tunnelingAudioSessionId)
@@ -175,18 +295,54 @@ namespace Com.Google.Android.Exoplayer2.Trackselection
 
         public sealed class ParametersBuilder : Java.Lang.Object
         {
-            public ParametersBuilder SetRendererDisabled(int rendererIndex, bool disabled) => this;
+            internal ParametersBuilder(ParametersBuilder from = null)
+            {
+                this.Disabled = new HashSet<int>(from?.Disabled ?? Enumerable.Empty<int>());
+                this.Overrides = new Dictionary<int, SelectionOverride>(from?.Overrides ?? new Dictionary<int, SelectionOverride>());
+            }
 
-            public ParametersBuilder ClearSelectionOverrides(int rendererIndex) => this;
+            internal HashSet<int> Disabled { get; }
 
-            public ParametersBuilder SetSelectionOverride(int rendererIndex, TrackGroupArray groups, SelectionOverride @override) => this;
+            internal Dictionary<int, SelectionOverride> Overrides { get; }
+
+            public ParametersBuilder SetRendererDisabled(int rendererIndex, bool disabled)
+            {
+                if (disabled)
+                {
+                    this.Disabled.Add(rendererIndex);
+                }
+                else
+                {
+                    this.Disabled.Remove(rendererIndex);
+                }
+
+                return this;
+            }
+
+            public ParametersBuilder ClearSelectionOverrides(int rendererIndex)
+            {
+                this.Overrides.Remove(rendererIndex);
+                return this;
+            }
+
+            public ParametersBuilder SetSelectionOverride(int rendererIndex, TrackGroupArray groups, SelectionOverride @override)
+            {
+                this.Overrides[rendererIndex] = @override;
+                return this;
+            }
         }
 
         public sealed class SelectionOverride : Java.Lang.Object
         {
             public SelectionOverride(int groupIndex, params int[] tracks)
             {
+                this.GroupIndex = groupIndex;
+                this.Tracks = tracks;
             }
+
+            public int GroupIndex { get; }
+
+            public int[] Tracks { get; }
         }
     }
 
