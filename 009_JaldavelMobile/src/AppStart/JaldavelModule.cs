@@ -1,12 +1,13 @@
 /*
  * Startup module that names the app module, registers the SDK string resources, and swaps in the
- * app's own bootstrap manager and start actions.
+ * app's own bootstrap manager, start actions, page configuration and SDK configuration.
  */
 using Autofac;
 using Dordenor.Sdk.Abstractions.AppStart;
 using Dordenor.Sdk.Abstractions.Data;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Portable.AppStart;
+using DordenorGo.Sdk.Portable.Data;
 using DordenorGo.Sdk.XF.Services.Implementations;
 using Jaldavel.Mobile.Services;
 
@@ -47,6 +48,10 @@ namespace Jaldavel.Mobile.AppStart
             builder.RegisterType<JaldavelPagesConfigurationManager>()
                 .As<FormsPagesConfigurationManager>()
                 .InstancePerLifetimeScope();
+
+            // The app's configuration: guests may play free titles, and it casts (its CastAppId).
+            builder.RegisterInstance(new IgoSdkConfiguration { CanGuestPlay = true, IsChromecastEnabled = true })
+                .As<AppConfiguration>();
         }
     }
 }

@@ -1,11 +1,11 @@
 /*
- * Configuration of the DordenorGo layer kept while the app runs.
+ * Configuration of the DordenorGo layer kept while the app runs: the Belberel SDK's switches, which the app sets.
  */
-using Dordenor.Sdk.Abstractions.Data;
+using Belberel.Sdk.Portable.Data;
 
 namespace DordenorGo.Sdk.Portable.Data
 {
-    public class IgoSdkConfiguration : AppConfiguration
+    public class IgoSdkConfiguration : BelberelSdkConfiguration
     {
     }
 }
