@@ -1,8 +1,10 @@
 /*
  * The player container on the current activity: a frame over the app's content holding the layers of the player configuration, sized to the current state.
+ * It moves between states (window, full screen, floating) through the player transformer of its scope.
  */
 using System;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
 using Android.Widget;
@@ -15,10 +17,12 @@ namespace Belberel.Sdk.Lib.Droid.Fragments
     public class DroidPlayerFragment : DroidPlayerContainer
     {
         private readonly Activity activity;
+        private readonly Lazy<IPlayerTransformer> playerTransformer;
 
-        public DroidPlayerFragment(IPlayerConfigurationFactory playerConfigurationFactory, IPlayerLayerConfigurationFactory playerLayerConfigurationFactory)
+        public DroidPlayerFragment(IPlayerConfigurationFactory playerConfigurationFactory, IPlayerLayerConfigurationFactory playerLayerConfigurationFactory, Lazy<IPlayerTransformer> playerTransformer)
         {
             this.activity = CrossCurrentActivity.Current.Activity;
+            this.playerTransformer = playerTransformer;
             this.frameLayout = new FrameLayout(this.activity);
             this.PlayerConfiguration = playerConfigurationFactory.PlayerConfiguration;
             this.PlayerLayersDictionary = playerLayerConfigurationFactory.PlayerLayerConfiguration.PlayerLayersDictionary;
@@ -44,6 +48,11 @@ namespace Belberel.Sdk.Lib.Droid.Fragments
 
                 (this.activity.Window.DecorView as ViewGroup)?.AddView(this.frameLayout);
             });
+        }
+
+        public override Task SetTransformAsync(string expectedPlayerState)
+        {
+            return this.playerTransformer.Value.SetTransformAsync(expectedPlayerState);
         }
 
         public override void DestroyPlayer()

@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using Android.Content;
 using Android.Content.PM;
+using Android.Content.Res;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
@@ -83,6 +84,8 @@ namespace Android.App
 
     public class Activity : ContextThemeWrapper
     {
+        ScreenOrientation requestedOrientation = ScreenOrientation.Unspecified;
+
         public Activity()
         {
             this.FragmentManager = new FragmentManager();
@@ -98,7 +101,24 @@ namespace Android.App
 
         public IWindowManager WindowManager => (IWindowManager)this.GetSystemService(WindowService);
 
-        public ScreenOrientation RequestedOrientation { get; set; } = ScreenOrientation.Unspecified;
+        // A fixed requested orientation turns the device (a sensor one leaves it as it is held): the configuration
+        // changes and the activity hears of it, as on a device.
+        public ScreenOrientation RequestedOrientation
+        {
+            get => this.requestedOrientation;
+            set
+            {
+                this.requestedOrientation = value;
+                var configuration = this.Resources.Configuration;
+                var orientation = value == ScreenOrientation.Portrait ? Orientation.Portrait
+                    : value == ScreenOrientation.Landscape || value == ScreenOrientation.SensorLandscape ? Orientation.Landscape : configuration.Orientation;
+                if (orientation != configuration.Orientation)
+                {
+                    configuration.Orientation = orientation;
+                    this.OnConfigurationChanged(configuration);
+                }
+            }
+        }
 
         public void RunOnUiThread(Action action)
         {

@@ -1,6 +1,6 @@
 // Stand-in for Google Cast (Xamarin.GooglePlayServices.Cast and Cast.Framework). No receiver is found on the network;
-// a session starts through SessionManager.StartSession and its remote player reports status and progress to its
-// listeners as a receiver would.
+// a session starts through SessionManager.StartSession and its remote player reports status, progress and the duration
+// of the media it was given (read from its DASH manifest) to its listeners as a receiver would.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -27,10 +27,15 @@ namespace Android.Gms.Cast
         public const int StreamTypeBuffered = 1;
         public const int StreamTypeLive = 2;
 
+        public string ContentId { get; private set; }
+
         public class Builder : Java.Lang.Object
         {
+            readonly string contentId;
+
             public Builder(string contentId)
             {
+                this.contentId = contentId;
             }
 
             public Builder SetContentType(string contentType) => this;
@@ -39,7 +44,7 @@ namespace Android.Gms.Cast
 
             public Builder SetStreamType(int streamType) => this;
 
-            public MediaInfo Build() => new MediaInfo();
+            public MediaInfo Build() => new MediaInfo { ContentId = this.contentId };
         }
     }
 
@@ -229,6 +234,7 @@ namespace Android.Gms.Cast.Framework.Media
         readonly Dictionary<IProgressListener, Timer> progressListeners = new Dictionary<IProgressListener, Timer>();
         readonly Stopwatch clock = new Stopwatch();
         long position;
+        long duration;
 
         public interface IListener : Android.Runtime.IJavaObject
         {
@@ -255,7 +261,7 @@ namespace Android.Gms.Cast.Framework.Media
             lock (this.progressListeners)
             {
                 this.RemoveProgressListener(listener);
-                this.progressListeners[listener] = new Timer(_ => listener.OnProgressUpdated(this.Position, 0), null, periodMs, periodMs);
+                this.progressListeners[listener] = new Timer(_ => listener.OnProgressUpdated(this.Position, this.duration), null, periodMs, periodMs);
             }
 
             return true;
@@ -275,8 +281,10 @@ namespace Android.Gms.Cast.Framework.Media
 
         public Task LoadAsync(Android.Gms.Cast.MediaInfo mediaInfo, bool autoplay, long playPosition, Org.Json.JSONObject customData)
         {
+            var manifest = Com.Google.Android.Exoplayer2.Source.Dash.Manifest.DashManifest.Load(mediaInfo.ContentId);
+            this.duration = manifest == null ? 0 : Math.Max(0, manifest.Dynamic ? manifest.TimeShiftBufferDepthMs : manifest.DurationMs);
             this.HasMediaSession = true;
-            this.position = Math.Max(0, playPosition);
+            this.position = Math.Max(0, this.duration > 0 ? Math.Min(playPosition, this.duration) : playPosition);
             this.clock.Reset();
             this.SetState(PlayerStateBuffering);
             this.SetState(autoplay ? PlayerStatePlaying : PlayerStatePaused);
