@@ -511,9 +511,8 @@ namespace Backend
             return new JObject
             {
                 ["MediaFiles"] = new JArray(new JObject { ["RoleCodename"] = "main", ["Formats"] = new JArray(new JObject { ["Type"] = "Dash", ["Url"] = url, ["MediaTracks"] = new JArray() }) }),
-                ["DrmInfo"] = new JArray(tile["ProductCodenames"].Any()
-                    ? new[] { new JObject { ["DrmSystem"] = "IcrossDrmV2", ["LicenseServerUrl"] = $"{this.store.BaseUrl}drm/license", ["DrmChallengeCustomData"] = session } }
-                    : new JObject[0]),
+                ["DrmInfo"] = new JArray((tile["ProductCodenames"].Any() ? new[] { "IcrossDrmV2", "Widevine" } : new string[0])
+                    .Select(drm => new JObject { ["DrmSystem"] = drm, ["LicenseServerUrl"] = $"{this.store.BaseUrl}drm/license", ["DrmChallengeCustomData"] = session })),
                 ["AdditionalInfo"] = user?.Attributes.DeepClone() ?? new JObject(),
                 ["Cap"] = cap,
                 ["Signature"] = Sign(signed),
@@ -534,7 +533,7 @@ namespace Backend
 
             var tile = (JObject)session["Tile"];
             int progress = I(a, "ProgressSeconds") ?? -1;
-            if (session["User"].Type != JTokenType.Null && progress >= 0 && (string)tile["Type"] != "chn")
+            if (session["User"].Type != JTokenType.Null && progress > 0 && (string)tile["Type"] != "chn")
             {
                 int duration = (int?)tile["DurationSeconds"] ?? 0;
                 this.store.Users[(int)session["User"]].Continue[(int)tile["OriginEntityId"]] = new JObject
