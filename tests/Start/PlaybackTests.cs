@@ -195,6 +195,7 @@ namespace Jaldavel.Tests.Start
             try
             {
                 await PlayingAsync(player);
+                Assert.True(cast.IsChromecastFeatureAvailable);
                 sessions.StartSession(null);
 
                 await Until(() => cast.IsCastingMedia && cast.Duration > 0);
@@ -241,7 +242,7 @@ namespace Jaldavel.Tests.Start
             return started.Container.Resolve<IPlayerManagerServiceXf>();
         }
 
-        // Opens the asset page of a tile by the player's page key, as the app's links do.
+        // Opens the asset page of a tile in hand by the player's page key.
         private static async Task OpenAsync(StartedApp started, IPlayAssetModel tile)
         {
             var pages = started.Container.Resolve<INavigationService>().NavigationPages;

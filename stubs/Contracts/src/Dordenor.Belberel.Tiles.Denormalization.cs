@@ -45,8 +45,6 @@ namespace Dordenor.Belberel.Tiles.Denormalization
         public int OriginEntityId { get; set; }
 
         public string Title { get; set; }
-
-        public List<TileCategory> Categories { get; set; }
     }
 
     public class TileCategory

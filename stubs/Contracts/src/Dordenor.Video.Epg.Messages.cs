@@ -188,6 +188,10 @@ namespace Dordenor.Video.Epg.Messages
 
         public Dordenor.Belberel.Tiles.Denormalization.TileChannel TileChannel { get; set; }
 
+        public List<Dordenor.Belberel.Tiles.Denormalization.TileImage> Images { get; set; }
+
+        public List<Dordenor.Belberel.Tiles.Denormalization.TileCategory> Categories { get; set; }
+
         public List<Dordenor.Belberel.Tiles.Denormalization.TilePerson> People { get; set; }
 
         public List<Dordenor.Belberel.Tiles.Denormalization.TilePublicationPeriod> Publication { get; set; }

@@ -1,45 +1,67 @@
 /*
- * The page of one asset, registered by name under PlayerConfig.AssetPageKey ("Asset"): its "Container" view is where
- * the player is measured; on appearing it tells the player manager, begins the player scope and plays its tile unless
- * that tile is already playing; the back button goes to the player first while it is full screen.
+ * The page of one asset, registered by name under PlayerConfig.AssetPageKey ("Asset") and opened with the navigation
+ * model of its tile (IPageParameterFactory), as the player's page model reopens it, or with a tile in hand. Its
+ * "Container" view is where the player is measured; on appearing it tells the player manager and, unless its asset is
+ * the one playing, begins the player scope and plays the tile (a VOD tile is looked up by its id); the back button
+ * goes to the player first while it is full screen.
  */
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
 using Belberel.Sdk.Abstractions.Infrastructure;
 using Belberel.Sdk.Abstractions.Models;
 using Belberel.Sdk.Abstractions.Services;
 using Belberel.Sdk.XF.Services;
+using Dordenor.Sdk.Abstractions.Services;
+using Dordenor.Sdk.Abstractions.Tiles;
+using Dordenor.Sdk.Portable.Infrastructure;
 using Dordenor.Sdk.XF.Pages;
+using DordenorGo.Sdk.Portable.Utils;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 
 namespace DordenorGo.Sdk.XF.Pages
 {
     public class AssetPage : BaseContentPage
     {
-        private readonly IPlayAssetModel tile;
         private readonly PageModel pageModel;
         private readonly IPlayerManagerServiceXf playerManagerService;
+        private IPlayAssetModel tile;
 
-        public AssetPage(IPlayAssetModel tile)
+        public AssetPage(NavigationModel navigationModel)
         {
-            this.tile = tile;
             this.playerManagerService = GetDependency<IPlayerManagerServiceXf>();
-            this.pageModel = new PageModel(GetDependency<PlayerConfig>().AssetPageKey, GetDependency<IPageParameterFactory>().PrepareNavigationModel(tile));
-            Title = tile.Title;
+            this.pageModel = new PageModel(GetDependency<PlayerConfig>().AssetPageKey, navigationModel);
             AnaliticsPageName = "Asset";
 
             var container = new ContentView();
-            INameScope nameScope = new NameScope();
-            NameScope.SetNameScope(this, nameScope);
+            Xamarin.Forms.Internals.INameScope nameScope = new Xamarin.Forms.Internals.NameScope();
+            Xamarin.Forms.Internals.NameScope.SetNameScope(this, nameScope);
             nameScope.RegisterName("Container", container);
-            Content = new StackLayout { Children = { container, new Label { Text = tile.Title } } };
+            var title = new Label();
+            title.SetBinding(Label.TextProperty, new Binding(nameof(Title), source: this));
+            Content = new StackLayout { Children = { container, title } };
+        }
+
+        public AssetPage(IPlayAssetModel tile)
+            : this(AppContainer.Container.Resolve<IPageParameterFactory>().PrepareNavigationModel(tile))
+        {
+            this.tile = tile;
+            Title = tile.Title;
         }
 
         protected override async void OnAppearing()
         {
             base.OnAppearing();
             playerManagerService.OnPageAppearing(pageModel);
-            if (!pageModel.Equals(playerManagerService.CurrentPageModel))
+            if (pageModel.Equals(playerManagerService.CurrentPageModel))
             {
+                return;
+            }
+
+            tile = tile ?? (await GetDependency<ITileModelFactory>().CreateTileModelsAsync(new[] { new TileIdTypePair(pageModel.NavigationModel.Id, "vod", AssetLayoutUtil.VodAsset) })).FirstOrDefault() as IPlayAssetModel;
+            if (tile != null)
+            {
+                Title = tile.Title;
                 await playerManagerService.BeginPlayerScopeAsync();
                 await playerManagerService.Resolve<IPlayAssetService>().PlayAssetAsync(tile);
             }

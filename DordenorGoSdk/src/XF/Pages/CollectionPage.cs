@@ -40,7 +40,7 @@ namespace DordenorGo.Sdk.XF.Pages
 
         public Task Loading { get; }
 
-        // Opens the asset page of a tapped tile, which plays it.
+        // Opens the asset page of a tapped tile with the tile's navigation model; the page plays it.
         private async Task OpenAssetAsync(IPlayAssetModel tile)
         {
             if (tile == null)
@@ -50,7 +50,8 @@ namespace DordenorGo.Sdk.XF.Pages
 
             using (var scope = AppContainer.Container.BeginLifetimeScope())
             {
-                await scope.Resolve<INavigationService>().NavigationPages.NavigateToAsync(scope.Resolve<PlayerConfig>().AssetPageKey, tile);
+                var navigationModel = scope.Resolve<IPageParameterFactory>().PrepareNavigationModel(tile);
+                await scope.Resolve<INavigationService>().NavigationPages.NavigateToAsync(scope.Resolve<PlayerConfig>().AssetPageKey, navigationModel);
             }
         }
 
