@@ -1,4 +1,5 @@
-// Backend stand-in: a loopback HTTP server answering {host}v1/{Service}/{Method} from the shipped data set.
+// Backend stand-in: a loopback HTTP server answering {host}v1/{Service}/{Method} from the shipped data set, and
+// media/{codename}.mpd with the title's DASH manifest.
 using System;
 using System.IO;
 using System.Net;
@@ -73,17 +74,26 @@ namespace Backend
 
         private void Serve(HttpListenerContext context)
         {
+            var media = context.Request.Url.AbsolutePath.Trim('/').Split('/');
+            if (media.Length == 2 && media[0] == "media" && this.handlers.Manifest(media[1]) is string manifest)
+            {
+                // A title's DASH manifest, as the players load it.
+                var data = Encoding.UTF8.GetBytes(manifest);
+                context.Response.ContentType = "application/dash+xml";
+                context.Response.OutputStream.Write(data, 0, data.Length);
+                context.Response.Close();
+                return;
+            }
+
             int status = 200;
-            JObject payload = null;
-            string manifest = null;
+            JObject payload;
             try
             {
                 var path = context.Request.Url.AbsolutePath.Trim('/').Split('/');
-                manifest = path.Length == 2 && path[0] == "media" ? this.handlers.Manifest(path[1]) : null;
                 var args = ReadArgs(context.Request);
                 string key = path.Length >= 3 ? path[path.Length - 2] + "/" + path[path.Length - 1] : path[path.Length - 1];
-                payload = manifest != null ? null : this.handlers.Handle(key, args);
-                if (payload == null && manifest == null)
+                payload = this.handlers.Handle(key, args);
+                if (payload == null)
                 {
                     status = 404;
                     payload = Handlers.Error(404, "not_found", $"No endpoint {context.Request.Url.AbsolutePath}");
@@ -101,9 +111,9 @@ namespace Backend
 
             try
             {
-                var bytes = Encoding.UTF8.GetBytes(manifest ?? payload.ToString(Formatting.None));
+                var bytes = Encoding.UTF8.GetBytes(payload.ToString(Formatting.None));
                 context.Response.StatusCode = status;
-                context.Response.ContentType = manifest != null ? "application/dash+xml" : "application/json; charset=utf-8";
+                context.Response.ContentType = "application/json; charset=utf-8";
                 context.Response.ContentLength64 = bytes.Length;
                 context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 context.Response.Close();

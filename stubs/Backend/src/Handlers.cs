@@ -12,6 +12,9 @@ namespace Backend
         private readonly Store store;
         private readonly Dictionary<string, Func<JObject, JObject>> table;
 
+        // CAP sessions opened by acquire content: the user, the tile and the last ping counter.
+        private readonly Dictionary<string, JObject> capSessions = new Dictionary<string, JObject>();
+
         public Handlers(Store store)
         {
             this.store = store;
@@ -506,7 +509,7 @@ namespace Backend
                 ["CAPPublicUrl"] = $"{this.store.BaseUrl}v1/Cap/Ping", ["CAPIntervalSeconds"] = 60, ["CAPRetryCount"] = 3, ["CAPRetrySeconds"] = 2,
                 ["CAPConnectionTimeoutSeconds"] = 10, ["SessionId"] = session,
             };
-            this.store.CapSessions[session] = new JObject { ["User"] = user?.User["UserId"], ["Tile"] = tile, ["Counter"] = 0 };
+            this.capSessions[session] = new JObject { ["User"] = user?.User["UserId"], ["Tile"] = tile, ["Counter"] = 0 };
             var signed = string.Concat(url, cap["CAPPublicUrl"], cap["CAPIntervalSeconds"], cap["CAPRetryCount"], cap["CAPRetrySeconds"], cap["CAPConnectionTimeoutSeconds"], session);
             return new JObject
             {
@@ -523,7 +526,7 @@ namespace Backend
         // answers with the session's own counter, signed.
         private JObject Ping(JObject a)
         {
-            var session = this.store.CapSessions.TryGetValue(S(a, "SessionId") ?? "", out var s) ? s : null;
+            var session = this.capSessions.TryGetValue(S(a, "SessionId") ?? "", out var s) ? s : null;
             var status = Enum.TryParse(S(a, "Status"), out CapEvent e) ? e.ToString() : S(a, "Status");
             var fields = string.Concat(S(a, "SessionId"), S(a, "Counter"), status, S(a, "DurationSeconds"), S(a, "ProgressSeconds"));
             if (session == null || !string.Equals(Sign(fields), S(a, "Signature"), StringComparison.OrdinalIgnoreCase))

@@ -115,9 +115,6 @@ namespace Backend
 
         public ConcurrentDictionary<string, int> Tokens { get; } = new ConcurrentDictionary<string, int>();
 
-        // CAP sessions opened by acquire content: the user, the tile and the last ping counter.
-        public ConcurrentDictionary<string, JObject> CapSessions { get; } = new ConcurrentDictionary<string, JObject>();
-
         public IEnumerable<JObject> AllTiles => this.TilesById.Values;
 
         public JObject FindTile(JToken identifier)
