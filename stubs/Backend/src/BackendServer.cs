@@ -1,5 +1,6 @@
 // Backend stand-in: a loopback HTTP server answering {host}v1/{Service}/{Method} from the shipped data set, and
-// files/{size}.bin with that many bytes (the speed test's downloads).
+// files/{size}.bin with that many bytes (the speed test's downloads), and media/{codename}.mpd with the title's DASH
+// manifest.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,12 +92,18 @@ namespace Backend
 
         private void Serve(HttpListenerContext context)
         {
-            if (Regex.Match(context.Request.Url.AbsolutePath, @"^/files/(\d{1,8})\.bin$") is Match file && file.Success)
+            var media = context.Request.Url.AbsolutePath.Trim('/').Split('/');
+            var file = Regex.Match(context.Request.Url.AbsolutePath, @"^/files/(\d{1,8})\.bin$");
+            if (file.Success || (media.Length == 2 && media[0] == "media" && this.handlers.Manifest(media[1]) is string))
             {
-                // A file of the named size, for the speed test to download.
-                var data = new byte[int.Parse(file.Groups[1].Value)];
-                new Random().NextBytes(data);
-                context.Response.ContentType = "application/octet-stream";
+                // A file of the named size, for the speed test to download; or a title's DASH manifest, as the players load it.
+                var data = file.Success ? new byte[int.Parse(file.Groups[1].Value)] : Encoding.UTF8.GetBytes(this.handlers.Manifest(media[1]));
+                if (file.Success)
+                {
+                    new Random().NextBytes(data);
+                }
+
+                context.Response.ContentType = file.Success ? "application/octet-stream" : "application/dash+xml";
                 context.Response.OutputStream.Write(data, 0, data.Length);
                 context.Response.Close();
                 return;

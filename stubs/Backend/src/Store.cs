@@ -12,6 +12,7 @@ namespace Backend
     {
         public Store(string dataDir, string baseUrl)
         {
+            this.BaseUrl = baseUrl;
             JObject Load(string name) => JObject.Parse(File.ReadAllText(Path.Combine(dataDir, name)).Replace("{BaseUrl}", baseUrl));
             this.Settings = Load("settings.json");
             this.Catalog = Load("catalog.json");
@@ -90,6 +91,8 @@ namespace Backend
                 this.Users[(int)user["UserId"]] = new UserState(user);
             }
         }
+
+        public string BaseUrl { get; }
 
         public JObject Settings { get; }
 

@@ -1,6 +1,6 @@
 /*
  * Lists the VOD assets of the backend as tiles in the layout its parameter names; loading starts when the page is built.
- * Its screen view goes to analytics under its page type.
+ * Its screen view goes to analytics under its page type. A tapped tile opens its asset page.
  */
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
@@ -9,6 +9,8 @@ using Dordenor.Sdk.Abstractions.Models;
 using Dordenor.Sdk.Portable.Infrastructure;
 using Dordenor.Sdk.XF.Pages;
 using Dordenor.Sdk.XF.Tiles;
+using Dordenor.Sdk.XF.Services;
+using Belberel.Sdk.Abstractions.Models;
 using Belberel.Sdk.Abstractions.Services;
 using DordenorGo.Sdk.Abstractions.Models;
 using Xamarin.Forms;
@@ -25,18 +27,35 @@ namespace DordenorGo.Sdk.XF.Pages
             this.parameters = parameters;
             Title = parameters.PageType;
             AnaliticsPageName = parameters.PageType;
-            Content = new ListView
+            var list = new ListView
             {
                 HasUnevenRows = true,
                 ItemsSource = Tiles,
                 ItemTemplate = new TileDataTemplateSelector()
             };
+            list.ItemTapped += async (sender, e) => await OpenAssetAsync(e.Item as IPlayAssetModel);
+            Content = list;
             Loading = LoadTilesAsync();
         }
 
         public ObservableCollection<IBaseTileModel> Tiles { get; } = new ObservableCollection<IBaseTileModel>();
 
         public Task Loading { get; }
+
+        // Opens the asset page of a tapped tile with the tile's navigation model; the page plays it.
+        private async Task OpenAssetAsync(IPlayAssetModel tile)
+        {
+            if (tile == null)
+            {
+                return;
+            }
+
+            using (var scope = AppContainer.Container.BeginLifetimeScope())
+            {
+                var navigationModel = scope.Resolve<IPageParameterFactory>().PrepareNavigationModel(tile);
+                await scope.Resolve<INavigationService>().NavigationPages.NavigateToAsync(scope.Resolve<PlayerConfig>().AssetPageKey, navigationModel);
+            }
+        }
 
         private async Task LoadTilesAsync()
         {
