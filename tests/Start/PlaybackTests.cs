@@ -255,7 +255,7 @@ namespace Jaldavel.Tests.Start
         }
 
         // Goes back to the Collection page and closes the player, as a user would.
-        private static async Task LeaveAsync(StartedApp started)
+        internal static async Task LeaveAsync(StartedApp started)
         {
             started.App.MainPage.SendBackButtonPressed();
             var player = started.Container.Resolve<IPlayerManagerServiceXf>();

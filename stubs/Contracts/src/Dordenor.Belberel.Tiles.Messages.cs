@@ -81,6 +81,9 @@ namespace Dordenor.Belberel.Tiles.Messages
 
     public class GetTilesByOriginEntityIdArgs
     {
+        public List<int> OriginEntityIds { get; set; }
+
+        public string TileType { get; set; }
     }
 
     public class GetTilesResponse : Dordenor.Common.ServiceResponse
