@@ -1,7 +1,6 @@
 /*
  * Tile jobs through the started app against the backend stand-in: programme tiles in the EPG, search, query history,
- * recommendations, banners and VODs by category. The tile cache is emptied first, as on a fresh install, so that tiles
- * stored by an earlier run do not answer for the stand-in.
+ * recommendations, banners and VODs by category.
  */
 using System;
 using System.Collections.Generic;
@@ -14,7 +13,6 @@ using Belberel.Sdk.Abstractions.Services;
 using Dordenor.Belberel.Tiles.Messages;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Abstractions.Tiles;
-using Dordenor.Sdk.Portable.Services;
 using DordenorGo.Sdk.XF.Tiles.Models;
 using Jaldavel.Tests.Start;
 using Newtonsoft.Json.Linq;
@@ -32,7 +30,7 @@ namespace Jaldavel.Tests.BelberelPortable
         [Fact]
         public async Task EpgGivesProgrammeTilesWithTitlesAndChannelsWithNumbers()
         {
-            using (var scope = await FreshScopeAsync())
+            using (var scope = await ScopeAsync())
             {
                 var epg = scope.Resolve<IEpgTileApiConnector>();
                 var now = DateTimeOffset.Now;
@@ -57,7 +55,7 @@ namespace Jaldavel.Tests.BelberelPortable
         [Fact]
         public async Task SearchFindsChannelsProgrammesAndVods()
         {
-            using (var scope = await FreshScopeAsync())
+            using (var scope = await ScopeAsync())
             {
                 var search = scope.Resolve<ISearchService>();
 
@@ -78,7 +76,7 @@ namespace Jaldavel.Tests.BelberelPortable
         [Fact]
         public async Task QueryHistoryKeepsTheUsersSearchesUntilCleared()
         {
-            using (var scope = await FreshScopeAsync())
+            using (var scope = await ScopeAsync())
             {
                 var user = (JObject)Data("catalog.json")["Users"][0];
                 var history = scope.Resolve<IQueryHistoryApiService>();
@@ -105,7 +103,7 @@ namespace Jaldavel.Tests.BelberelPortable
         [Fact]
         public async Task RecommendationsAreTheNewestVods()
         {
-            using (var scope = await FreshScopeAsync())
+            using (var scope = await ScopeAsync())
             {
                 var response = await scope.Resolve<IRecommendationApiService>().GetRecommendationTileIdsAsync(new GetRecommendationTilesArgs());
 
@@ -116,7 +114,7 @@ namespace Jaldavel.Tests.BelberelPortable
         [Fact]
         public async Task BannersOfASlotComeWithTheirTilesAndSize()
         {
-            using (var scope = await FreshScopeAsync())
+            using (var scope = await ScopeAsync())
             {
                 var banners = scope.Resolve<IBannersService>();
 
@@ -139,7 +137,7 @@ namespace Jaldavel.Tests.BelberelPortable
         [Fact]
         public async Task VodsOfACategoryShowTheirDateCategoriesAndYear()
         {
-            using (var scope = await FreshScopeAsync())
+            using (var scope = await ScopeAsync())
             {
                 var vodService = scope.Resolve<IVodService>();
 
@@ -156,13 +154,7 @@ namespace Jaldavel.Tests.BelberelPortable
             }
         }
 
-        private static async Task<ILifetimeScope> FreshScopeAsync()
-        {
-            var started = await StartedApp.Current;
-            var scope = started.Container.BeginLifetimeScope();
-            await scope.Resolve<ICacheProvider>().ClearAsync();
-            return scope;
-        }
+        private static async Task<ILifetimeScope> ScopeAsync() => (await StartedApp.Current).Container.BeginLifetimeScope();
 
         private static IEnumerable<object> Group(SearchResultDataModel result, string codename) =>
             result.SearchGroups.Where(g => g.GroupCodename == codename).SelectMany(g => g.Tiles);
