@@ -7,7 +7,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
-using Android.App;
 using Android.Content;
 using Autofac;
 using Belberel.Sdk.Abstractions.Models;
@@ -25,7 +24,6 @@ using DordenorGo.Sdk.XF.Pages;
 using Jaldavel.Tests.Start;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using AlertDialog = Android.Support.V7.App.AlertDialog;
 
 namespace Jaldavel.Tests.Account
 {
@@ -44,13 +42,11 @@ namespace Jaldavel.Tests.Account
                 var userManager = scope.Resolve<IUserManager>();
                 var strings = scope.Resolve<IStringsService>();
 
-                var signIn = userManager.AuthenticateAsync(Login, "wrong-password", null, false);
-                var alert = await ShownAlertAsync();
+                var (alert, signedIn) = await Eventually.AnswerAlertAsync(userManager.AuthenticateAsync(Login, "wrong-password", null, false), DialogButtonType.Negative);
 
                 Assert.Equal(strings.Format("sdk.loginAlertTitle"), alert.Title);
                 Assert.Equal(strings.Format("sdk.loginFailureBadLoginOrPassword"), alert.Text);
-                alert.Click(DialogButtonType.Negative);
-                Assert.False(await signIn);
+                Assert.False(signedIn);
                 Assert.False(userManager.IsLoggedIn);
             }
         }
@@ -97,7 +93,7 @@ namespace Jaldavel.Tests.Account
                 Assert.Equal(9006, wrongOld.ApiResponse.Result.Code);
                 Assert.Equal(9509, empty.ApiResponse.Result.Code);
                 Assert.True(changed.ApiResponse.Result.Success);
-                Assert.False(await SignInAnsweringAlertAsync(userManager, Password));
+                Assert.False((await Eventually.AnswerAlertAsync(userManager.AuthenticateAsync(Login, Password, null, false), DialogButtonType.Negative)).Result);
                 Assert.True(await userManager.AuthenticateAsync(Login, "changed1234", null, false));
                 Assert.True((await account.SetUserPasswordAsync(new BelberelSetLocalPasswordArgs { NewPassword = Password })).ApiResponse.Result.Success);
                 await userManager.LogoutAsync();
@@ -121,11 +117,9 @@ namespace Jaldavel.Tests.Account
                     await scope.Resolve<IDeviceApiService>().RegisterDeviceAsync(new Dordenor.Video.Devices.Messages.RegisterDeviceArgs { DeviceKey = key, DeviceName = key, OperatingSystem = "Android" });
                 }
 
-                var register = devices.RegisterDeviceAsync();
-                var alert = await ShownAlertAsync();
+                var (alert, registered) = await Eventually.AnswerAlertAsync(devices.RegisterDeviceAsync(), DialogButtonType.Negative);
                 Assert.Equal(scope.Resolve<IStringsService>().Format("sdk.toManyDevices"), alert.Title);
-                alert.Click(DialogButtonType.Negative);
-                Assert.False(await register);
+                Assert.False(registered);
                 var listed = (await devices.GetDevicesAsync()).ToList();
                 Assert.Equal(others, listed.Select(d => d.Key));
                 Assert.All(listed, d => Assert.Equal(("Android", d.Key), (d.OperatingSystem, d.Name)));
@@ -232,23 +226,6 @@ namespace Jaldavel.Tests.Account
         private static IContainer AppContainer => Dordenor.Sdk.Portable.Infrastructure.AppContainer.Container;
 
         private static JObject Data(string file) => JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", file)));
-
-        private static async Task<AlertDialog> ShownAlertAsync()
-        {
-            for (int i = 0; i < 100 && !Android.App.Dialog.Showing.Any(); i++)
-            {
-                await Task.Delay(50);
-            }
-
-            return (AlertDialog)Android.App.Dialog.Showing.Single();
-        }
-
-        private static async Task<bool> SignInAnsweringAlertAsync(IUserManager userManager, string password)
-        {
-            var signIn = userManager.AuthenticateAsync(Login, password, null, false);
-            (await ShownAlertAsync()).Click(DialogButtonType.Negative);
-            return await signIn;
-        }
 
         // The push token that the stand-in holds for the user's only device, as its device list answers it.
         private static async Task<string> PushTokenAsync(StartedApp started, string email)

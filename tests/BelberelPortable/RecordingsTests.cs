@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
+using Android.Content;
 using Autofac;
 using Belberel.Sdk.Abstractions.Data;
 using Belberel.Sdk.Abstractions.DataModels;
@@ -113,11 +114,10 @@ namespace Jaldavel.Tests.BelberelPortable
                 var expired = (await ProgrammesAsync(scope, "jal-one", -7))[0];
 
                 var result = await scope.Resolve<INetworkPvrRecordingsManager>().ScheduleRecordingAsync(new ExternalEntityIdentifier { Codename = expired.Codename });
-                var handling = scope.Resolve<IHandlePvrErrorsService>().HandlePvrErrorAsync(result.MessageCodename, null);
-                ((Android.Support.V7.App.AlertDialog)await AlertAsync()).Click(Android.Content.DialogButtonType.Negative);
+                var (_, action) = await Eventually.AnswerAlertAsync(scope.Resolve<IHandlePvrErrorsService>().HandlePvrErrorAsync(result.MessageCodename, null), DialogButtonType.Negative);
 
                 Assert.False(result.Success);
-                Assert.Equal(PvrErrorAction.ErrorAppeared, await handling);
+                Assert.Equal(PvrErrorAction.ErrorAppeared, action);
             });
         }
 
@@ -133,9 +133,8 @@ namespace Jaldavel.Tests.BelberelPortable
                 await manager.ScheduleRecordingAsync(new ExternalEntityIdentifier { Codename = first.Codename }, false);
 
                 var conflict = await manager.ScheduleRecordingAsync(new ExternalEntityIdentifier { Codename = overlapping.Codename }, false);
-                var handling = scope.Resolve<IHandlePvrErrorsService>().HandlePvrErrorAsync(conflict.MessageCodename, conflict.ConflictingRecordings);
-                ((Android.Support.V7.App.AlertDialog)await AlertAsync()).Click(Android.Content.DialogButtonType.Positive);
-                Assert.Equal(PvrErrorAction.OverrideRecord, await handling);
+                var (_, action) = await Eventually.AnswerAlertAsync(scope.Resolve<IHandlePvrErrorsService>().HandlePvrErrorAsync(conflict.MessageCodename, conflict.ConflictingRecordings), DialogButtonType.Positive);
+                Assert.Equal(PvrErrorAction.OverrideRecord, action);
                 var replaced = await manager.ScheduleRecordingAsync(new ExternalEntityIdentifier { Codename = overlapping.Codename }, true);
 
                 Assert.Equal(first.Title, conflict.ConflictingRecordings.Single().Recording.Program.Title);
@@ -182,16 +181,6 @@ namespace Jaldavel.Tests.BelberelPortable
             var asset = new AssetModel { Id = programme.Id, Type = programme.Type };
             scope.Resolve<IMapper>().Map(programme, asset);
             return asset;
-        }
-
-        private static async Task<Android.App.Dialog> AlertAsync()
-        {
-            for (var i = 0; i < 100 && Android.App.Dialog.Showing.Length == 0; i++)
-            {
-                await Task.Delay(50);
-            }
-
-            return Android.App.Dialog.Showing.Single();
         }
 
         private static async Task AsUserAsync(Func<ILifetimeScope, Task> job, string login = "demo@jaldavel.example", string password = "demo1234")
