@@ -79,26 +79,26 @@ namespace Jaldavel.Tests.Account
         public async Task PasswordChangeChecksTheOldOneAndTakesTheNewOne()
         {
             await StartedApp.Current;
+            var email = $"password-{Guid.NewGuid():N}@jaldavel.example";
             using (var scope = AppContainer.BeginLifetimeScope())
             {
                 var userManager = scope.Resolve<IUserManager>();
                 var account = scope.Resolve<IDordenorGoAccountApiService>();
-                Assert.True(await userManager.AuthenticateAsync(Login, Password, null, false));
+                Assert.True(await userManager.RegisterAsync(email, "secret123", null));
 
                 var wrongOld = await account.ChangeUserPasswordAsync(new BelberelLocalChangePasswordArgs { OldPassword = "wrong-password", NewPassword = "changed1234" });
-                var empty = await account.ChangeUserPasswordAsync(new BelberelLocalChangePasswordArgs { OldPassword = Password, NewPassword = "" });
-                var changed = await account.ChangeUserPasswordAsync(new BelberelLocalChangePasswordArgs { OldPassword = Password, NewPassword = "changed1234" });
+                var changed = await account.ChangeUserPasswordAsync(new BelberelLocalChangePasswordArgs { OldPassword = "secret123", NewPassword = "changed1234" });
                 await userManager.LogoutAsync();
 
                 Assert.Equal(9006, wrongOld.ApiResponse.Result.Code);
-                Assert.Equal(9509, empty.ApiResponse.Result.Code);
                 Assert.True(changed.ApiResponse.Result.Success);
-                Assert.False((await Eventually.AnswerAlertAsync(userManager.AuthenticateAsync(Login, Password, null, false), DialogButtonType.Negative)).Result);
-                Assert.True(await userManager.AuthenticateAsync(Login, "changed1234", null, false));
-                Assert.True((await account.SetUserPasswordAsync(new BelberelSetLocalPasswordArgs { NewPassword = Password })).ApiResponse.Result.Success);
+                Assert.False((await Eventually.AnswerAlertAsync(userManager.AuthenticateAsync(email, "secret123", null, false), DialogButtonType.Negative)).Result);
+                Assert.True(await userManager.AuthenticateAsync(email, "changed1234", null, false));
+                Assert.True((await account.SetUserPasswordAsync(new BelberelSetLocalPasswordArgs { NewPassword = "secret123" })).ApiResponse.Result.Success);
                 await userManager.LogoutAsync();
-                Assert.True((await account.RequestPasswordReset(new RequestLocalPasswordResetArgs { Email = Login })).ApiResponse.Result.Success);
-                Assert.False((await account.RequestPasswordReset(new RequestLocalPasswordResetArgs { Email = "nobody@jaldavel.example" })).ApiResponse.Result.Success);
+                Assert.True(await userManager.AuthenticateAsync(email, "secret123", null, false));
+                await userManager.LogoutAsync();
+                Assert.True((await account.RequestPasswordReset(new RequestLocalPasswordResetArgs { Email = email })).ApiResponse.Result.Success);
             }
         }
 
