@@ -229,7 +229,7 @@ namespace Jaldavel.Tests.Start
         }
 
         // Taps the Collection tile of a title, as often as a user would until its asset page opens.
-        private static async Task<IPlayerManagerServiceXf> TapAsync(StartedApp started, string codename)
+        internal static async Task<IPlayerManagerServiceXf> TapAsync(StartedApp started, string codename)
         {
             var collection = (CollectionPage)started.FrontPage;
             await collection.Loading;
@@ -267,18 +267,10 @@ namespace Jaldavel.Tests.Start
             await Until(() => started.FrontPage is CollectionPage && !player.PlayerScopeIsLife);
         }
 
-        private static Task PlayingAsync(IPlayerManagerServiceXf player) => Until(() => player.PlayerScopeIsLife && player.Resolve<IPlayerLogic>().IsPlaying);
+        internal static Task PlayingAsync(IPlayerManagerServiceXf player) => Until(() => player.PlayerScopeIsLife && player.Resolve<IPlayerLogic>().IsPlaying);
 
         private static BelberelPlayerController Controller(IPlayerManagerServiceXf player) => (BelberelPlayerController)player.Resolve<IPlayerController>();
 
-        private static async Task Until(Func<bool> condition, int seconds = 10)
-        {
-            for (var i = 0; i < seconds * 20 && !condition(); i++)
-            {
-                await Task.Delay(50);
-            }
-
-            Assert.True(condition());
-        }
+        private static async Task Until(Func<bool> condition) => Assert.True(await Eventually.Holds(condition));
     }
 }

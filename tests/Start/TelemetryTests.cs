@@ -54,21 +54,26 @@ namespace Jaldavel.Tests.Start
         }
 
         [Fact]
-        public async Task TrackersInitialiseWithBackendConfiguration()
+        public async Task PlaybackInitialisesTheConfiguredTrackers()
         {
             var started = await StartedApp.Current;
-            using (var scope = started.Container.BeginLifetimeScope())
+            var config = started.Container.Resolve<ISettingsManager>().GetSetting<AnalyticsClientConfig>("Video.Analytics.PlatformAnalyticsClientConfig").Platforms["android"];
+            var player = await PlaybackTests.TapAsync(started, "the-long-road");
+            try
             {
-                var config = scope.Resolve<ISettingsManager>().GetSetting<AnalyticsClientConfig>("Video.Analytics.PlatformAnalyticsClientConfig").Platforms["android"];
-
-                // as PlayerService does when it is built for the asset page's player
-                scope.Resolve<ITrackersManager>().InitializeTrackers();
-                var trackers = scope.Resolve<IIndex<TrackerType, ITrackingService>>();
+                await PlaybackTests.PlayingAsync(player);
+                var trackers = player.Resolve<IIndex<TrackerType, ITrackingService>>();
 
                 var nurago = (NuragoTrackingService)trackers[TrackerType.Nurago];
                 Assert.Equal(config.nuragoConfig.PlayerId, nurago.Configuration.PlayerId);
                 Assert.Equal(config.nuragoConfig.ConfigUrl, nurago.Configuration.ConfigUrl);
+                Assert.Equal("The Long Road", nurago.Metadata.Title);
+                Assert.Contains("PlayerInitialized", nurago.Events);
                 Assert.Equal(config.youboraConfig.AccountName, ((YouboraTrackingService)trackers[TrackerType.Youbora]).Configuration.AccountCode);
+            }
+            finally
+            {
+                await PlaybackTests.LeaveAsync(started);
             }
         }
 
