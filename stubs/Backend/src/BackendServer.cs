@@ -117,7 +117,7 @@ namespace Backend
                 var args = ReadArgs(context.Request);
                 string key = path.Length == 3 && path[0] == "api" && path[2] == "store" ? "api/store"
                     : path.Length >= 3 ? path[path.Length - 2] + "/" + path[path.Length - 1] : path[path.Length - 1];
-                payload = this.handlers.Handle(key, args);
+                payload = this.handlers.Handle(key, args, context.Request.RemoteEndPoint.Address.ToString());
                 if (payload == null)
                 {
                     // no such endpoint: 404 with an empty body, as a web server answers it

@@ -15,12 +15,15 @@ namespace Backend
         // CAP sessions opened by acquire content: the user, the tile and the last ping counter.
         private readonly Dictionary<string, JObject> capSessions = new Dictionary<string, JObject>();
 
+        // The remote address of the request being answered.
+        private string caller;
+
         public Handlers(Store store)
         {
             this.store = store;
             this.table = new Dictionary<string, Func<JObject, JObject>>(StringComparer.OrdinalIgnoreCase)
             {
-                ["checkmyip"] = a => new JObject { ["IpAddress"] = "127.0.0.1" },
+                ["checkmyip"] = a => new JObject { ["IpAddress"] = this.caller },
                 ["DordenorGoBootstrap/Bootstrap"] = this.Bootstrap,
                 ["Configuration/GetSettings"] = a => new JObject { ["Settings"] = this.SettingsFor(L(a, "Settings")) },
                 ["Tile/GetTiles"] = a => new JObject { ["Tiles"] = new JArray(L(a, "TilesIds").Select(this.ById).Where(t => t != null)) },
@@ -60,7 +63,7 @@ namespace Backend
                 ["BelberelUser/SetUserPinCode"] = a => { this.User(a).Pin = S(a, "Pin"); return new JObject(); },
                 ["BelberelUser/UpdateUserPinCode"] = a => this.CheckPin(a, "OldPin", S(a, "NewPin")),
                 ["BelberelUser/ValidateUserPinCode"] = a => this.CheckPin(a, "Pin", null),
-                ["IpRegion/GetRegionsForIpAddress"] = a => new JObject { ["Regions"] = this.store.Catalog["Regions"] },
+                ["IpRegion/GetRegionsForIpAddress"] = a => new JObject { ["Regions"] = new JArray(this.RegionsOf(S(a, "IpAddress") ?? "")) },
                 ["Devices/GetDevices"] = a => new JObject { ["Devices"] = new JArray(this.User(a).Devices) },
                 ["Devices/RegisterDevice"] = a => this.RegisterDevice(a, false),
                 ["Devices/ReplaceDevice"] = a => this.RegisterDevice(a, true),
@@ -85,11 +88,12 @@ namespace Backend
             ["Result"] = new JObject { ["Success"] = false, ["Code"] = code, ["MessageCodename"] = codename, ["DisplayMessage"] = message },
         };
 
-        public JObject Handle(string endpoint, JObject args)
+        public JObject Handle(string endpoint, JObject args, string caller)
         {
             JObject response;
             lock (this.store)
             {
+                this.caller = caller;
                 if (this.table.TryGetValue(endpoint, out var handler))
                 {
                     response = handler(args);
@@ -170,6 +174,10 @@ namespace Backend
 
             return result;
         }
+
+        // The regions of the first address prefix in the data that the address starts with; none when no prefix fits.
+        private IEnumerable<JObject> RegionsOf(string address) => (this.store.Catalog["IpRegions"].Cast<JProperty>().FirstOrDefault(p => address.StartsWith(p.Name, StringComparison.Ordinal))?.Value ?? new JArray())
+            .Select(c => new JObject { ["Codename"] = c });
 
         private JObject Bootstrap(JObject a)
         {
@@ -505,15 +513,15 @@ namespace Backend
                 return Error(9122, "invalid_device_key", "No such device to replace.");
             }
 
-            user.Devices.RemoveAll(d => (string)d["Key"] == S(a, "DeviceKey"));
+            bool listed = user.Devices.RemoveAll(d => (string)d["Key"] == S(a, "DeviceKey")) > 0;
             var windowStart = DateTimeOffset.Now.AddSeconds(-(int)settings["Video.Devices.General.MaxNewDevicesInTimeWindowSeconds"]);
             if (!replace && user.Devices.Count >= (int)settings["Video.Devices.General.MaxUserDeviceCount"])
             {
                 return Error(9104, "devices_limit_exceeded", "Too many devices.");
             }
 
-            // The time window counts the new devices still on the user's list.
-            if (!replace && user.Devices.Count(d => (DateTimeOffset)d["CreateDate"] > windowStart) >= (int)settings["Video.Devices.General.MaxNewDevicesInTimeWindowCount"])
+            // The time window counts the user's registrations of devices not on the list, removed ones too.
+            if (!replace && !listed && user.Registrations.Count(t => t > windowStart) >= (int)settings["Video.Devices.General.MaxNewDevicesInTimeWindowCount"])
             {
                 return Error(9107, "devices_time_window_exceeded", "Too many new devices.");
             }
@@ -525,6 +533,11 @@ namespace Backend
                 ["GeneralDeviceType"] = Get(a, "GeneralDeviceType"), ["CreateDate"] = DateTimeOffset.Now, ["PushToken"] = Get(a, "PushToken"),
             };
             user.Devices.Add(device);
+            if (!listed)
+            {
+                user.Registrations.Add(DateTimeOffset.Now);
+            }
+
             return new JObject { ["Device"] = device };
         }
 

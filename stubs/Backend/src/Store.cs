@@ -194,6 +194,9 @@ namespace Backend
 
         public List<JObject> Devices { get; } = new List<JObject>();
 
+        // When the user registered a device not on the list (kept when the device is removed).
+        public List<DateTimeOffset> Registrations { get; } = new List<DateTimeOffset>();
+
         public Dictionary<int, bool> Agreements { get; } = new Dictionary<int, bool>();
 
         public HashSet<int> ReadMessages { get; } = new HashSet<int>();
