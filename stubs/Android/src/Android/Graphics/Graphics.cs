@@ -117,9 +117,18 @@ namespace Android.Graphics.Drawables
     // A gradient of its colours along its orientation.
     public class GradientDrawable : Drawable
     {
+        readonly Orientation orientation;
+        readonly int[] colors;
+
         public GradientDrawable(Orientation orientation, int[] colors)
         {
+            this.orientation = orientation;
+            this.colors = colors;
         }
+
+        public Orientation GetOrientation() => this.orientation;
+
+        public int[] GetColors() => this.colors;
 
         public sealed class Orientation : Java.Lang.Object
         {

@@ -398,6 +398,8 @@ namespace Android.Views
     public interface IMenu : Android.Runtime.IJavaObject
     {
         IMenuItem Add(int titleRes);
+
+        void Clear();
     }
 
     public interface IMenuItem : Android.Runtime.IJavaObject
@@ -419,6 +421,8 @@ namespace Android.Views
             this.Items.Add(item);
             return item;
         }
+
+        public void Clear() => this.Items.Clear();
     }
 
     sealed class MenuItem : Java.Lang.Object, IMenuItem

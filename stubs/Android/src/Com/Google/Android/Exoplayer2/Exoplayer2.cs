@@ -1,11 +1,13 @@
 // Stand-in for the ExoPlayer 2.8 binding (Xamarin ExoPlayer): the player core. It decodes nothing; it walks the
-// playback states (idle, buffering, ready) and reports them to its listeners, keeping a clock for the position. A DASH
-// source's manifest gives the duration (a live one its timeshift window, which slides while paused) and the tracks,
-// which it selects as the track selector's parameters say and reports back.
+// playback states (idle, buffering, ready, and ended when a static manifest's position reaches its duration while
+// playing) and reports them to its listeners, keeping a clock for the position. A DASH source's manifest gives the
+// duration (a live one its timeshift window, which slides while paused) and the tracks, which it selects as the track
+// selector's parameters say and reports back.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using System.Threading.Tasks;
 using Android.Content;
 using Com.Google.Android.Exoplayer2.Source;
 using Com.Google.Android.Exoplayer2.Source.Dash;
@@ -60,6 +62,7 @@ namespace Com.Google.Android.Exoplayer2
         const int StateIdle = 1;
         const int StateBuffering = 2;
         const int StateReady = 3;
+        const int StateEnded = 4;
         static readonly int[] RendererTypes = { C.TrackTypeVideo, C.TrackTypeAudio, C.TrackTypeText };
         readonly List<IPlayerEventListener> listeners = new List<IPlayerEventListener>();
         readonly Stopwatch clock = new Stopwatch();
@@ -67,6 +70,7 @@ namespace Com.Google.Android.Exoplayer2
         int state = StateIdle;
         bool playWhenReady;
         long position;
+        int positionsSet;
         DateTime positionTime = DateTime.UtcNow;
         DashManifest manifest;
         TrackGroupArray[] rendererGroups = new TrackGroupArray[0];
@@ -226,9 +230,20 @@ namespace Com.Google.Android.Exoplayer2
             this.position = positionMs;
             this.positionTime = DateTime.UtcNow;
             this.clock.Reset();
+            var set = ++this.positionsSet;
             if (this.state == StateReady && this.playWhenReady)
             {
                 this.clock.Start();
+                if (this.manifest?.Dynamic == false && this.Duration != C.TimeUnset)
+                {
+                    Task.Delay(TimeSpan.FromMilliseconds(this.Duration - positionMs)).ContinueWith(t =>
+                    {
+                        if (set == this.positionsSet)
+                        {
+                            this.Report(StateEnded);
+                        }
+                    });
+                }
             }
         }
 

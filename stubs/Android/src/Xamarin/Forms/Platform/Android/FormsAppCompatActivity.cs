@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android (FormsAppCompatActivity): loads the Application headless, drives its
 // start, sleep and resume, hands a VIEW intent's link to it, gives the pages shown (main page and modals) and their
-// views their renderers in the window, sends appearing to the page in front and reports it on the console.
+// views their renderers in the window and lays them out at its size, sends appearing to the page in front and reports
+// it on the console.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -50,6 +51,12 @@ namespace Xamarin.Forms.Platform.Android
             this.CheckForAppLink(intent);
         }
 
+        public override void OnConfigurationChanged(global::Android.Content.Res.Configuration newConfig)
+        {
+            base.OnConfigurationChanged(newConfig);
+            this.Layout();
+        }
+
         protected override void OnPause()
         {
             base.OnPause();
@@ -81,6 +88,7 @@ namespace Xamarin.Forms.Platform.Android
         void ShowFront()
         {
             this.Render();
+            this.Layout();
             var newRoot = this.application.NavigationProxy.ModalStack.LastOrDefault() ?? this.application.MainPage;
             var newLeaf = newRoot;
             while (newLeaf != null)
@@ -126,6 +134,22 @@ namespace Xamarin.Forms.Platform.Android
             {
                 this.rendered.Add(page);
                 Platform.AddRenderer(page, (global::Android.Views.ViewGroup)this.Window.DecorView);
+            }
+        }
+
+        // Lays the pages in the window out at its size in device-independent units, turned with the orientation, less the
+        // status bar that it shows, as the platform's layout pass does.
+        void Layout()
+        {
+            var metrics = global::Android.Content.Res.Resources.System.DisplayMetrics;
+            var frame = new global::Android.Graphics.Rect();
+            this.Window.DecorView.GetWindowVisibleDisplayFrame(frame);
+            var landscape = this.Resources.Configuration.Orientation == global::Android.Content.Res.Orientation.Landscape;
+            var width = landscape ? metrics.HeightPixels : metrics.WidthPixels;
+            var height = (landscape ? metrics.WidthPixels : metrics.HeightPixels) - frame.Top;
+            foreach (var page in this.rendered)
+            {
+                page.Layout(new Rectangle(0, 0, width / metrics.Density, height / metrics.Density));
             }
         }
 

@@ -290,7 +290,9 @@ namespace Xamarin.Forms.Platform.Android
 
     public static class Platform
     {
-        static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
+        // An element with a renderer is enabled on the platform, which Forms needs to lay it out.
+        static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null,
+            propertyChanged: (bindable, oldValue, newValue) => ((VisualElement)bindable).IsPlatformEnabled = newValue != null);
 
         public static IVisualElementRenderer GetRenderer(VisualElement bindable) => (IVisualElementRenderer)bindable.GetValue(RendererProperty);
 
@@ -376,6 +378,16 @@ namespace Xamarin.Forms.Platform.Android.AppCompat
             if (e.NewElement != null && this.ChildCount == 0)
             {
                 this.AddView(new global::Android.Support.V7.Widget.Toolbar(this.Context));
+            }
+        }
+
+        // The toolbar's menu is the current page's: it is cleared as the current page changes.
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (e.PropertyName == NavigationPage.CurrentPageProperty.PropertyName)
+            {
+                ((global::Android.Support.V7.Widget.Toolbar)this.GetChildAt(0)).Menu.Clear();
             }
         }
     }
