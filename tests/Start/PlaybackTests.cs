@@ -269,8 +269,8 @@ namespace Jaldavel.Tests.Start
 
         internal static Task PlayingAsync(IPlayerManagerServiceXf player) => Until(() => player.PlayerScopeIsLife && player.Resolve<IPlayerLogic>().IsPlaying);
 
-        private static BelberelPlayerController Controller(IPlayerManagerServiceXf player) => (BelberelPlayerController)player.Resolve<IPlayerController>();
+        internal static BelberelPlayerController Controller(IPlayerManagerServiceXf player) => (BelberelPlayerController)player.Resolve<IPlayerController>();
 
-        private static async Task Until(Func<bool> condition) => Assert.True(await Eventually.Holds(condition));
+        internal static async Task Until(Func<bool> condition) => Assert.True(await Eventually.Holds(condition));
     }
 }
