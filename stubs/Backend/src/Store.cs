@@ -61,6 +61,7 @@ namespace Backend
                     prg["TileChannel"] = new JObject { ["Id"] = channel["OriginEntityId"], ["Codename"] = channel["Codename"], ["Title"] = channel["Title"], ["LogoUrl"] = channel["LogoUrl"], ["IsPublished"] = true };
                     prg["IsTimeshiftEnabled"] = prg["IsCatchupEnabled"] = true;
                     prg["IsNPvrEnabled"] = channel["IsNPvrEnabled"];
+                    prg["AgeRating"] = slot["AgeRating"];
                     prg["TimeshiftSeconds"] = 7200;
                     prg["CatchupAvailableFrom"] = stop;
                     prg["CatchupAvailableTo"] = start.AddDays(7);
@@ -75,6 +76,8 @@ namespace Backend
                 vod["Year"] = v["Year"];
                 vod["DurationSeconds"] = (int)v["Minutes"] * 60;
                 vod["FilmwebRating"] = v["Rating"];
+                vod["AgeRating"] = v["AgeRating"];
+                vod["IsAdultContent"] = (bool?)v["Adult"] ?? false;
                 vod["PublishDate"] = this.Today.AddDays(-(int)v["PublishedDaysAgo"]).AddHours(20);
                 vod["EndPublishDate"] = this.Today.AddYears(1);
                 vod["HasPlayableStream"] = true;
