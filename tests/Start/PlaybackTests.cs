@@ -243,7 +243,7 @@ namespace Jaldavel.Tests.Start
         }
 
         // Opens the asset page of a tile in hand by the player's page key.
-        private static async Task OpenAsync(StartedApp started, IPlayAssetModel tile)
+        internal static async Task OpenAsync(StartedApp started, IPlayAssetModel tile)
         {
             var pages = started.Container.Resolve<INavigationService>().NavigationPages;
             var key = started.Container.Resolve<PlayerConfig>().AssetPageKey;
@@ -269,8 +269,8 @@ namespace Jaldavel.Tests.Start
 
         internal static Task PlayingAsync(IPlayerManagerServiceXf player) => Until(() => player.PlayerScopeIsLife && player.Resolve<IPlayerLogic>().IsPlaying);
 
-        private static BelberelPlayerController Controller(IPlayerManagerServiceXf player) => (BelberelPlayerController)player.Resolve<IPlayerController>();
+        internal static BelberelPlayerController Controller(IPlayerManagerServiceXf player) => (BelberelPlayerController)player.Resolve<IPlayerController>();
 
-        private static async Task Until(Func<bool> condition) => Assert.True(await Eventually.Holds(condition));
+        internal static async Task Until(Func<bool> condition) => Assert.True(await Eventually.Holds(condition));
     }
 }

@@ -1,7 +1,7 @@
 /*
  * What the started app reports to its outside services: crash reports to the backend stand-in's store endpoint,
- * screen views to analytics, the player's trackers set up from the backend's analytics configuration, and the text
- * shown for an HTTP error without a message of its own.
+ * screen views to analytics, the player's trackers set up from the backend's analytics configuration (a tapped VOD
+ * tracked as a VOD), and the text shown for an HTTP error without a message of its own.
  */
 using System;
 using System.Linq;
@@ -68,6 +68,7 @@ namespace Jaldavel.Tests.Start
                 Assert.Equal(config.nuragoConfig.PlayerId, nurago.Configuration.PlayerId);
                 Assert.Equal(config.nuragoConfig.ConfigUrl, nurago.Configuration.ConfigUrl);
                 Assert.Equal("The Long Road", nurago.Metadata.Title);
+                Assert.Equal("Additional_content", nurago.Configuration.ClipTypesMappings[nurago.Metadata.VideoType]);
                 Assert.Contains("PlayerInitialized", nurago.Events);
                 Assert.Equal(config.youboraConfig.AccountName, ((YouboraTrackingService)trackers[TrackerType.Youbora]).Configuration.AccountCode);
             }

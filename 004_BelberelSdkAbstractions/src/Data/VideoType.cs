@@ -15,6 +15,6 @@ namespace Belberel.Sdk.Abstractions.Data
         Epg = Live,
         Dynamic = Live,
         TimeShift = Catchup,
-        VoD = Recording
+        VoD = Vod
     }
 }

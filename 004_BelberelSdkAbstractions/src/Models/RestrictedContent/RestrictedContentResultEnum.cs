@@ -10,7 +10,6 @@ namespace Belberel.Sdk.Abstractions.Models.RestrictedContent
         IsParentalControlIsChannelLocked = 5,
         IsChannelLocked = 6,
         IsParentalControl = 7,
-        PinRequired,
         IsAdult_IsParentalControl_IsChannelLocked = IsAdultIsParentalControlIsChannelLocked,
         IsAdult_IsChannelLocked = IsAdultIsChannelLocked,
         IsAdult_IsParentalControl = IsAdultIsParentalControl,

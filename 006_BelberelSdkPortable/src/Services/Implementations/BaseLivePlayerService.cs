@@ -121,7 +121,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
                 // check restricted content for changed asset
                 var restrictedContent = await this.restrictedContentPermissionService.GetLockedContentResultAsync(previousAssetModel);
-                if (restrictedContent.RestrictedContentResult == RestrictedContentResultEnum.PinRequired)
+                if (restrictedContent.RestrictedContentResult != RestrictedContentResultEnum.ContentAvailable)
                 {
                     await DisplayPinViewAsync(restrictedContent);
                 }

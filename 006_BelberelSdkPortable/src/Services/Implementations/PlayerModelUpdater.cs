@@ -171,7 +171,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
             var timeShiftMargin = TimeSpan.FromSeconds(0);
 
-            if (Model.VideoType == VideoType.VoD)
+            if (Model.VideoType == VideoType.Recording)
             {
                 timeShiftMargin = new TimeSpan(0, timeshiftManager.StartTimeMinutesMargin, 0);
             }
@@ -242,7 +242,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             }
             else
             {
-                var TimeShiftSeconds = Model.VideoType == VideoType.VoD ? timeshiftManager.StartTimeMinutesMargin * 60 : 0;
+                var TimeShiftSeconds = Model.VideoType == VideoType.Recording ? timeshiftManager.StartTimeMinutesMargin * 60 : 0;
                 Model.TimeModel.StartPositionSpan = new TimeSpan(0, 0, tile.StartPosition != 0 ? tile.StartPosition : TimeShiftSeconds);
 
                 startTimeDescription = new TimeSpan(0, 0, 0).ToString(@"mm\:ss");

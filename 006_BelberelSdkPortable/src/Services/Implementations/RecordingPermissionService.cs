@@ -64,9 +64,9 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
             var recordingChecksResult = (asset.IsNPvrEnabled
                                          && checkChennelSupportNpvr
-                                         && checkIfAssetIsInFuture
+                                         && (checkIfAssetIsInFuture
                                          || checkIfAssetIsCurrent
-                                         || checkCatchupPermission)
+                                         || checkCatchupPermission))
                                          && productExpirationTime;
 
             if (asset.IsPpvEnabled)

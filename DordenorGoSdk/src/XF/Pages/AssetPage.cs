@@ -1,9 +1,9 @@
 /*
  * The page of one asset, registered by name under PlayerConfig.AssetPageKey ("Asset") and opened with the navigation
  * model of its tile (IPageParameterFactory), as the player's page model reopens it, or with a tile in hand. Its
- * "Container" view is where the player is measured; on appearing it tells the player manager and, unless its asset is
- * the one playing, begins the player scope and plays the tile (a VOD tile is looked up by its id); the back button
- * goes to the player first while it is full screen.
+ * "Container" view is where the player is measured; on appearing it tells the player manager and takes the playing
+ * asset's title if its asset is the one playing, else begins the player scope and plays the tile (a VOD tile is looked
+ * up by its id); the back button goes to the player first while it is full screen.
  */
 using System.Linq;
 using System.Threading.Tasks;
@@ -55,6 +55,7 @@ namespace DordenorGo.Sdk.XF.Pages
             playerManagerService.OnPageAppearing(pageModel);
             if (pageModel.Equals(playerManagerService.CurrentPageModel))
             {
+                Title = playerManagerService.Resolve<IPlayerModelUpdater>().Model.AssetDetails?.Title;
                 return;
             }
 
