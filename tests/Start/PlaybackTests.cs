@@ -243,7 +243,7 @@ namespace Jaldavel.Tests.Start
         }
 
         // Opens the asset page of a tile in hand by the player's page key.
-        private static async Task OpenAsync(StartedApp started, IPlayAssetModel tile)
+        internal static async Task OpenAsync(StartedApp started, IPlayAssetModel tile)
         {
             var pages = started.Container.Resolve<INavigationService>().NavigationPages;
             var key = started.Container.Resolve<PlayerConfig>().AssetPageKey;
