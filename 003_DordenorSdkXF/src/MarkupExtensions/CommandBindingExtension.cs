@@ -51,7 +51,7 @@ namespace Dordenor.Sdk.XF.MarkupExtensions
             // The caller's Path is captured here because it is overwritten just below, so a second
             // call on the same instance would pass "TileCommand" as the parameter.
             var source = Path;
-            var fallbackValue = new { Command = new Command(() => { }) };
+            var fallbackValue = new { TileCommand = new Command(() => { }) };
 
             this.Path = "TileCommand";
             var binding = new Binding(this.Path, BindingMode.Default, converter, source, null, fallbackValue);

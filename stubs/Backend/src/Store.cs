@@ -1,4 +1,5 @@
-// Backend stand-in: the data set (loaded from data/*.json, programmes made relative to today) and per-user state.
+// Backend stand-in: the data set (loaded from data/*.json, programmes made relative to today) and per-user state (a
+// data user's agreements given by definition id).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -180,6 +181,10 @@ namespace Backend
         {
             this.User = user;
             this.Attributes = (JObject)user["Attributes"] ?? new JObject();
+            foreach (var agreement in (JObject)user["Agreements"] ?? new JObject())
+            {
+                this.Agreements[int.Parse(agreement.Key)] = (bool)agreement.Value;
+            }
         }
 
         public JObject User { get; }

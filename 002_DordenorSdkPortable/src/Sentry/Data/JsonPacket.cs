@@ -1,12 +1,14 @@
 /*
  * The crash-report payload built from one event: ids, level, texts, tags, exceptions, breadcrumbs, contexts and user, written under the store
- * endpoint's JSON keys. ToString gives the JSON without null values.
+ * endpoint's JSON keys; "extra" holds the event's own extra and the Data entries of each exception in its chain. ToString gives the JSON without null values.
  */
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Dordenor.Sdk.Portable.Sentry.Serialization;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 namespace Dordenor.Sdk.Portable.Sentry.Data
 {
@@ -21,7 +23,7 @@ namespace Dordenor.Sdk.Portable.Sentry.Data
             this.Level = @event.Level;
             this.Message = @event.Message;
             this.Tags = @event.Tags;
-            this.Extra = @event.Extra;
+            var extra = @event.Extra == null ? new JObject() : JObject.FromObject(@event.Extra);
             this.Fingerprint = @event.Fingerprint;
 
             if (@event.Breadcrumbs != null && @event.Breadcrumbs.Any())
@@ -33,7 +35,13 @@ namespace Dordenor.Sdk.Portable.Sentry.Data
             for (var exception = @event.Exception; exception != null; exception = exception.InnerException)
             {
                 exceptions.Insert(0, new SentryException(exception));
+                foreach (DictionaryEntry entry in exception.Data)
+                {
+                    extra[entry.Key.ToString()] = entry.Value == null ? null : JToken.FromObject(entry.Value);
+                }
             }
+
+            this.Extra = extra.HasValues ? extra : null;
 
             if (exceptions.Any())
             {
