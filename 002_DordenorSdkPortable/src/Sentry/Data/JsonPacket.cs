@@ -1,6 +1,7 @@
 /*
  * The crash-report payload built from one event: ids, level, texts, tags, exceptions, breadcrumbs, contexts and user, written under the store
- * endpoint's JSON keys; "extra" holds the event's own extra and the Data entries of each exception in its chain. ToString gives the JSON without null values.
+ * endpoint's JSON keys; "extra" holds the event's own extra and the Data entries of each exception in its chain. ToString gives the JSON
+ * without null values.
  */
 using System;
 using System.Collections;
