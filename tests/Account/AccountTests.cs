@@ -229,13 +229,16 @@ namespace Jaldavel.Tests.Account
 
         // The push token that the stand-in holds for the user's only device, as its device list answers it.
         private static async Task<string> PushTokenAsync(StartedApp started, string email)
+            => (string)(await BackendAnswerAsync(started, email, "Devices/GetDevices"))["Devices"].Single()["PushToken"];
+
+        // What the stand-in answers a user of the tests (password "secret123") at an endpoint, asked apart from the app.
+        internal static async Task<JObject> BackendAnswerAsync(StartedApp started, string email, string endpoint)
         {
             using (var http = new HttpClient())
             {
                 var auth = await http.PostAsync($"{started.Backend.BaseUrl}v1/DordenorGoAccount/Authenticate", new StringContent(new JObject { ["Login"] = email, ["Password"] = "secret123" }.ToString()));
                 var token = (string)JObject.Parse(await auth.Content.ReadAsStringAsync())["Token"];
-                var devices = JObject.Parse(await http.GetStringAsync($"{started.Backend.BaseUrl}v1/Devices/GetDevices?Token={token}"));
-                return (string)devices["Devices"].Single()["PushToken"];
+                return JObject.Parse(await http.GetStringAsync($"{started.Backend.BaseUrl}v1/{endpoint}?Token={token}"));
             }
         }
     }

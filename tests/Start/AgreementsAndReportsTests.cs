@@ -5,7 +5,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Http;
 using System.Threading.Tasks;
 using Android.Content;
 using Autofac;
@@ -15,8 +14,8 @@ using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Portable.Services.Implementations;
 using Dordenor.Sdk.XF.AppStart;
 using Dordenor.Video.Agreements;
+using Jaldavel.Tests.Account;
 using DordenorGo.Sdk.XF.Pages;
-using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
 
@@ -61,13 +60,8 @@ namespace Jaldavel.Tests.Start
                 }
             }
 
-            using (var http = new HttpClient())
-            {
-                var auth = await http.PostAsync($"{started.Backend.BaseUrl}v1/DordenorGoAccount/Authenticate", new StringContent(new JObject { ["Login"] = email, ["Password"] = "secret123" }.ToString()));
-                var token = (string)JObject.Parse(await auth.Content.ReadAsStringAsync())["Token"];
-                var stored = JObject.Parse(await http.GetStringAsync($"{started.Backend.BaseUrl}v1/Agreement/GetUserAgreements?Token={token}"));
-                Assert.Equal(new bool?[] { true, false }, stored["Agreements"].Select(a => (bool?)a["Value"]));
-            }
+            var stored = await AccountTests.BackendAnswerAsync(started, email, "Agreement/GetUserAgreements");
+            Assert.Equal(new bool?[] { true, false }, stored["Agreements"].Select(a => (bool?)a["Value"]));
         }
 
         [Fact]

@@ -112,12 +112,7 @@ namespace Jaldavel.Tests.Start
         public async Task ChannelSeeksBackAndReturnsToLive()
         {
             var started = await StartedApp.Current;
-            using (var scope = started.Container.BeginLifetimeScope())
-            {
-                var programme = (await scope.Resolve<IEpgTileApiConnector>().GetNextProgramsForChannelsAsync<ProgramDataModel>(new[] { "jal-one" })).First().First();
-                await OpenAsync(started, scope.Resolve<IMapper>().Map<ProgramDataModel, AssetModel>(programme, true));
-            }
-
+            await OpenAsync(started, await OnAirAsync(started, "jal-one"));
             var player = started.Container.Resolve<IPlayerManagerServiceXf>();
             try
             {
@@ -240,6 +235,16 @@ namespace Jaldavel.Tests.Start
                 return started.FrontPage is AssetPage;
             });
             return started.Container.Resolve<IPlayerManagerServiceXf>();
+        }
+
+        // The channel's programme on air, as the app's EPG gives it, as a tile in hand.
+        internal static async Task<AssetModel> OnAirAsync(StartedApp started, string channel)
+        {
+            using (var scope = started.Container.BeginLifetimeScope())
+            {
+                var programme = (await scope.Resolve<IEpgTileApiConnector>().GetNextProgramsForChannelsAsync<ProgramDataModel>(new[] { channel }))[channel].First();
+                return scope.Resolve<IMapper>().Map<ProgramDataModel, AssetModel>(programme, true);
+            }
         }
 
         // Opens the asset page of a tile in hand by the player's page key.

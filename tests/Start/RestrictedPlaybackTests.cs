@@ -11,12 +11,9 @@ using Android.App;
 using Android.Content;
 using Android.Support.V7.App;
 using Autofac;
-using Belberel.Sdk.Abstractions.DataModels;
-using Belberel.Sdk.Abstractions.Models;
 using Belberel.Sdk.Abstractions.Services;
 using Belberel.Sdk.XF.Services;
 using Dordenor.Common;
-using Dordenor.Sdk.Abstractions.Mapper;
 using Dordenor.Sdk.Abstractions.Services;
 using Xunit;
 
@@ -37,7 +34,7 @@ namespace Jaldavel.Tests.Start
                 try
                 {
                     // the programme on air as the app got it before the broadcaster cut it short: it ends in a moment
-                    var programme = await OnAirAsync(started, "jal-two");
+                    var programme = await PlaybackTests.OnAirAsync(started, "jal-two");
                     programme.Stop = DateTimeOffset.Now.AddSeconds(5);
                     await PlaybackTests.OpenAsync(started, programme);
                     var player = started.Container.Resolve<IPlayerManagerServiceXf>();
@@ -67,7 +64,7 @@ namespace Jaldavel.Tests.Start
             {
                 try
                 {
-                    await PlaybackTests.OpenAsync(started, await OnAirAsync(started, "jal-info"));
+                    await PlaybackTests.OpenAsync(started, await PlaybackTests.OnAirAsync(started, "jal-info"));
                     var player = started.Container.Resolve<IPlayerManagerServiceXf>();
                     await PlaybackTests.PlayingAsync(player);
 
@@ -80,16 +77,6 @@ namespace Jaldavel.Tests.Start
                     await PlaybackTests.LeaveAsync(started);
                 }
             });
-        }
-
-        // The channel's programme on air, as the app's EPG gives it, as a tile in hand.
-        private static async Task<AssetModel> OnAirAsync(StartedApp started, string channel)
-        {
-            using (var scope = started.Container.BeginLifetimeScope())
-            {
-                var programme = (await scope.Resolve<IEpgTileApiConnector>().GetNextProgramsForChannelsAsync<ProgramDataModel>(new[] { channel }))[channel].First();
-                return scope.Resolve<IMapper>().Map<ProgramDataModel, AssetModel>(programme, true);
-            }
         }
 
         private static async Task AsDemoUserAsync(StartedApp started, Func<Task> job)
