@@ -1,6 +1,6 @@
 /*
- * The start-up agreements page that a restored user without the mandatory agreement is shown, and the data of a
- * logged backend error in its crash report, through the started app and the backend stand-in.
+ * The start-up agreements page that a user without the mandatory agreement is shown at each start until accepted, and
+ * the data of a logged backend error in its crash report, through the started app and the backend stand-in.
  */
 using System;
 using System.Collections.Generic;
@@ -25,43 +25,29 @@ namespace Jaldavel.Tests.Start
     public class AgreementsAndReportsTests
     {
         [Fact]
-        public async Task RestoredUserWithoutTheMandatoryAgreementAcceptsItOnTheAgreementsPage()
+        public async Task RestartedUserWithoutTheMandatoryAgreementIsAskedForItUntilAccepted()
         {
             var started = await StartedApp.Current;
             var email = $"start-agreements-{Guid.NewGuid():N}@jaldavel.example";
-            using (var scope = started.Container.BeginLifetimeScope())
+            Assert.True(await started.Container.Resolve<IUserManager>().RegisterAsync(email, "secret123", new Dictionary<string, bool> { ["marketing"] = true }));
+            try
             {
-                var userManager = scope.Resolve<IUserManager>();
-                var tokenManager = scope.Resolve<ITokenManager>();
-                Assert.True(await userManager.RegisterAsync(email, "secret123", null));
-                tokenManager.Token = null;
-                tokenManager.TokenExpirationTime = null;
-                await scope.Resolve<IStartActions>().SetupAsync(new BootstrapXF());
-
-                try
+                await AnswerAgreementsAtStartAsync(started, false);
+                await AnswerAgreementsAtStartAsync(started, true);
+                Assert.False(started.Container.Resolve<IUserManager>().UserProfile.ShowAgreementsPopup);
+            }
+            finally
+            {
+                if (started.FrontPage is AgreementsPage)
                 {
-                    var page = Assert.IsType<AgreementsPage>(started.FrontPage);
-                    await page.Loading;
-                    var views = Views(page).ToList();
-                    views.OfType<Switch>().Single(s => ((AgreementModel)s.BindingContext).DefinitionRule == AgreementRule.Mandatory).IsToggled = true;
-                    ((IButtonController)views.OfType<Button>().Single()).SendClicked();
-
-                    Assert.True(await Eventually.Holds(() => started.FrontPage is CollectionPage));
-                    Assert.False(userManager.UserProfile.ShowAgreementsPopup);
+                    await started.App.MainPage.Navigation.PopModalAsync();
                 }
-                finally
-                {
-                    if (started.FrontPage is AgreementsPage)
-                    {
-                        await started.App.MainPage.Navigation.PopModalAsync();
-                    }
 
-                    await userManager.LogoutAsync();
-                }
+                await started.Container.Resolve<IUserManager>().LogoutAsync();
             }
 
             var stored = await AccountTests.BackendAnswerAsync(started, email, "Agreement/GetUserAgreements");
-            Assert.Equal(new bool?[] { true, false }, stored["Agreements"].Select(a => (bool?)a["Value"]));
+            Assert.Equal(new bool?[] { true, true }, stored["Agreements"].Select(a => (bool?)a["Value"]));
         }
 
         [Fact]
@@ -74,6 +60,19 @@ namespace Jaldavel.Tests.Start
 
             var extra = started.Backend.CrashReports.Select(r => r["extra"]).Single(e => (string)e?["Log id"] == logId);
             Assert.Equal(((int)DordenorSdkErrorCode.Unknown).ToString(), (string)extra["Error code"]);
+        }
+
+        // Starts the app again with the user's saved session; the agreements page is over the first page, and its button
+        // closes it with the terms' switch as given.
+        private static async Task AnswerAgreementsAtStartAsync(StartedApp started, bool accepted)
+        {
+            await started.RestartAsync();
+            var page = Assert.IsType<AgreementsPage>(started.FrontPage);
+            await page.Loading;
+            var views = Views(page).ToList();
+            views.OfType<Switch>().Single(s => ((AgreementModel)s.BindingContext).DefinitionRule == AgreementRule.Mandatory).IsToggled = accepted;
+            ((IButtonController)views.OfType<Button>().Single()).SendClicked();
+            Assert.True(await Eventually.Holds(() => started.FrontPage is CollectionPage));
         }
 
         private static IEnumerable<Element> Views(Element element) =>

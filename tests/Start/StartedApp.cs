@@ -28,17 +28,16 @@ namespace Jaldavel.Tests.Start
     {
         private static readonly Lazy<Task<StartedApp>> Started = new Lazy<Task<StartedApp>>(StartAsync);
 
-        private StartedApp(BackendServer backend, MainActivity activity)
+        private StartedApp(BackendServer backend)
         {
             this.Backend = backend;
-            this.Activity = activity;
         }
 
         public static Task<StartedApp> Current => Started.Value;
 
         public BackendServer Backend { get; }
 
-        public MainActivity Activity { get; }
+        public MainActivity Activity { get; private set; }
 
         public DordenorSdkXfApp App => (DordenorSdkXfApp)Xamarin.Forms.Application.Current;
 
@@ -55,14 +54,19 @@ namespace Jaldavel.Tests.Start
                 Directory.Delete(files, true);
             }
 
-            var backend = AndroidSystem.StartBackend();
-            var activity = AndroidSystem.Launch();
-            for (var i = 0; i < 300 && !((DordenorSdkXfApp)Xamarin.Forms.Application.Current).IsAppLoaded; i++)
+            var started = new StartedApp(AndroidSystem.StartBackend());
+            await started.RestartAsync();
+            return started;
+        }
+
+        // Starts the app again on the files that it keeps, as a user does after closing it, and waits until it is loaded.
+        public async Task RestartAsync()
+        {
+            this.Activity = AndroidSystem.Launch();
+            for (var i = 0; i < 300 && !this.App.IsAppLoaded; i++)
             {
                 await Task.Delay(100);
             }
-
-            return new StartedApp(backend, activity);
         }
     }
 }

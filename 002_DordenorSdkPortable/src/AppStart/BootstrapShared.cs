@@ -92,10 +92,11 @@ namespace Dordenor.Sdk.Portable.AppStart
 
                 
 
-                tasks.Add(Task.Run(() =>
+                var deviceInfoInitialized = Task.Run(() =>
                 {
                     scope.Resolve<IDeviceInfo>().Initialize();
-                }));
+                });
+                tasks.Add(deviceInfoInitialized);
 
                 var sentryClient = scope.Resolve<ISentryClient>();
                 SetupSentry(sentryClient, appSettings);
@@ -107,6 +108,7 @@ namespace Dordenor.Sdk.Portable.AppStart
 
                 ConfigureMappers(scope);
 
+                await deviceInfoInitialized;
                 await ConfigureModulesAsync(scope, appSettings, modulesToLoad);
 
                 RegisterErrorManager(scope);

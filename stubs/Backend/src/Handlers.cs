@@ -400,6 +400,7 @@ namespace Backend
             var u = user.User;
             var rights = this.Rights(user);
             var owned = rights.Select(r => (string)r["ProductCodename"]).ToList();
+            var unaccepted = this.Agreements(user, null).Where(g => (string)g["DefinitionRule"] == "Mandatory" && (bool?)g["Value"] != true).ToList();
             var channels = this.store.Channels.Select(c => new JObject
             {
                 ["Id"] = c["OriginEntityId"], ["Codename"] = c["Codename"], ["CanPlay"] = !c["ProductCodenames"].Any() || c["ProductCodenames"].Any(p => owned.Contains((string)p)),
@@ -409,8 +410,8 @@ namespace Backend
             return new JObject
             {
                 ["UserId"] = u["UserId"], ["Login"] = u["Login"], ["Email"] = u["Email"], ["Attributes"] = user.Attributes,
-                ["Agreements"] = new JArray(this.Agreements(user, null)), ["AgreementCodenamesAfterLogin"] = new JArray(this.Agreements(user, null).Where(g => g["Value"].Type == JTokenType.Null).Select(g => g["DefinitionCodename"])),
-                ["ShowAgreementsPopup"] = this.Agreements(user, null).Any(g => (string)g["DefinitionRule"] == "Mandatory" && (bool?)g["Value"] != true),
+                ["Agreements"] = new JArray(this.Agreements(user, null)), ["AgreementCodenamesAfterLogin"] = new JArray(unaccepted.Select(g => g["DefinitionCodename"])),
+                ["ShowAgreementsPopup"] = unaccepted.Any(),
                 ["AvailableChannels"] = new JArray(channels), ["AvailablePpvs"] = new JArray(),
                 ["Contents"] = new JArray(this.store.Vods.Where(v => v["ProductCodenames"].Any(p => owned.Contains((string)p))).Select(v => new JObject { ["ContentCodename"] = v["Codename"], ["ContentId"] = v["OriginEntityId"] })),
                 ["Playlists"] = new JObject(user.Playlists.Select(p => new JProperty(p.Key, new JArray(p.Value.Select(i => new JObject { ["Codename"] = i["Codename"] }))))),

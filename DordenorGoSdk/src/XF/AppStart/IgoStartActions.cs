@@ -71,8 +71,8 @@ namespace DordenorGo.Sdk.XF.AppStart
             }
 
             await userManager.LogInAgainAsync();
-            await ShowStartupPagesAsync();
             await OpenFirstPageAsync();
+            await ShowStartupPagesAsync();
 
             if (checkVersionAction == CheckVersionAction.WarningForInfo)
             {
