@@ -7,7 +7,6 @@ namespace Belberel.Sdk.Abstractions.Data
         Vod,
         Trailer,
         Media,
-        Recording,
         Tvod,
         NursingPlayer,
         PromoPlayer,
@@ -15,6 +14,7 @@ namespace Belberel.Sdk.Abstractions.Data
         Epg = Live,
         Dynamic = Live,
         TimeShift = Catchup,
+        Recording = Catchup,
         VoD = Vod
     }
 }

@@ -645,8 +645,9 @@ namespace Backend
             };
         }
 
-        // The title's MPEG-DASH manifest: a static presentation of the title's length, or for a channel a live one with
-        // its timeshift window; its video heights, audio and subtitle languages come from the catalogue's streams.
+        // The title's MPEG-DASH manifest: a static presentation of the title's length (for a programme with the start
+        // margin before it, as a recording has), or for a channel a live one with its timeshift window; its video
+        // heights, audio and subtitle languages come from the catalogue's streams.
         public string Manifest(string file)
         {
             JObject tile;
@@ -663,9 +664,10 @@ namespace Backend
             var streams = this.store.Catalog["Streams"];
             var stream = streams[(string)tile["Codename"]] ?? streams["default"];
             var live = (string)tile["Type"] == "chn";
+            var margin = (string)tile["Type"] == "prg" ? (int)this.store.Settings["Video.Pvr.General.StartTimeMinutesMargin"] * 60 : 0;
             var timing = live
                 ? $"type=\"dynamic\" availabilityStartTime=\"{this.store.EpgFrom.UtcDateTime:yyyy-MM-ddTHH:mm:ssZ}\" timeShiftBufferDepth=\"PT{(int?)tile["TimeshiftSeconds"] ?? 7200}S\" minimumUpdatePeriod=\"PT10S\" suggestedPresentationDelay=\"PT10S\""
-                : $"type=\"static\" mediaPresentationDuration=\"PT{(int?)tile["DurationSeconds"] ?? 0}S\"";
+                : $"type=\"static\" mediaPresentationDuration=\"PT{((int?)tile["DurationSeconds"] ?? 0) + margin}S\"";
             var sets = new List<string> { "<AdaptationSet contentType=\"video\" mimeType=\"video/mp4\">" + string.Concat(stream["Heights"].Select(h => $"<Representation id=\"v{h}\" bandwidth=\"{(int)h * 4000}\" width=\"{(int)h * 16 / 9}\" height=\"{h}\" codecs=\"avc1.64001f\"/>")) + "</AdaptationSet>" };
             sets.AddRange(stream["Audio"].Select(l => $"<AdaptationSet contentType=\"audio\" mimeType=\"audio/mp4\" lang=\"{l}\"><Representation id=\"a-{l}\" bandwidth=\"128000\" codecs=\"mp4a.40.2\" audioSamplingRate=\"48000\"/></AdaptationSet>"));
             sets.AddRange(stream["Subtitles"].Select(l => $"<AdaptationSet contentType=\"text\" mimeType=\"application/ttml+xml\" lang=\"{l}\"><Representation id=\"t-{l}\" bandwidth=\"1000\"/></AdaptationSet>"));
