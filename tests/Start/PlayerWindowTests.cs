@@ -1,7 +1,7 @@
 /*
- * The player on the asset page of a tapped Collection tile as the window holds it: going full screen scales the player
- * from the page's own size to the turned page's width, and a title played to its end closes the player scope. Each
- * test goes back to the Collection page with the player closed.
+ * The player on the asset page of a tapped Collection tile as the window holds it: at its container's top, going full
+ * screen scales the player from the page's own size to the turned page's width, and a title played to its end closes
+ * the player scope. Each test goes back to the Collection page with the player closed.
  */
 using System.Threading.Tasks;
 using Belberel.Sdk.Abstractions.Data;
@@ -34,6 +34,7 @@ namespace Jaldavel.Tests.Start
                 started.App.MainPage.SendBackButtonPressed();
                 await Until(() => container.CurrentPlayerState == "Window");
 
+                Assert.Equal(0, window.Top);
                 Assert.Equal(width, window.Width);
                 Assert.Equal(turnedWidth, window.Width * scale, 6);
             }

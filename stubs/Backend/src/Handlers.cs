@@ -50,7 +50,7 @@ namespace Backend
                 ["BelberelPlaylist/RemoveMediaContent"] = a => this.EditPlaylist(a, false),
                 ["BelberelPlaylist/SetMediaContents"] = this.SetPlaylist,
                 ["BelberelPlaylist/GetContinueContents"] = this.GetContinue,
-                ["BelberelTransaction/GetUserRights"] = a => new JObject { ["Rights"] = this.Rights(this.User(a, false)) },
+                ["BelberelTransaction/GetUserRights"] = a => { var rights = this.Rights(this.User(a, false)); return new JObject { ["Rights"] = rights, ["Contents"] = this.Contents(rights) }; },
                 ["BelberelTransaction/GetUserProducts"] = a => new JObject { ["Products"] = this.Rights(this.User(a, false)) },
                 ["BelberelTransaction/GetProducts"] = a => new JObject { ["Products"] = new JArray(this.Products(L(a, "ProductListCodenames"))) },
                 ["BelberelTransaction/CheckContentRights"] = this.CheckContentRights,
@@ -412,7 +412,7 @@ namespace Backend
                 ["Agreements"] = new JArray(this.Agreements(user, null)), ["AgreementCodenamesAfterLogin"] = new JArray(this.Agreements(user, null).Where(g => g["Value"].Type == JTokenType.Null).Select(g => g["DefinitionCodename"])),
                 ["ShowAgreementsPopup"] = this.Agreements(user, null).Any(g => (string)g["DefinitionRule"] == "Mandatory" && (bool?)g["Value"] != true),
                 ["AvailableChannels"] = new JArray(channels), ["AvailablePpvs"] = new JArray(),
-                ["Contents"] = new JArray(this.store.Vods.Where(v => v["ProductCodenames"].Any(p => owned.Contains((string)p))).Select(v => new JObject { ["ContentCodename"] = v["Codename"], ["ContentId"] = v["OriginEntityId"] })),
+                ["Contents"] = this.Contents(rights),
                 ["Playlists"] = new JObject(user.Playlists.Select(p => new JProperty(p.Key, new JArray(p.Value.Select(i => new JObject { ["Codename"] = i["Codename"] }))))),
                 ["Products"] = rights, ["Regions"] = this.store.Catalog["Regions"],
                 ["CatchupEnabled"] = true, ["TimeshiftEnabled"] = true, ["NpvrEnabled"] = true, ["LpvrEnabled"] = true,
@@ -429,6 +429,10 @@ namespace Backend
                 ["DateFrom"] = this.store.Today.AddDays(-30), ["DateTo"] = this.store.Today.AddDays(335),
             }));
         }
+
+        // The titles that the products of the rights hold.
+        private JArray Contents(JArray rights) => new JArray(this.store.Vods.Where(v => v["ProductCodenames"].Any(p => rights.Any(r => (string)r["ProductCodename"] == (string)p)))
+            .Select(v => new JObject { ["ContentCodename"] = v["Codename"], ["ContentId"] = v["OriginEntityId"] }));
 
         private IEnumerable<JObject> Products(List<string> lists) => this.store.Catalog["Products"].Cast<JObject>()
             .Where(p => lists == null || !lists.Any() || p["ProductLists"].Any(l => lists.Contains((string)l)));
@@ -452,7 +456,7 @@ namespace Backend
         private JObject PlaylistItem(JToken identifier)
         {
             var tile = this.store.FindTile(identifier) ?? throw new ApiException(404, "content_not_found", "No such content.");
-            return new JObject { ["TileId"] = tile["Id"], ["Codename"] = tile["Codename"], ["ContentType"] = tile["Type"], ["ContentId"] = tile["OriginEntityId"], ["Title"] = tile["Title"], ["AddedDate"] = DateTimeOffset.Now };
+            return new JObject { ["TileId"] = tile["Id"], ["Codename"] = tile["Codename"], ["ContentType"] = tile["Type"], ["Id"] = tile["OriginEntityId"], ["Title"] = tile["Title"], ["AddedDate"] = DateTimeOffset.Now };
         }
 
         private JObject EditPlaylist(JObject a, bool add)

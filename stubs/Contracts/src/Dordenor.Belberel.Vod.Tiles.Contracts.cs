@@ -32,5 +32,7 @@ namespace Dordenor.Belberel.Vod.Tiles.Contracts
         public List<TilePublicationPeriod> Publication { get; set; }
 
         public List<TilePurchaseOption> PurchaseOptions { get; set; }
+
+        public List<string> ProductCodenames { get; set; }
     }
 }

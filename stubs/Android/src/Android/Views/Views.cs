@@ -115,12 +115,15 @@ namespace Android.Views
             outRect.Set(0, (int)(24 * metrics.Density), metrics.WidthPixels, metrics.HeightPixels - Android.Views.InputMethods.InputMethodManager.KeyboardHeight);
         }
 
+        // The content in the window's decor view sits below the status bar, as the platform lays it out.
         public void GetLocationOnScreen(int[] location)
         {
             var parent = this.Parent as View;
+            var frame = new Rect();
+            (parent as DecorView)?.GetWindowVisibleDisplayFrame(frame);
             parent?.GetLocationOnScreen(location);
             location[0] = (parent == null ? 0 : location[0]) + this.Left + (int)this.TranslationX;
-            location[1] = (parent == null ? 0 : location[1]) + this.Top + (int)this.TranslationY;
+            location[1] = (parent == null ? 0 : location[1]) + frame.Top + this.Top + (int)this.TranslationY;
         }
 
         public void SetPadding(int left, int top, int right, int bottom)

@@ -1,0 +1,82 @@
+/*
+ * The user's rights and locks on the started app: a premium title stays playable after a playback refreshes the user's
+ * products, and a locked channel locks its own programme but no VOD. Each test leaves the app logged out and unlocked.
+ */
+using System.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using Belberel.Sdk.Abstractions.Models.RestrictedContent;
+using Belberel.Sdk.Abstractions.Services;
+using Dordenor.Common;
+using Dordenor.Sdk.Abstractions.Services;
+using DordenorGo.Sdk.XF.Pages;
+using Xunit;
+using static Jaldavel.Tests.Start.PlaybackTests;
+
+namespace Jaldavel.Tests.Start
+{
+    [Collection("AppStart")]
+    public class RightsAndLocksTests
+    {
+        [Fact]
+        public async Task PremiumTitleCanStillBePlayedAfterAPlayback()
+        {
+            var started = await StartedApp.Current;
+            var users = started.Container.Resolve<IUserManager>();
+            Assert.True(await users.AuthenticateAsync("premium@jaldavel.example", "premium1234", null, false));
+            try
+            {
+                var contents = users.UserProfile.Contents;
+                var player = await TapAsync(started, "deep-blue-line");
+                try
+                {
+                    await PlayingAsync(player);
+
+                    // after it starts the title the player updates the user's products from the backend
+                    await Until(() => users.UserProfile.Contents != contents);
+                }
+                finally
+                {
+                    await LeaveAsync(started);
+                }
+
+                var tile = ((CollectionPage)started.FrontPage).Tiles.Single(t => t.Codename == "cold-harbour");
+                using (var scope = started.Container.BeginLifetimeScope())
+                {
+                    Assert.True((await scope.Resolve<IPermissionService>().CheckUserPermissionAsync(tile)).CanPlay);
+                }
+            }
+            finally
+            {
+                await users.LogoutAsync();
+            }
+        }
+
+        [Fact]
+        public async Task LockedChannelLocksItsProgrammeAndNoVod()
+        {
+            var started = await StartedApp.Current;
+            var users = started.Container.Resolve<IUserManager>();
+            var locks = started.Container.Resolve<IBlockedContentManager>();
+            var channel = new EntityIdentifier { Codename = "jal-two" };
+            Assert.True(await users.AuthenticateAsync("demo@jaldavel.example", "demo1234", null, false));
+            try
+            {
+                Assert.True(await locks.AddToContentListAsync("locked-channels", channel, null));
+                var vod = (IRestrictedContentModel)((CollectionPage)started.FrontPage).Tiles.Single(t => t.Codename == "little-fox");
+                var programme = await OnAirAsync(started, "jal-two");
+                using (var scope = started.Container.BeginLifetimeScope())
+                {
+                    var restrictions = scope.Resolve<IRestrictedContentPermissionService>();
+                    Assert.False((await restrictions.GetLockedContentResultAsync(vod)).IsChannelLocked);
+                    Assert.True((await restrictions.GetLockedContentResultAsync(programme)).IsChannelLocked);
+                }
+            }
+            finally
+            {
+                await locks.DeleteFromContentListAsync("locked-channels", channel, null);
+                await users.LogoutAsync();
+            }
+        }
+    }
+}
