@@ -69,19 +69,19 @@ namespace Jaldavel.Tests.Start
                 await LeaveAsync(started);
             }
 
-            var users = started.Container.Resolve<IUserManager>();
-            Assert.True(await users.AuthenticateAsync("premium@jaldavel.example", "premium1234", null, false));
-            try
+            await AsUserAsync(started, "premium@jaldavel.example", "premium1234", async () =>
             {
-                player = await TapAsync(started, "deep-blue-line");
-                await PlayingAsync(player);
-                Assert.Empty(Dialog.Showing);
-            }
-            finally
-            {
-                await LeaveAsync(started);
-                await users.LogoutAsync();
-            }
+                try
+                {
+                    player = await TapAsync(started, "deep-blue-line");
+                    await PlayingAsync(player);
+                    Assert.Empty(Dialog.Showing);
+                }
+                finally
+                {
+                    await LeaveAsync(started);
+                }
+            });
         }
 
         [Fact]
@@ -270,6 +270,21 @@ namespace Jaldavel.Tests.Start
             }
 
             await Until(() => started.FrontPage is CollectionPage && !player.PlayerScopeIsLife);
+        }
+
+        // Signs the user in for the job and out after it.
+        internal static async Task AsUserAsync(StartedApp started, string login, string password, Func<Task> job)
+        {
+            var users = started.Container.Resolve<IUserManager>();
+            Assert.True(await users.AuthenticateAsync(login, password, null, false));
+            try
+            {
+                await job();
+            }
+            finally
+            {
+                await users.LogoutAsync();
+            }
         }
 
         internal static Task PlayingAsync(IPlayerManagerServiceXf player) => Until(() => player.PlayerScopeIsLife && player.Resolve<IPlayerLogic>().IsPlaying);

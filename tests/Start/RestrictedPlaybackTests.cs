@@ -28,7 +28,7 @@ namespace Jaldavel.Tests.Start
             var started = await StartedApp.Current;
             var locks = started.Container.Resolve<IBlockedContentManager>();
             var channel = new EntityIdentifier { Codename = "jal-two" };
-            await AsDemoUserAsync(started, async () =>
+            await PlaybackTests.AsUserAsync(started, "demo@jaldavel.example", "demo1234", async () =>
             {
                 Assert.True(await locks.AddToContentListAsync("locked-channels", channel, null));
                 try
@@ -60,7 +60,7 @@ namespace Jaldavel.Tests.Start
         public async Task ChannelWithoutNetworkRecordingOffersNoRecordingOfTheProgrammeOnAir()
         {
             var started = await StartedApp.Current;
-            await AsDemoUserAsync(started, async () =>
+            await PlaybackTests.AsUserAsync(started, "demo@jaldavel.example", "demo1234", async () =>
             {
                 try
                 {
@@ -77,20 +77,6 @@ namespace Jaldavel.Tests.Start
                     await PlaybackTests.LeaveAsync(started);
                 }
             });
-        }
-
-        private static async Task AsDemoUserAsync(StartedApp started, Func<Task> job)
-        {
-            var users = started.Container.Resolve<IUserManager>();
-            Assert.True(await users.AuthenticateAsync("demo@jaldavel.example", "demo1234", null, false));
-            try
-            {
-                await job();
-            }
-            finally
-            {
-                await users.LogoutAsync();
-            }
         }
     }
 }

@@ -22,10 +22,9 @@ namespace Jaldavel.Tests.Start
         public async Task PremiumTitleCanStillBePlayedAfterAPlayback()
         {
             var started = await StartedApp.Current;
-            var users = started.Container.Resolve<IUserManager>();
-            Assert.True(await users.AuthenticateAsync("premium@jaldavel.example", "premium1234", null, false));
-            try
+            await AsUserAsync(started, "premium@jaldavel.example", "premium1234", async () =>
             {
+                var users = started.Container.Resolve<IUserManager>();
                 var contents = users.UserProfile.Contents;
                 var player = await TapAsync(started, "deep-blue-line");
                 try
@@ -45,38 +44,34 @@ namespace Jaldavel.Tests.Start
                 {
                     Assert.True((await scope.Resolve<IPermissionService>().CheckUserPermissionAsync(tile)).CanPlay);
                 }
-            }
-            finally
-            {
-                await users.LogoutAsync();
-            }
+            });
         }
 
         [Fact]
         public async Task LockedChannelLocksItsProgrammeAndNoVod()
         {
             var started = await StartedApp.Current;
-            var users = started.Container.Resolve<IUserManager>();
             var locks = started.Container.Resolve<IBlockedContentManager>();
             var channel = new EntityIdentifier { Codename = "jal-two" };
-            Assert.True(await users.AuthenticateAsync("demo@jaldavel.example", "demo1234", null, false));
-            try
+            await AsUserAsync(started, "demo@jaldavel.example", "demo1234", async () =>
             {
                 Assert.True(await locks.AddToContentListAsync("locked-channels", channel, null));
-                var vod = (IRestrictedContentModel)((CollectionPage)started.FrontPage).Tiles.Single(t => t.Codename == "little-fox");
-                var programme = await OnAirAsync(started, "jal-two");
-                using (var scope = started.Container.BeginLifetimeScope())
+                try
                 {
-                    var restrictions = scope.Resolve<IRestrictedContentPermissionService>();
-                    Assert.False((await restrictions.GetLockedContentResultAsync(vod)).IsChannelLocked);
-                    Assert.True((await restrictions.GetLockedContentResultAsync(programme)).IsChannelLocked);
+                    var vod = (IRestrictedContentModel)((CollectionPage)started.FrontPage).Tiles.Single(t => t.Codename == "little-fox");
+                    var programme = await OnAirAsync(started, "jal-two");
+                    using (var scope = started.Container.BeginLifetimeScope())
+                    {
+                        var restrictions = scope.Resolve<IRestrictedContentPermissionService>();
+                        Assert.False((await restrictions.GetLockedContentResultAsync(vod)).IsChannelLocked);
+                        Assert.True((await restrictions.GetLockedContentResultAsync(programme)).IsChannelLocked);
+                    }
                 }
-            }
-            finally
-            {
-                await locks.DeleteFromContentListAsync("locked-channels", channel, null);
-                await users.LogoutAsync();
-            }
+                finally
+                {
+                    await locks.DeleteFromContentListAsync("locked-channels", channel, null);
+                }
+            });
         }
     }
 }
