@@ -1,16 +1,19 @@
 /*
  * Catch-up on the started app: a programme that has ended, opened from its tile, plays from the recording's start
- * margin, and the player's Start-over goes back to the margin. The test goes back to the Collection page and closes
+ * margin, the trackers get the programme's length, and the player's Start-over goes back to the margin. The test goes back to the Collection page and closes
  * the player.
  */
 using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
+using Autofac.Features.Indexed;
 using Belberel.Sdk.Abstractions.DataModels;
 using Belberel.Sdk.Abstractions.Models;
 using Belberel.Sdk.Abstractions.Services;
 using Belberel.Sdk.XF.Services;
+using Dordenor.Player.Plugins.Abstractions.Services;
+using Dordenor.Player.Plugins.Trackers;
 using Dordenor.Sdk.Abstractions.Mapper;
 using Xunit;
 
@@ -23,11 +26,14 @@ namespace Jaldavel.Tests.Start
         public async Task CatchupStartsAtTheMarginAndStartOverGoesBackThere()
         {
             var started = await StartedApp.Current;
-            await PlaybackTests.OpenAsync(started, await YesterdaysAsync(started, "jal-one"));
+            var programme = await YesterdaysAsync(started, "jal-one");
+            await PlaybackTests.OpenAsync(started, programme);
             var player = started.Container.Resolve<IPlayerManagerServiceXf>();
             try
             {
                 await PlaybackTests.PlayingAsync(player);
+                var nurago = (NuragoTrackingService)player.Resolve<IIndex<TrackerType, ITrackingService>>()[TrackerType.Nurago];
+                Assert.Equal((programme.Stop - programme.Start).TotalSeconds, nurago.Metadata.DurationSeconds);
                 var controller = PlaybackTests.Controller(player);
                 var margin = 5 * 60; // the stand-in's Video.Pvr.General.StartTimeMinutesMargin
                 Assert.Equal(TimeSpan.FromSeconds(margin), controller.Model.TimeModel.StartPositionSpan);

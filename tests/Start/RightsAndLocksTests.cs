@@ -1,6 +1,7 @@
 /*
  * The user's rights and locks on the started app: a premium title stays playable after a playback refreshes the user's
- * products, and a locked channel locks its own programme but no VOD. Each test leaves the app logged out and unlocked.
+ * products, a locked channel locks its own programme but no VOD, and a title limited to regions plays only in the user's
+ * region. Each test leaves the app logged out and unlocked.
  */
 using System.Linq;
 using System.Threading.Tasks;
@@ -8,6 +9,7 @@ using Autofac;
 using Belberel.Sdk.Abstractions.Models.RestrictedContent;
 using Belberel.Sdk.Abstractions.Services;
 using Dordenor.Common;
+using Dordenor.Sdk.Abstractions.Models;
 using Dordenor.Sdk.Abstractions.Services;
 using DordenorGo.Sdk.XF.Pages;
 using Xunit;
@@ -70,6 +72,29 @@ namespace Jaldavel.Tests.Start
                 finally
                 {
                     await locks.DeleteFromContentListAsync("locked-channels", channel, null);
+                }
+            });
+        }
+
+        [Fact]
+        public async Task TitleLimitedToAnotherRegionCannotBePlayed()
+        {
+            var started = await StartedApp.Current;
+            var page = (CollectionPage)started.FrontPage;
+            await page.Loading;
+            var tiles = page.Tiles.Where(t => t.Codename == "market-day" || t.Codename == "river-song").ToList();
+
+            // a logout clears the regions, so the user's profile gives them ("pl", as the bootstrap does for 127.x)
+            await AsUserAsync(started, "demo@jaldavel.example", "demo1234", async () =>
+            {
+                using (var scope = started.Container.BeginLifetimeScope())
+                {
+                    // as the TV guide asks for its tiles' statuses
+                    var statuses = await scope.Resolve<IPermissionService>().CheckUserPermissionAsync(tiles);
+                    Assert.False(statuses["market-day"].IsAllowedInRegion);
+                    Assert.False(statuses["market-day"].CanPlay);
+                    Assert.True(statuses["river-song"].IsAllowedInRegion);
+                    Assert.True(statuses["river-song"].CanPlay);
                 }
             });
         }

@@ -170,7 +170,8 @@ namespace Backend
             tile["Collections"] = new JArray((raw["Collections"] ?? new JArray()).Select(c => this.Catalog["Collections"].First(x => (string)x["Codename"] == (string)c)));
             tile["ProductCodenames"] = products;
             tile["PurchaseOptions"] = products.Any() ? new JArray() : new JArray(new JObject { ["PlatformCodename"] = "android", ["FreeAccessType"] = "FREE", ["Products"] = new JArray() });
-            tile["RegionRestrictions"] = new JArray();
+            tile["RegionRestrictions"] = new JArray((raw["Regions"] ?? new JArray()).Select(r => new JObject { ["Codename"] = r }));
+            tile["IsRegionRestrictionEnabled"] = raw["Regions"] != null;
             tile["PublishDate"] = this.Today.AddDays(-30);
             tile["EndPublishDate"] = this.Today.AddYears(1);
             tile["Publication"] = new JArray(new JObject { ["PlatformCodename"] = "android", ["From"] = tile["PublishDate"], ["To"] = tile["EndPublishDate"] });

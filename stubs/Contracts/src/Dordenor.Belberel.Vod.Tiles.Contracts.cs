@@ -34,5 +34,9 @@ namespace Dordenor.Belberel.Vod.Tiles.Contracts
         public List<TilePurchaseOption> PurchaseOptions { get; set; }
 
         public List<string> ProductCodenames { get; set; }
+
+        public bool IsRegionRestrictionEnabled { get; set; }
+
+        public List<TileRegionRestriction> RegionRestrictions { get; set; }
     }
 }

@@ -178,6 +178,8 @@ namespace Dordenor.Video.Epg.Messages
 
         public int? TimeshiftSeconds { get; set; }
 
+        public int DurationSeconds { get; set; }
+
         public bool IsNPvrEnabled { get; set; }
 
         public bool HideInEpg { get; set; }
@@ -197,6 +199,10 @@ namespace Dordenor.Video.Epg.Messages
         public List<Dordenor.Belberel.Tiles.Denormalization.TilePublicationPeriod> Publication { get; set; }
 
         public List<Dordenor.Belberel.Tiles.Denormalization.TilePurchaseOption> PurchaseOptions { get; set; }
+
+        public bool IsRegionRestrictionEnabled { get; set; }
+
+        public List<Dordenor.Belberel.Tiles.Denormalization.TileRegionRestriction> RegionRestrictions { get; set; }
     }
 
     public class EpgPrimeTime
