@@ -1,7 +1,7 @@
 /*
  * Catch-up on the started app: a programme that has ended, opened from its tile, plays from the recording's start
- * margin, the trackers get the programme's length, and the player's Start-over goes back to the margin. The test goes back to the Collection page and closes
- * the player.
+ * margin, the trackers get the programme's length, and the player's Start-over goes back to the margin. The test goes
+ * back to the Collection page and closes the player.
  */
 using System;
 using System.Linq;
