@@ -48,6 +48,7 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
                 }
                 catch (IllegalStateException)
                 {
+                    tcs.TrySetResult(false);
                 }
             });
 
@@ -95,6 +96,7 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
                 }
                 catch (IllegalStateException)
                 {
+                    tcs.TrySetResult(false);
                 }
             });
 
@@ -177,6 +179,7 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
                 }
                 catch (IllegalStateException)
                 {
+                    tcs.TrySetResult(false);
                 }
             });
 
