@@ -127,7 +127,14 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
                         var widevineUuidLeastSigBits = 11801726652946129389;
 
                         MediaDrm drm = new MediaDrm(new UUID(widevineUuidMostSigBits, (long) widevineUuidLeastSigBits));
-                        widevineSecurityLevel = drm.GetPropertyString("securityLevel");
+                        try
+                        {
+                            widevineSecurityLevel = drm.GetPropertyString("securityLevel");
+                        }
+                        finally
+                        {
+                            drm.Release();
+                        }
                     }
                     catch (System.Exception) { }
                 }
@@ -142,7 +149,14 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
                 if (drmEngines == null)
                 {
                     DrmManagerClient drmClient = new DrmManagerClient(Application.Context);
-                    drmEngines = drmClient.GetAvailableDrmEngines();
+                    try
+                    {
+                        drmEngines = drmClient.GetAvailableDrmEngines();
+                    }
+                    finally
+                    {
+                        drmClient.Release();
+                    }
                 }
                 return drmEngines;
             }

@@ -82,6 +82,10 @@ namespace Android.Media
         }
 
         public string GetPropertyString(string propertyName) => propertyName == "securityLevel" ? "L3" : string.Empty;
+
+        public void Release()
+        {
+        }
     }
 
     public enum MediaCodecErrorCode
@@ -144,5 +148,9 @@ namespace Android.Drm
         }
 
         public string[] GetAvailableDrmEngines() => new[] { "Widevine DRM plug-in" };
+
+        public void Release()
+        {
+        }
     }
 }
