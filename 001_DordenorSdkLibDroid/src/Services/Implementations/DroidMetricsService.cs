@@ -22,15 +22,15 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
 
         public Point GetDisplaySize(Context context)
         {
-            if (this.displaySize == null)
+            var windowManager = context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
+
+            var display = windowManager.DefaultDisplay;
+
+            var point = new Point();
+            display.GetSize(point);
+
+            if (this.displaySize == null || !this.displaySize.Equals(point.X, point.Y))
             {
-                var windowManager = context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
-
-                var display = windowManager.DefaultDisplay;
-
-                var point = new Point();
-                display.GetSize(point);
-
                 var width = point.X;
                 var height = point.Y;
                 this.displaySize = new Point(width, height);

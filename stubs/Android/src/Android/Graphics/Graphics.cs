@@ -49,6 +49,8 @@ namespace Android.Graphics
             this.X = x;
             this.Y = y;
         }
+
+        public bool Equals(int x, int y) => this.X == x && this.Y == y;
     }
 
     public sealed class Rect : Java.Lang.Object
