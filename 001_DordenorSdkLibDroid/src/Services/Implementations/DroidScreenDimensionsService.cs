@@ -94,7 +94,23 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
 
         public double GetScreenWidthPx()
         {
-            return Application.Context.Resources.DisplayMetrics.WidthPixels;
+            double heightPixels = Application.Context.Resources.DisplayMetrics.HeightPixels;
+            double widthPixels = Application.Context.Resources.DisplayMetrics.WidthPixels;
+            if (DeviceInfo.Idiom == DeviceIdiom.Phone)
+            {
+                if (heightPixels < widthPixels)
+                {
+                    widthPixels = heightPixels;
+                }
+            }
+            else
+            {
+                if (heightPixels > widthPixels)
+                {
+                    widthPixels = heightPixels;
+                }
+            }
+            return widthPixels;
         }
     }
 }
