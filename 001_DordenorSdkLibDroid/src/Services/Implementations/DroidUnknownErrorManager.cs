@@ -19,15 +19,15 @@ namespace Dordenor.Sdk.Lib.Droid.Services.Implementations
             var exceptionType = ex.GetType();
             response.StatusErrorMessage = null;
 
-            if (exceptionType == typeof(UnknownHostException))
+            if (typeof(UnknownHostException).IsAssignableFrom(exceptionType))
             {
                 response.StatusCode = RequestStatusCode.ConnectionError;
             }
-            else if (exceptionType == typeof(SocketException))
+            else if (typeof(SocketException).IsAssignableFrom(exceptionType))
             {
                 response.StatusCode = RequestStatusCode.NetworkError;
             }
-            else if (exceptionType == typeof(SocketTimeoutException))
+            else if (typeof(SocketTimeoutException).IsAssignableFrom(exceptionType))
             {
                 response.StatusCode = RequestStatusCode.TimeoutError;
             }
