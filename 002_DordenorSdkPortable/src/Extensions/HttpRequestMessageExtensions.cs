@@ -20,6 +20,17 @@ namespace Dordenor.Sdk.Portable.Extensions
             else if (inputRequest.Method == HttpMethod.Post && !String.IsNullOrWhiteSpace(requestStringContent))
             {
                 httpContent = UpdateTokenInHttpContent(requestStringContent, currentToken);
+                if (inputRequest.Content != null)
+                {
+                    httpContent.Headers.Clear();
+                    foreach (var header in inputRequest.Content.Headers)
+                    {
+                        if (!String.Equals(header.Key, "Content-Length", StringComparison.OrdinalIgnoreCase))
+                        {
+                            httpContent.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                        }
+                    }
+                }
             }
 
             HttpRequestMessage clone = new HttpRequestMessage
