@@ -17,8 +17,11 @@ namespace Dordenor.Sdk.Portable.Infrastructure
             if (currentConverter != null)
                 converters.Remove(currentConverter);
 
-            serializerSettings.Converters = converters;
-            return JsonSerializer.Create(serializerSettings);
+            var serializer = JsonSerializer.Create(serializerSettings);
+            serializer.Converters.Clear();
+            foreach (var converter in converters)
+                serializer.Converters.Add(converter);
+            return serializer;
         }
     }
 }
