@@ -119,11 +119,11 @@ namespace Dordenor.Sdk.Portable.Mapper
 
                 if (sourceGenericType != null)
                 {
-                    // For a requested List<Foo> to Bar, this picks the first entry whose source's
-                    // first generic argument is Foo and whose destination is exactly Bar. It is
-                    // kept only if that entry casts to IMapData<List<Foo>, Bar>; otherwise mapData
-                    // stays null.
-                    mapData = mapDatas.FirstOrDefault(m => m.SourceType.GetGenericArguments().FirstOrDefault() == sourceGenericType &&
+                    // For a requested List<Foo> to Bar, this picks the first entry that casts to
+                    // IMapData<List<Foo>, Bar>, whose source's first generic argument is Foo and
+                    // whose destination is exactly Bar. If no entry matches, mapData stays null.
+                    mapData = mapDatas.FirstOrDefault(m => m is IMapData<TSource, TDestination> &&
+                        m.SourceType.GetGenericArguments().FirstOrDefault() == sourceGenericType &&
                         m.DestinationType == destinationType) as IMapData<TSource, TDestination>;
                 }
             }
