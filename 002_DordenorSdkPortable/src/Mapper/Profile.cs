@@ -58,7 +58,7 @@ namespace Dordenor.Sdk.Portable.Mapper
                             if (sourceProperty.PropertyType == destinationProperty.PropertyType) {
                                 destinationProperty.SetValue(destination, propertyValue, null);
                             } else if (sourceProperty.PropertyType.IsNumeric() && destinationProperty.PropertyType.IsNumeric()) {
-                                if (destinationProperty.GetValue(destination, null) == null) {
+                                if (propertyValue == null) {
                                     continue;
                                 }
                                 destinationProperty.SetValue(destination, propertyValue, null);
