@@ -38,6 +38,7 @@ namespace Dordenor.Sdk.Portable.Sentry.Data
             : this()
         {
             Message = message;
+            Level = ErrorLevel.Error;
         }
 
         public SentryEvent(SentryMessage message, ErrorLevel errorLevel)
