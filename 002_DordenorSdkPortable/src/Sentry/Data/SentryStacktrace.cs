@@ -21,7 +21,7 @@ namespace Dordenor.Sdk.Portable.Sentry.Data
                 return;
             }
 
-            using (var scope = AppContainer.Container.BeginLifetimeScope())
+            using (var scope = AppContainer.Container?.BeginLifetimeScope())
             {
                 // Passing true asks for file and line information where the runtime has it.
                 // GetFrames can return null, which leaves Frames null.
