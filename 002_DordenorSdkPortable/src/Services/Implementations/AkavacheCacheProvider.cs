@@ -129,7 +129,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                         this.GetCacheKey<TModuleCacheObject>(kvp.Key),
                         kvp.Value);
 
-            var entity = objs.Select(selector).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
+            var entity = objs.Select(selector).GroupBy(kvp => kvp.Key).ToDictionary(g => g.Key, g => g.Last().Value);
             var expireson = DateTime.Now + expirationTime;
             await this.persistentCache.InsertAllObjects((System.Collections.Generic.IDictionary<string, TDataModel>)entity, expireson);
         }
@@ -151,8 +151,8 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                            this.GetCacheKey<TModuleCacheObject>(kvp.Key, type),
                            kvp.Value));
 
-            var entity = objs.Select(selector).ToDictionary(
-                kvp => kvp.Key, kvp => kvp.Value);
+            var entity = objs.Select(selector).GroupBy(kvp => kvp.Key).ToDictionary(
+                g => g.Key, g => g.Last().Value);
 
             var expireson = DateTime.Now + expirationTime;
 
@@ -195,6 +195,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             if (disposing)
             {
                 this.persistentCache.Flush().Wait();
+                this.persistentCache.Dispose();
             }
 
             this.isDisposed = true;
