@@ -138,7 +138,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                 return;
             }
 
-            GoogleAnalytics.Current.Config.AutoAppLifetimeTracking = AutoAppLifetimeMonitoring;
+            GoogleAnalytics.Current.Config.AutoAppLifetimeTracking = AutoAppLifetimeTracking;
             GoogleAnalytics.Current.Config.AutoAppLifetimeMonitoring = AutoAppLifetimeMonitoring;
             GoogleAnalytics.Current.Config.UseSecure = UseSecureEndPoint;
 
@@ -168,7 +168,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             }
 
             var gaConfig = config.Value.gaConfig;
-            if (gaConfig.Enabled && !string.IsNullOrWhiteSpace(gaConfig?.WebId))
+            if (gaConfig != null && gaConfig.Enabled && !string.IsNullOrWhiteSpace(gaConfig.WebId))
             {
                 googleAnaliticsTrackId = gaConfig.WebId;
             }
