@@ -116,11 +116,11 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             var result = fieldName + ".";
             if (!string.IsNullOrEmpty(value.ExternalId))
             {
-                result += "ExternalId=" + value.ExternalId;
+                result += "ExternalId=" + WebUtility.UrlEncode(value.ExternalId);
             }
             else if (!string.IsNullOrEmpty(value.Codename))
             {
-                result += "Codename=" + value.Codename;
+                result += "Codename=" + WebUtility.UrlEncode(value.Codename);
             }
             else
             {
@@ -137,7 +137,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             var result = fieldName + ".";
             if (!string.IsNullOrEmpty(value.Codename))
             {
-                result += "Codename=" + value.Codename;
+                result += "Codename=" + WebUtility.UrlEncode(value.Codename);
             }
             else
             {
@@ -149,14 +149,14 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
         private static string GetCommaDelimitedString<T>(PropertyInfo property, string fieldName, object sourceObject)
         {
-            var value = (List<T>)property.GetValue(sourceObject, null);
+            var value = (IEnumerable<T>)property.GetValue(sourceObject, null);
 
             if (value == null || !value.Any())
             {
                 return null;
             }
 
-            return fieldName + "=" + string.Join(",", value.ToArray());
+            return fieldName + "=" + string.Join(",", value.Select(v => WebUtility.UrlEncode(Convert.ToString(v))).ToArray());
         }
     }
 }
