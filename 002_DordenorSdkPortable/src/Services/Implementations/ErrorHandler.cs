@@ -49,7 +49,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                 errorDescription.AdditionalData = additionalData;
 
             if (errorDescription.Code.Equals(DordenorSdkErrorCode.Unknown))
-                return HandleUnknownErrorAsync(errorDescription.Code, (object)backendCode, logId);
+                return HandleUnknownErrorAsync(errorDescription.Code, backendCode, exception, logId);
 
             return HandleAsync(errorDescription, exception);
         }
