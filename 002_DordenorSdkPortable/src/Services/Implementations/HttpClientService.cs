@@ -154,7 +154,13 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                 resp.StatusErrorMessage = stringsService.Format("sdk.operationCancelledException");
                 if (cancellationToken.HasValue)
                 {
-                    throw;
+                    if (cancellationToken.Value.IsCancellationRequested)
+                    {
+                        throw;
+                    }
+
+                    resp.StatusCode = RequestStatusCode.TimeoutException;
+                    resp.StatusErrorMessage = stringsService.Format("sdk.timeoutException");
                 }
             }
             catch (ObjectDisposedException)
@@ -212,42 +218,45 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             {
                 stopwatch.Stop();
             }
-            taskCancellationToken?.ThrowIfCancellationRequested();
-            TimeSpan duration = stopwatch.Elapsed;
-            LogBreadcrumbAfterRequest(requestMessage, responseMessage, rand, duration);
-
-            resp.ResponseHeaders = responseMessage.Headers;
-            resp.HttpStatusCode = responseMessage.StatusCode;
-
-            if (responseMessage.IsSuccessStatusCode)
+            using (responseMessage)
             {
-                var responseStringContent = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
-                resp.ApiResponse = JsonConvert.DeserializeObject<TOut>(responseStringContent, jsonSerializerSettings ?? this.defaultJsonSerializerSettings);
                 taskCancellationToken?.ThrowIfCancellationRequested();
-                if (resp.ApiResponse != null && resp.ApiResponse.Result != null && !resp.ApiResponse.Result.Success)
+                TimeSpan duration = stopwatch.Elapsed;
+                LogBreadcrumbAfterRequest(requestMessage, responseMessage, rand, duration);
+
+                resp.ResponseHeaders = responseMessage.Headers;
+                resp.HttpStatusCode = responseMessage.StatusCode;
+
+                if (responseMessage.IsSuccessStatusCode)
                 {
-                    await LogSentryAsync(new BackendApiException(resp.ApiResponse.Result.Code, resp.ApiResponse.Result.MessageCodename), requestMessage, ErrorLevel.Warning).ConfigureAwait(false);
+                    var responseStringContent = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    resp.ApiResponse = JsonConvert.DeserializeObject<TOut>(responseStringContent, jsonSerializerSettings ?? this.defaultJsonSerializerSettings);
                     taskCancellationToken?.ThrowIfCancellationRequested();
+                    if (resp.ApiResponse != null && resp.ApiResponse.Result != null && !resp.ApiResponse.Result.Success)
+                    {
+                        await LogSentryAsync(new BackendApiException(resp.ApiResponse.Result.Code, resp.ApiResponse.Result.MessageCodename), requestMessage, ErrorLevel.Warning).ConfigureAwait(false);
+                        taskCancellationToken?.ThrowIfCancellationRequested();
+                    }
+                    responseMessage.Dispose();
+                    return;
                 }
-                responseMessage.Dispose();
-                return;
-            }
 
-            resp.StatusCode = RequestStatusCode.ServerHttpError;
-            resp.StatusErrorMessage = HttpErrorTranslator.GetErrorMsgForHttpCode(resp.HttpStatusCode, stringsService);
+                resp.StatusCode = RequestStatusCode.ServerHttpError;
+                resp.StatusErrorMessage = HttpErrorTranslator.GetErrorMsgForHttpCode(resp.HttpStatusCode, stringsService);
 
-            try
-            {
-                var responseStringContent = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
-                resp.ApiResponse = JsonConvert.DeserializeObject<TOut>(responseStringContent, this.defaultJsonSerializerSettings);
-                if (resp.HttpStatusCode != HttpStatusCode.NotFound || (resp.HttpStatusCode == HttpStatusCode.NotFound && !string.IsNullOrWhiteSpace(responseStringContent) && resp.ApiResponse != null && !(string.IsNullOrWhiteSpace(resp.ApiResponse.Result.DisplayMessage))))
+                try
                 {
-                    resp.StatusErrorMessage = resp.ApiResponse.Result.DisplayMessage;
+                    var responseStringContent = await responseMessage.Content.ReadAsStringAsync().ConfigureAwait(false);
+                    resp.ApiResponse = JsonConvert.DeserializeObject<TOut>(responseStringContent, this.defaultJsonSerializerSettings);
+                    if ((resp.HttpStatusCode != HttpStatusCode.NotFound || !string.IsNullOrWhiteSpace(responseStringContent)) && resp.ApiResponse?.Result != null && !string.IsNullOrWhiteSpace(resp.ApiResponse.Result.DisplayMessage))
+                    {
+                        resp.StatusErrorMessage = resp.ApiResponse.Result.DisplayMessage;
+                    }
                 }
-            }
-            catch (Exception)
-            {
-                // ignored
+                catch (Exception)
+                {
+                    // ignored
+                }
             }
         }
 
