@@ -17,6 +17,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         private readonly ITaskManager taskManager;
         private IObservable<long> ipCheckTimerElapsed;
         protected IDisposable ipChecktimerElapsedSubscription;
+        private IDisposable connectivityChangedSubscription;
         private bool isDisposed;
 
         private readonly object locker = new object();
@@ -44,7 +45,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
             this.ipCheckTimerElapsed = Observable.Interval(TimeSpan.FromSeconds(this.settingsManager.GetSetting<int>("Belberel.IpRestriction.Common.Config.IpCheckFrequency", DefaultIpChechkFrequency)));
 
-            this.connectionStateManager.WhenConnectivityChanged.Subscribe(
+            this.connectivityChangedSubscription = this.connectionStateManager.WhenConnectivityChanged.Subscribe(
                 async x =>
                 {
                     await this.CheckIpChangeAsync().ConfigureAwait(false);
@@ -96,6 +97,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             if (disposing)
             {
                 this.ipChecktimerElapsedSubscription?.Dispose();
+                this.connectivityChangedSubscription?.Dispose();
 
                 this.whenIpChanged.OnCompleted();
                 this.whenIpChanged.Dispose();
