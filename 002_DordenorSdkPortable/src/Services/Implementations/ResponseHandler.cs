@@ -124,6 +124,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                 || response.StatusCode == RequestStatusCode.RequestCanceled
                 || response.StatusCode == RequestStatusCode.ServerNotAvailable
                 || response.StatusCode == RequestStatusCode.TimeOutException
+                || response.StatusCode == RequestStatusCode.UnknownHttpException
                 || response.StatusCode == RequestStatusCode.ConnectionAlreadyBeenMade)
             {
                 return;
