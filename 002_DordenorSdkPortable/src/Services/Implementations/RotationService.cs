@@ -11,7 +11,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             var result = new Coordinates();
 
             var radAngle = DegreeToRadian(angle);
-            var normAngle = angle % 360;
+            var normAngle = ((angle % 360) + 360) % 360;
 
             if (normAngle > 0 && normAngle <= 90)
             {
