@@ -156,7 +156,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         /// </summary>
         public void AddTrail(Breadcrumb breadcrumb)
         {
-            if (IgnoreBreadcrumbs)
+            if (IgnoreBreadcrumbs || !isConfigured)
                 return;
             if (breadcrumb == null)
                 return;
@@ -170,7 +170,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
         public void RestartTrails()
         {
-            breadcrumbs.Clear();
+            if (isConfigured) breadcrumbs.Clear();
         }
 
         public void RegisterPlugins(params ITagPlugin[] tagPlugins)
