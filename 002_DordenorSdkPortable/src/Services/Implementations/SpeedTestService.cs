@@ -44,7 +44,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             // and so the error result.
             var jsonValue = (JObject)settingsManager.GetSetting("Belberel.VideoTest.Config.VideoTestConfiguration");
             VideoTestConfiguration configuration = jsonValue?.ToObject<VideoTestConfiguration>();
-            if (configuration == null || configuration.FileArray?.Any() != true)
+            if (configuration == null || configuration.FileArray?.Any() != true || configuration.SpeedSteps?.Any() != true)
             {
                 resultInfo = new SpeedTestInfo()
                 {
@@ -75,7 +75,8 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                                 // differ between seconds.
                                 string randomFactor = "?nnn=" + DateTime.Now.ToString("yyyyMMddHHmmss");
                                 string requestUrl = $"{file.FileUrl}{randomFactor}";
-                                var source = new CancellationTokenSource(TimeSpan.FromSeconds(configuration.Timeout));
+                                using (var source = new CancellationTokenSource(TimeSpan.FromSeconds(configuration.Timeout)))
+                                {
 
                                 watch.Start();
 
@@ -100,6 +101,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                                     throw new TimeoutException();
                                 else
                                     watch.Reset();
+                                }
                             }
                         }
                         catch (TimeoutException)
