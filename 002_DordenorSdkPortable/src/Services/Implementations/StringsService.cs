@@ -21,6 +21,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
     private AppSettings appSettings;
     private IPluralTextService pluralTextService;
     private string appLanguage;
+    private bool isReadingSingleString;
 
     private const string emptyTranslationFormat = "<*empty*>";
     private const string regexMatchPluralGroup = @"\{(\{\w*\})(\{(# )?\w*\})*\}";
@@ -70,7 +71,18 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
     public string GetSimpleStringFromLanguage(string stringKey, Assembly assembly, string cultureInfoLanguage, string stringsAssemblyDir)
     {
       string translation = string.Empty;
-      var translations = GetStringsFromResources(assembly, cultureInfoLanguage, stringsAssemblyDir);
+      var previousAppLanguage = appLanguage;
+      Dictionary<string, string> translations;
+      isReadingSingleString = true;
+      try
+      {
+        translations = GetStringsFromResources(assembly, cultureInfoLanguage, stringsAssemblyDir);
+      }
+      finally
+      {
+        isReadingSingleString = false;
+        appLanguage = previousAppLanguage;
+      }
       if (translations != null)
       {
         var formatParts = stringKey.Split('.');
@@ -159,7 +171,10 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
       }
       else
       {
-        localizationService.ForceCultureInfo(defaultAppCultureInfoLanguage); //jest to wymagane do poprawnego dzialania DateTime.ToString() dla natywnego jezyka
+        if (!isReadingSingleString)
+        {
+          localizationService.ForceCultureInfo(defaultAppCultureInfoLanguage); //jest to wymagane do poprawnego dzialania DateTime.ToString() dla natywnego jezyka
+        }
         appLanguage = defaultAppCultureInfoLanguage.Substring(0, 2);
 
       }
