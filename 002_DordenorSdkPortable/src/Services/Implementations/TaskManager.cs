@@ -101,17 +101,27 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
     private void ScheduleInternal(string key, DateTimeOffset taskStartTime, Func<Task> task)
     {
-      this.tasks.TryAdd(key, this.runnerObservable.SkipUntil(taskStartTime).Take(1)
+      var subscription = this.runnerObservable.SkipUntil(taskStartTime).Take(1)
         .Select(x =>
           {
             return Observable.FromAsync(async () =>
             {
-              await task.Invoke();
-              this.tasks.TryRemove(key, out var eventToRemove);
+              try
+              {
+                await task.Invoke();
+              }
+              finally
+              {
+                this.tasks.TryRemove(key, out var eventToRemove);
+              }
             });
           })
         .Concat()
-        .Subscribe());
+        .Subscribe(_ => { }, _ => { });
+      if (!this.tasks.TryAdd(key, subscription))
+      {
+        subscription.Dispose();
+      }
     }
   }
 }
