@@ -36,6 +36,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
       var tilesTask = this.tilesApiConnector.GetTilesAsync(tilesInfo);
 
       var tileModels = new List<IBaseTileModel>();
+      var modelInfos = new List<TileIdTypePair>();
       foreach (var info in tilesInfo)
       {
         var layoutDescription = this.tilesManager.GetTileLayout(info.MobileLayoutKind);
@@ -43,6 +44,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         if (model != null)
         {
           tileModels.Add(model);
+          modelInfos.Add(info);
         }
       }
 
@@ -51,7 +53,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
       if (tiles?.Any() == true)
       {
         int i = 0;
-        var tileInfos = tilesInfo.ToList();
+        var tileInfos = modelInfos;
         foreach (var tile in tileModels)
         {
           if (tileInfos.Count >= i)
