@@ -81,16 +81,21 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
             await semaphore.WaitAsync();
 
-            var loadTasks = groupedTilesInfo
-                .Select(group => cacheProvider
-                    .LoadAllAsync<TileCacheObject, BaseTileDataModel>(group.Select(g => g.Id), group.Key))
-                .ToList();
+            try
+            {
+                var loadTasks = groupedTilesInfo
+                    .Select(group => cacheProvider
+                        .LoadAllAsync<TileCacheObject, BaseTileDataModel>(group.Select(g => g.Id), group.Key))
+                    .ToList();
 
-            await Task.WhenAll(loadTasks).ConfigureAwait(false);
+                await Task.WhenAll(loadTasks).ConfigureAwait(false);
 
-            semaphore.Release();
-
-            return loadTasks.SelectMany(t => t.Result);
+                return loadTasks.SelectMany(t => t.Result);
+            }
+            finally
+            {
+                semaphore.Release();
+            }
         }
 
         public async Task<IEnumerable<BaseTileDataModel>> GetTilesAsync(
@@ -113,20 +118,29 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
             var groupedTilesInfo = tilesInfo.GroupBy(t => t.Type);
 
-            var loadTasks = groupedTilesInfo
-                .Select(group => cacheProvider
-                .LoadAllAsync<TileCacheObject, BaseTileDataModel>(group.Select(g => g.Id), group.Key))
-                .ToList();
+            List<BaseTileDataModel> tiles;
+            try
+            {
+                var loadTasks = groupedTilesInfo
+                    .Select(group => cacheProvider
+                    .LoadAllAsync<TileCacheObject, BaseTileDataModel>(group.Select(g => g.Id), group.Key))
+                    .ToList();
 
-            await Task.WhenAll(loadTasks).ConfigureAwait(false);
+                await Task.WhenAll(loadTasks).ConfigureAwait(false);
+
+                tiles = loadTasks.SelectMany(t => t.Result).ToList();
+            }
+            catch
+            {
+                semaphore.Release();
+                throw;
+            }
 
             if (cancellationToken?.IsCancellationRequested ?? false)
             {
                 semaphore.Release();
                 cancellationToken.Value.ThrowIfCancellationRequested();
             }
-
-            var tiles = loadTasks.SelectMany(t => t.Result).ToList();
 
             var missingTileIds = tilesInfo.Select(t => t.Id).Except(tiles.Select(t => t.Id));
 
