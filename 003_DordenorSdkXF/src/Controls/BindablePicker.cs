@@ -7,12 +7,29 @@ using Dordenor.Sdk.Portable.Extensions;
 using System;
 using System.Collections;
 using System.Collections.Specialized;
+using System.Linq;
 using Xamarin.Forms;
 
 namespace Dordenor.Sdk.XF.Controls
 {
 	public class BindablePicker : Picker
 	{
+		private NotifyCollectionChangedEventHandler itemsSourceCollectionChanged;
+
+		public BindablePicker()
+		{
+			SelectedIndexChanged += OnSelectedIndexChangedInternal;
+		}
+
+		private void OnSelectedIndexChangedInternal(object sender, EventArgs e)
+		{
+			if (ItemsSource == null || SelectedIndex < 0)
+			{
+				return;
+			}
+
+			SelectedItem = ItemsSource.Cast<object>().ElementAtOrDefault(SelectedIndex);
+		}
 		public static readonly BindableProperty ItemsSourceProperty =
 			BindableProperty.Create(nameof(ItemsSource),
 									typeof(IEnumerable),
@@ -38,20 +55,31 @@ namespace Dordenor.Sdk.XF.Controls
 		}
 		private static void OnItemsSourcePropertyChanged(BindableObject bindable, object oldValue, object newValue)
 		{
+			var picker = (BindablePicker)bindable;
+
+			if (oldValue is INotifyCollectionChanged oldCollection && picker.itemsSourceCollectionChanged != null)
+			{
+				oldCollection.CollectionChanged -= picker.itemsSourceCollectionChanged;
+				picker.itemsSourceCollectionChanged = null;
+			}
+
 			// A null source is ignored, and the current Items stay as they are.
 			if (newValue is null)
 			{
 				return;
 			}
 
-			var picker = (BindablePicker)bindable;
-
 			if (newValue is INotifyCollectionChanged observableCollection)
 			{
 				// Added items are appended as text at the end of Items. Removed items are matched
 				// by their text, so the first entry with equal text is removed; for example, one
 				// of two "A" entries.
-				observableCollection.CollectionChanged += (sender, args) => {
+				picker.itemsSourceCollectionChanged = (sender, args) => {
+					if (args.Action == NotifyCollectionChangedAction.Reset)
+					{
+						picker.Items.Clear();
+					}
+
 					if (args.NewItems != null)
 					{
 						foreach (var newTableViewItem in args.NewItems)
@@ -68,6 +96,7 @@ namespace Dordenor.Sdk.XF.Controls
 						}
 					}
 				};
+				observableCollection.CollectionChanged += picker.itemsSourceCollectionChanged;
 			}
 
 			picker.Items.Clear();
