@@ -520,7 +520,7 @@ namespace Dordenor.Sdk.XF.Controls
 
         public void UpdateGridViewToItemHeight(double newHeight)
         {
-            if ((this.Height <= 1 && this.IsHorizontal) || newHeight > 0)
+            if (this.IsHorizontal && (this.Height <= 1 || newHeight > 0))
             {
                 var newHeightRequest = CalculateHeightRequest(newHeight);
                 var defaultHeightRequest = CalculateHeightRequest(ItemHeight);
