@@ -647,12 +647,16 @@ namespace Dordenor.Sdk.XF.Controls
         {
             if (!this.isDisposed)
             {
-                // Only the managed path removes the Scrolled handler and drops the renderer. After
+                // Only the managed path removes the Scrolled and CollectionChanged handlers and drops the renderer. After
                 // that, CheckControlStateIsOk fails, so scrolls and collection edits no longer
                 // reach a renderer.
                 if (disposing)
                 {
                     this.Scrolled -= this.ExtendedListView_Scrolled;
+                    if (this.ItemsSource is INotifyCollectionChanged notifyCollection)
+                    {
+                        notifyCollection.CollectionChanged -= this.NotifyCollection_CollectionChanged;
+                    }
                     this.renderer = null;
                 }
             }
@@ -748,8 +752,9 @@ namespace Dordenor.Sdk.XF.Controls
 
             if (this.renderersDict.TryGetValue(this.ListLayout, out var rendererType))
             {
-                // Enumerates ItemsSource in order, so cell i matches item i. The new cells are
-                // appended to ViewCells.
+                // Enumerates ItemsSource in order, so cell i matches item i. The old cells are
+                // cleared first, then the new cells are added to ViewCells.
+                this.ViewCells.Clear();
                 foreach (var item in ItemsSource)
                 {
                     this.ViewCells.Add(this.CreateViewCell(item));
@@ -800,7 +805,7 @@ namespace Dordenor.Sdk.XF.Controls
 
             foreach (var item in e.NewItems)
             {
-                var viewCell = this.ViewCells[e.OldStartingIndex];
+                var viewCell = this.ViewCells[oldIndex];
 
                 if (oldIndex != newIndex)
                 {
