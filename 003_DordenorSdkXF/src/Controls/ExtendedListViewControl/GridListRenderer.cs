@@ -68,7 +68,7 @@ namespace Dordenor.Sdk.XF.Controls.ExtendedListViewControl
 
             foreach (var item in e.NewItems)
             {
-                var view = grid.Children[e.OldStartingIndex];
+                var view = grid.Children[oldIndex];
 
                 if (oldIndex != newIndex)
                 {
