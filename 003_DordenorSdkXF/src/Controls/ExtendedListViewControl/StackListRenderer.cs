@@ -51,7 +51,7 @@ namespace Dordenor.Sdk.XF.Controls.ExtendedListViewControl
 
             foreach (var item in e.NewItems)
             {
-                var view = stackLayout.Children[e.OldStartingIndex];
+                var view = stackLayout.Children[oldIndex];
 
                 if (oldIndex != newIndex)
                 {
@@ -87,9 +87,8 @@ namespace Dordenor.Sdk.XF.Controls.ExtendedListViewControl
 
             foreach (var item in e.NewItems)
             {
-                // Replaced slots always get a cell from CreateVirtualViewCell at the current
-                // measured size, not the item's cell from list.ViewCells.
-                var viewCell = CreateVirtualViewCell(virtualizedItemSize);
+                // Replaced slots get the same choice of cell as added items.
+                var viewCell = GetViewCell(index);
                 // Copied so the queued lambda targets this slot after index advances.
                 var itemIndex = index;
 
@@ -135,12 +134,11 @@ namespace Dordenor.Sdk.XF.Controls.ExtendedListViewControl
 
         protected void AddItem(int index)
         {
-            // The cell is chosen now but added later on the main thread, so CheckUseVirtualCell
-            // sees the size and content as they were before the queued adds ran.
-            var viewCell = GetViewCell(index);
-
+            // The cell is chosen and added on the main thread, so CheckUseVirtualCell sees the
+            // size and content left by the earlier queued adds.
             Device.BeginInvokeOnMainThread(() =>
             {
+                var viewCell = GetViewCell(index);
                 stackLayout.Children.Add(viewCell.View);
                 // Measuring after adding lets the first added child set virtualizedItemSize; later
                 // calls keep that value.
