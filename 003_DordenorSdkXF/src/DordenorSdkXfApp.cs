@@ -137,7 +137,10 @@ namespace Dordenor.Sdk.XF
                 {
                     var deepLinkNavigationService = scope.ResolveOptional<IDeepLinkNavigationService>();
                     
-                    await deepLinkNavigationService?.NavigateToAsync(deepLinkData);
+                    if (deepLinkNavigationService != null)
+                    {
+                        await deepLinkNavigationService.NavigateToAsync(deepLinkData);
+                    }
                 }
             }
         }
