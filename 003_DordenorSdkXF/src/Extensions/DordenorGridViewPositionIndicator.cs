@@ -32,16 +32,25 @@ namespace Dordenor.Sdk.XF.Extensions {
 
         /* Private */
 
+        private static readonly BindableProperty SubscriptionsProperty = BindableProperty.CreateAttached("Subscriptions", typeof(IDisposable[]), typeof(Layout<View>), null);
+
         private static void PropertyChanged(BindableObject bindable, object oldValue, object newValue) {
+            if (bindable.GetValue(SubscriptionsProperty) is IDisposable[] oldSubscriptions) {
+                foreach (var oldSubscription in oldSubscriptions) {
+                    unsubscribe(oldSubscription);
+                }
+                bindable.ClearValue(SubscriptionsProperty);
+            }
             var layout = bindable as Layout<View>;
             var dordenorGridView = newValue as DordenorGridView;
-            // The call is ignored when the target is not a Layout<View> or the grid is set to
+            // Nothing new is wired when the target is not a Layout<View> or the grid is set to
             // null.
             if (layout == null || dordenorGridView == null) {
                 return;
             }
 
             dordenorGridView.CalculateMiddleItem = true;
+            var layoutRef = new WeakReference<Layout<View>>(layout);
             IDisposable subscription1 = null, subscription2 = null;
             subscription1 = dordenorGridView.OnItemsSourceReady.Subscribe(_ => {
                 buildIndicator();
@@ -52,6 +61,7 @@ namespace Dordenor.Sdk.XF.Extensions {
             subscription2 = dordenorGridView.OnMiddleIndexUpdated.Subscribe(onMiddleIndexUpdated, onCompleted: () => {
                 unsubscribe(subscription2);
             });
+            layout.SetValue(SubscriptionsProperty, new[] { subscription1, subscription2 });
             // This runs once at attach time, so the dots appear with the first entry selected if
             // the grid already has items.
             onMiddleIndexUpdated(0);
@@ -64,7 +74,7 @@ namespace Dordenor.Sdk.XF.Extensions {
                 }
                 buildIndicator();
 
-                if (BindableLayout.GetItemsSource(layout) is IEnumerable<PositionIndicatorModel> indicatorCollection) {
+                if (layoutRef.TryGetTarget(out var target) && BindableLayout.GetItemsSource(target) is IEnumerable<PositionIndicatorModel> indicatorCollection) {
                     foreach (PositionIndicatorModel item in indicatorCollection) {
                         item.IsSelected = selectedItemIndex == item.Index;
                     }
@@ -75,17 +85,22 @@ namespace Dordenor.Sdk.XF.Extensions {
                 if (dordenorGridView?.ItemsSource == null) {
                     return;
                 }
+                if (!layoutRef.TryGetTarget(out var target)) {
+                    unsubscribe(subscription1);
+                    unsubscribe(subscription2);
+                    return;
+                }
                 // With fewer than two items the dots are removed; for example, a one-item grid
                 // shows none.
                 if (dordenorGridView.ItemsSource.Count < 2) {
-                    BindableLayout.SetItemsSource(layout, null);
+                    BindableLayout.SetItemsSource(target, null);
                     return;
                 }
 
                 // The list is rebuilt only when its size differs from the grid's item count. With
                 // 5 items and 5 existing dots, the same models are kept and only their IsSelected
                 // changes.
-                if (!(BindableLayout.GetItemsSource(layout) is IEnumerable<PositionIndicatorModel>
+                if (!(BindableLayout.GetItemsSource(target) is IEnumerable<PositionIndicatorModel>
                           indicatorCollection) ||
                     indicatorCollection.Count() != dordenorGridView.ItemsSource.Count) {
                     List<PositionIndicatorModel> items = new List<PositionIndicatorModel>();
@@ -95,7 +110,7 @@ namespace Dordenor.Sdk.XF.Extensions {
                         items.Add(new PositionIndicatorModel { Index = items.Count, IsSelected = selectedItemIndex == items.Count });
                     }
 
-                    BindableLayout.SetItemsSource(layout, items);
+                    BindableLayout.SetItemsSource(target, items);
                 }
             }
         }
