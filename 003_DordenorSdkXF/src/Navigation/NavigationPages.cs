@@ -90,11 +90,19 @@ namespace Dordenor.Sdk.XF.Navigation
 
             IsNavigating = true;
 
-            // beforeNavigation always fires with the freshly built instance, even when
-            // PushPageAsync later reuses an equal page from the stack instead.
-            var page = await pagesManager.GetInstanceAsync(type, parameter);
-            beforeNavigation.OnNext(page);
-            await PushPageAsync(page, animated);
+            try
+            {
+                // beforeNavigation always fires with the freshly built instance, even when
+                // PushPageAsync later reuses an equal page from the stack instead.
+                var page = await pagesManager.GetInstanceAsync(type, parameter);
+                beforeNavigation.OnNext(page);
+                await PushPageAsync(page, animated);
+            }
+            catch
+            {
+                IsNavigating = false;
+                throw;
+            }
 
             // The flag is cleared 500 ms after the push on a background task that is not awaited,
             // so this method returns before the flag is cleared.
@@ -175,9 +183,13 @@ namespace Dordenor.Sdk.XF.Navigation
         private async Task PushPageAsync(Page page, bool animated)
         {
             // The choice between reusing and pushing comes from CanMoveInNavigationStack.
+            Page shownPage = page;
             if (CanMoveInNavigationStack(page))
             {
                 await PushPageFromStackAsync(page, animated);
+                shownPage = page is ExtendedMasterDetailPage && Application.Current.MainPage is ExtendedMasterDetailPage
+                    ? Application.Current.MainPage
+                    : pagesManager.NavigationPage.CurrentPage;
             }
             else
             {
@@ -191,7 +203,7 @@ namespace Dordenor.Sdk.XF.Navigation
                 this.ClearNavigationStack(false);
             }
 
-            afterNavigation.OnNext(page);
+            afterNavigation.OnNext(shownPage);
         }
 
         private async Task PushPageFromStackAsync(Page pageToFind, bool animated)
