@@ -165,7 +165,9 @@ namespace Dordenor.Sdk.XF.Services.Implementations
 
 		private void NavigationPage_PoppedToRoot(object sender, NavigationEventArgs e)
 		{
-			HandlePoppedEvent(sender, e);
+			if (e is PoppedToRootEventArgs rootArgs && rootArgs.PoppedPages != null)
+				foreach (var poppedPage in rootArgs.PoppedPages.ToList())
+					HandlePoppedEvent(sender, new NavigationEventArgs(poppedPage));
 		}
 
 		private void NavigationPage_Popped(object sender, NavigationEventArgs e)
@@ -184,7 +186,7 @@ namespace Dordenor.Sdk.XF.Services.Implementations
 			{
 				try
 				{
-					pageStack.Remove(args.Page);
+					NavigationPage.Navigation.RemovePage(args.Page);
 				}
 				catch (Exception)
 				{
