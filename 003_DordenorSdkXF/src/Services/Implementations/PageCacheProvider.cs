@@ -98,7 +98,7 @@ namespace Dordenor.Sdk.XF.Services.Implementations
             if (pageItem != null)
             {
                 semaphore.Release();
-                Contract.Requires<ArgumentException>(pageItem.Key != cacheKey, $"This page is already cached with key: '{pageItem.Key}'");
+                throw new ArgumentException($"This page is already cached with key: '{pageItem.Key}'");
             }
 
             page.IsCached = true;
@@ -152,9 +152,9 @@ namespace Dordenor.Sdk.XF.Services.Implementations
             semaphore.Release();
         }
 
-        public async void Dispose()
+        public void Dispose()
         {
-            await DisposeAsync(true);
+            DisposeAsync(true).GetAwaiter().GetResult();
             GC.SuppressFinalize(this);
         }
 
