@@ -22,6 +22,10 @@ namespace Dordenor.Sdk.XF.Services.Implementations
                 }
                 catch (InvalidCastException)
                 {
+                    if (layoutDescription.TileWidth > 0)
+                    {
+                        tileModel.TileWidth = layoutDescription.TileWidth;
+                    }
                 }
             }
             else if (layoutDescription.TileWidth > 0)
