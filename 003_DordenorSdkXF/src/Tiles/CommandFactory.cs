@@ -44,6 +44,7 @@ namespace Dordenor.Sdk.XF.Tiles
                 return tileCommand as ICommand;
             }
 
+            currentScope.Dispose();
             return null;
         }
     }
