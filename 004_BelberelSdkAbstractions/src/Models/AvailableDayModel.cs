@@ -92,11 +92,8 @@ namespace Belberel.Sdk.Abstractions.Models
 
         public override int GetHashCode()
         {
-            return (((unchecked(1101855577 * -1521134295)
-                + EqualityComparer<DateTimeOffset>.Default.GetHashCode(Date)) * -1521134295
-                + IsCurrent.GetHashCode()) * -1521134295
-                + EqualityComparer<string>.Default.GetHashCode(DayString)) * -1521134295
-                + IsToday.GetHashCode();
+            return unchecked(1101855577 * -1521134295
+                + EqualityComparer<DateTimeOffset>.Default.GetHashCode(Date));
         }
 
         public static bool operator ==(AvailableDayModel first, AvailableDayModel second)
