@@ -64,7 +64,6 @@ namespace Belberel.Sdk.Abstractions.Models
         {
             var hashCode = 141920072;
             hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(Id);
-            hashCode = hashCode * -1521134295 + AutoPlay.GetHashCode();
             return hashCode;
         }
     }
