@@ -48,5 +48,11 @@ namespace Belberel.Sdk.Abstractions.Models
             return obj is PageModel model &&
                    model.NavigationModel.Id == NavigationModel.Id;
         }
+
+        public override int GetHashCode()
+        {
+            object id = NavigationModel?.Id;
+            return id == null ? 0 : id.GetHashCode();
+        }
     }
 }
