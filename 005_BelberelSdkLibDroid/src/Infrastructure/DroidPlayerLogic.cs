@@ -287,7 +287,11 @@ namespace Belberel.Sdk.Lib.Droid.Infrastructure
 
             // Saves the current volume, for example 0.8, so Unmute can restore it after the volume
             // drops to 0.
-            volmueBeforeMute = player.Volume;
+            if (player.Volume > 0f)
+            {
+                volmueBeforeMute = player.Volume;
+            }
+
             player.Volume = 0f;
         }
 
@@ -726,7 +730,7 @@ namespace Belberel.Sdk.Lib.Droid.Infrastructure
             {
                 // With player null, InitializePlayer takes its build path and creates a new player
                 // instead of reusing this one.
-                player = null;
+                ReleasePlayer();
                 if (playbackError.Code == 131)
                 {
                     ClearResumePosition();
@@ -881,6 +885,7 @@ namespace Belberel.Sdk.Lib.Droid.Infrastructure
                 if (droidAdsService?.CreateAdsMediaSource(mediaSource, PlaybackData.AdTagUrl, this) is AdsMediaSource adsMediaSource)
                 {
                     mediaSource = adsMediaSource;
+                    onAdvertEventSubscription?.Dispose();
                     onAdvertEventSubscription = droidAdsService.OnAdvertEvent.Subscribe(OnAdvertEvent);
                 }
             }
@@ -898,7 +903,7 @@ namespace Belberel.Sdk.Lib.Droid.Infrastructure
             if (isLive && timeWhenPaused != default(DateTimeOffset))
             {
                 double pausedMilliseconds = (DateTimeOffset.Now - timeWhenPaused).TotalMilliseconds;
-                resumePosition -= (long)pausedMilliseconds;
+                resumePosition = Math.Max(0L, resumePosition - (long)pausedMilliseconds);
                 timeWhenPaused = default(DateTimeOffset);
             }
 
