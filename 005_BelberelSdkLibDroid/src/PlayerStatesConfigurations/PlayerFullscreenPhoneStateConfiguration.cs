@@ -35,7 +35,7 @@ namespace Belberel.Sdk.Lib.Droid.PlayerStatesConfigurations
 				DeviceIndependentMeasurements.Left = -measurements.Height + measurements.Width;
 			}
 
-			double originalRatio = measurements.Width / measurements.Height;
+			double originalRatio = measurements.Height / measurements.Width;
 			double sixteenToNineRatio = 16.0 / 9.0;
 
 			var playerMeasurements = new PlayerMeasurements
@@ -47,7 +47,7 @@ namespace Belberel.Sdk.Lib.Droid.PlayerStatesConfigurations
 				DeviceHasNotch = measurements.DeviceHasNotch,
 			};
 
-			if (originalRatio > sixteenToNineRatio)
+			if (originalRatio < sixteenToNineRatio)
 				playerMeasurements.Height = playerMeasurements.Width / sixteenToNineRatio;
 			else
 				playerMeasurements.Width = playerMeasurements.Height * sixteenToNineRatio;
