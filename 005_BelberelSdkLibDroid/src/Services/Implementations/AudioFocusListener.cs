@@ -23,7 +23,7 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
             {
                 FocusChanged?.Invoke(this, false);
             }
-            else if (focusChange == AudioFocus.GainTransient)
+            else if (focusChange == AudioFocus.Gain || focusChange == AudioFocus.GainTransient)
             {
                 FocusChanged?.Invoke(this, true);
             }
