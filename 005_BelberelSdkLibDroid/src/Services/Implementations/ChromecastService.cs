@@ -181,7 +181,16 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 
             try
             {
-                CrossCurrentActivity.Current.Activity.RunOnUiThread(async () => await remoteMediaClient?.PauseAsync());
+                CrossCurrentActivity.Current.Activity.RunOnUiThread(async () =>
+                {
+                    try
+                    {
+                        await (remoteMediaClient?.PauseAsync() ?? Task.CompletedTask);
+                    }
+                    catch (System.Exception)
+                    {
+                    }
+                });
             }
             catch (System.Exception)
             {
@@ -237,7 +246,16 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 
             try
             {
-                CrossCurrentActivity.Current.Activity.RunOnUiThread(async () => await remoteMediaClient?.PlayAsync());
+                CrossCurrentActivity.Current.Activity.RunOnUiThread(async () =>
+                {
+                    try
+                    {
+                        await (remoteMediaClient?.PlayAsync() ?? Task.CompletedTask);
+                    }
+                    catch (System.Exception)
+                    {
+                    }
+                });
             }
             catch (System.Exception)
             {
@@ -456,10 +474,22 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 
                     CrossCurrentActivity.Current.Activity.RunOnUiThread(async () =>
                    {
-                       await remoteMediaClient.LoadAsync(mediaInfo, true, startPosition, customData);
-                       IsCastingMedia = remoteMediaClient.HasMediaSession;
+                       try
+                       {
+                           var client = remoteMediaClient;
+                           if (client == null)
+                           {
+                               return;
+                           }
 
-                       remoteMediaClient?.AddProgressListener(this, progressUpdaterIntervalMs);
+                           await client.LoadAsync(mediaInfo, true, startPosition, customData);
+                           IsCastingMedia = client.HasMediaSession;
+
+                           remoteMediaClient?.AddProgressListener(this, progressUpdaterIntervalMs);
+                       }
+                       catch (System.Exception)
+                       {
+                       }
                    });
                     return;
                 }
@@ -506,7 +536,16 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
             try
             {
                 CrossCurrentActivity.Current.Activity.RunOnUiThread(
-                    async () => await remoteMediaClient.SeekAsync(positionSeconds * progressUpdaterIntervalMs));
+                    async () =>
+                    {
+                        try
+                        {
+                            await (remoteMediaClient?.SeekAsync(positionSeconds * progressUpdaterIntervalMs) ?? Task.CompletedTask);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
+                    });
             }
             catch (System.Exception)
             {
