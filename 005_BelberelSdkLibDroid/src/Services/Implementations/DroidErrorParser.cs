@@ -173,7 +173,7 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 			}
 
 			// Catch illegal state exception
-			else if (e.Cause is IllegalStateException)
+			else if (e.Cause is IllegalStateException && !(e.Cause is Android.Media.MediaCodec.CodecException))
 			{
 				if ((e.Cause as IllegalStateException).Message != null)
 					code = 151;
