@@ -256,7 +256,8 @@ namespace Belberel.Sdk.Portable.AppStart
 	                    
 					builder.RegisterType<PageParameterFactory>()
 		                .As<IPageParameterFactory>()
-		                .InstancePerLifetimeScope();
+		                .InstancePerLifetimeScope()
+		                .PreserveExistingDefaults();
 	                    
 					builder.RegisterType<ParentalControlManager>()
 		                .As<IParentalControlManager>()
