@@ -171,7 +171,7 @@ namespace Belberel.Sdk.Portable.Infrastructure
                     {
                         value = item.CachedValue;
                     }
-                    else
+                    else if (item.CacheState == CacheState.Unlocked)
                     {
                         this.cacheDict.Remove(key);
                     }
