@@ -39,7 +39,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                         ApiRequestArgs = args,
                         JsonSerializerSettings = new StandardJsonSerializerSettings()
                         {
-                            TypeNameHandling = TypeNameHandling.All
+                            TypeNameHandling = TypeNameHandling.None
                         },
                         TargetUrl = serviceCodename + "/GetBanners"
                     });
