@@ -126,7 +126,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 info +=
                     this.stringsService.Format("sdk.registrationDevicesTimeLimit",
                     new { count = this.MaxNewDevicesInTimeWindowCount,
-                    period = this.MaxNewDevicesInTimeWindowSeconds / 3600 });
+                    period = this.MaxNewDevicesInTimeWindowSeconds / 3600.0 });
             }
 
             return info;
