@@ -126,7 +126,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             {
                 returnValue = response.ApiResponse.Result.Success;
                 this.hasDownloadedBlockedChannels = false;
-            }) ;
+            }, errorAction);
             return returnValue;
         }
     }
