@@ -62,7 +62,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             });
 
             await responseHandler.HandleAsync(response,
-                apiSuccessAction: () =>
+                apiSuccessAction: async () =>
                 {
                     shouldRepeatRequestFromInvalidDeviceKeyError = false;
                     castDrmData = ParseAcquireContentResponse(response.ApiResponse);
@@ -81,7 +81,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     if (errorCode == 9122 && !shouldRepeatRequestFromInvalidDeviceKeyError)
                     {
                         shouldRepeatRequestFromInvalidDeviceKeyError = true;
-                        await CallCastAcquireContentAsync(codename);
+                        castDrmData = await CallCastAcquireContentAsync(codename);
                     }
                     else
                     {
