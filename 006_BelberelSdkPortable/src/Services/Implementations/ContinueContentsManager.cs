@@ -151,7 +151,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             var response = await belberelPlaylistApiService.GetContinueContentsAsync(new GetContinueContentsArgs { Page = page, Limit = limit });
             await responseHandler.HandleAsync(response, () =>
             {
-                foreach (var continueContent in response.ApiResponse.ContinueList)
+                foreach (var continueContent in response.ApiResponse.ContinueList ?? Enumerable.Empty<ContinueResult>())
                 {
                     cache[continueContent.ContentId] = continueContent;
                     result[continueContent.ContentId] = continueContent;
