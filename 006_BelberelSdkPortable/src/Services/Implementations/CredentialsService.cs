@@ -39,40 +39,64 @@ namespace Belberel.Sdk.Portable.Services.Implementations
         public async Task UpdatePasswordAsync(string newPassword)
         {
             await SecureStorageSemaphore.WaitAsync();
-            var container = await GetCredentialsAsync();
-            container.Password = newPassword;
-            await SaveCredentialsInternalAsync(container);
-            SecureStorageSemaphore.Release();
+            try
+            {
+                var container = await GetCredentialsAsync();
+                container.Password = newPassword;
+                await SaveCredentialsInternalAsync(container);
+            }
+            finally
+            {
+                SecureStorageSemaphore.Release();
+            }
         }
 
         public async Task SaveCredentialsAsync(string userName, string password)
         {
             await SecureStorageSemaphore.WaitAsync();
-            var container = await GetCredentialsAsync();
-            container.UserName = userName;
-            container.Password = password;
+            try
+            {
+                var container = await GetCredentialsAsync();
+                container.UserName = userName;
+                container.Password = password;
 
-            await SaveCredentialsInternalAsync(container);
-            SecureStorageSemaphore.Release();
+                await SaveCredentialsInternalAsync(container);
+            }
+            finally
+            {
+                SecureStorageSemaphore.Release();
+            }
         }
 
         public async Task SaveCredentialsAsync(string userName, string password, IDictionary<string, string> customFields)
         {
             await SecureStorageSemaphore.WaitAsync();
-            var container = await GetCredentialsAsync();
-            container.UserName = userName;
-            container.Password = password;
-            container.Properties = customFields;
+            try
+            {
+                var container = await GetCredentialsAsync();
+                container.UserName = userName;
+                container.Password = password;
+                container.Properties = customFields;
             
-            await SaveCredentialsInternalAsync(container);
-            SecureStorageSemaphore.Release();
+                await SaveCredentialsInternalAsync(container);
+            }
+            finally
+            {
+                SecureStorageSemaphore.Release();
+            }
         }
 
         public async Task SaveCredentialsAsync(CredentialsContainer credentials)
         {
             await SecureStorageSemaphore.WaitAsync();
-            await SaveCredentialsInternalAsync(credentials);
-            SecureStorageSemaphore.Release();
+            try
+            {
+                await SaveCredentialsInternalAsync(credentials);
+            }
+            finally
+            {
+                SecureStorageSemaphore.Release();
+            }
         }
 
         private async Task SaveCredentialsInternalAsync(CredentialsContainer credentials)
