@@ -161,7 +161,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             public DateInfo(DateTimeOffset date, int newDayStartHour)
             {
                 Date = date;
-                var start = date.Date;
+                var start = date.AddHours(-newDayStartHour).Date;
                 var now = DateTimeOffset.Now.AddHours(-newDayStartHour);
                 DayDifference = (start - now.Date).Days;
 
