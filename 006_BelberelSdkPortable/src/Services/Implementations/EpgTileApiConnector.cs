@@ -51,6 +51,8 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             var cacheKey = "availableDays" + String.Join(",", channelsCodenames ?? Enumerable.Empty<string>());
 
             await semaphore.WaitAsync();
+            try
+            {
             var cachedDays = await cacheProvider.LoadAsync<EpgCacheObject, AvailableDaysDataModel>(cacheKey);
 
             if (cachedDays == null
@@ -70,9 +72,12 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 });
             }
 
-            semaphore.Release();
-
             return cachedDays;
+            }
+            finally
+            {
+                semaphore.Release();
+            }
         }
 
         public Task<AvailableDaysDataModel> GetAvailableDaysAsync()
@@ -209,6 +214,8 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             }
 
             await semaphore.WaitAsync();
+            try
+            {
             var cacheData = await cacheProvider.LoadAsync<EpgCacheObject, FilteredChannelsDataModel>(cacheKey);
 
             var cachedChannels = cacheData?.Channels;
@@ -252,9 +259,12 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 });
             }
 
-            semaphore.Release();
-
             return cachedChannels;
+            }
+            finally
+            {
+                semaphore.Release();
+            }
         }
 
         public async Task<ILookup<string, BaseProgramDataModel>> GetProgramsByChannelsAsync(DateTimeOffset day
@@ -271,6 +281,8 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             Func<string, string> getCacheKey = (codename) => $"{codename}_{dateKey}";
 
             await semaphore.WaitAsync();
+            try
+            {
             var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
 
             if (pendingChannels?.Any() != false)
@@ -286,9 +298,13 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     .ConfigureAwait(false);
 
             }
-            semaphore.Release();
 
             return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
+            }
+            finally
+            {
+                semaphore.Release();
+            }
         }
 
         public async Task<ILookup<string, BaseProgramDataModel>> GetProgramsByChannelsWithLimitAsync(DateTimeOffset day
@@ -306,6 +322,8 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             Func<string, string> getCacheKey = (codename) => $"{codename}_{dateKey}_{programsLimit}";
 
             await semaphore.WaitAsync();
+            try
+            {
             var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
 
             if (pendingChannels?.Any() != false)
@@ -322,9 +340,13 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     .ConfigureAwait(false);
 
             }
-            semaphore.Release();
 
             return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
+            }
+            finally
+            {
+                semaphore.Release();
+            }
         }
 
         public Task<ILookup<string, BaseProgramDataModel>> GetProgramsByChannelsAsync(IEnumerable<string> channelsCodenames)
@@ -409,6 +431,8 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             Func<string, string> getCacheKey = (codename) => $"catchup_{codename}_{dateKey}_{programsLimit ?? 0}";
 
             await semaphore.WaitAsync();
+            try
+            {
             var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
 
             if (pendingChannels?.Any() != false)
@@ -423,7 +447,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     To = day.Date == DateTimeOffset.Now.Date
                     ? day.Date.Add(timeTo)
                     : day.Date.AddDays(1),
-                    OrChannelCodenames = channelsCodenames.ToArray(),
+                    OrChannelCodenames = pendingChannels.ToArray(),
                     SortOrder = programSortOrderType,
                     SortDesc = sortDesc,
                     ProgramsLimit = programsLimit == null ? (int?)null : programsLimit + 1 //Add a extra program to identify on UI if this is the last program
@@ -433,9 +457,12 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     .ConfigureAwait(false);
             }
 
-            semaphore.Release();
-
             return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
+            }
+            finally
+            {
+                semaphore.Release();
+            }
         }
 
         private ILookup<string, BaseProgramDataModel> CachedProgramsToLookup(DateTimeOffset day
@@ -531,7 +558,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                             ChannelCodename = c.Key,
                             OriginEntityId = p.OriginEntityId
                         })
-                        .SkipWhile(x => x.Stop > now)
+                        .Where(x => x.Stop <= now)
                         .ToList()
                     });
 
