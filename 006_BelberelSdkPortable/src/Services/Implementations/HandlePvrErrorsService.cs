@@ -116,7 +116,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     ErrorTitle = stringService.Format("sdk.cancelRequestErrorLabel"),
                     ErrorMessage = stringService.Format("sdk.cancelRequestOneError"),
                     ButtonOkLabel = stringService.Format("sdk.repeatRequest"),
-                    ButtonCancelLabel = stringService.Format("sdk.repeatRequest")
+                    ButtonCancelLabel = stringService.Format("sdk.cancel")
                 },
 
                 new PvrErrorModel
@@ -125,7 +125,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     ErrorTitle = stringService.Format("sdk.cancelRequestErrorLabel"),
                     ErrorMessage = stringService.Format("sdk.cancelRequestError", (inputRecord.Title, inputRecord.Time, inputRecord.Channel)),
                     ButtonOkLabel = stringService.Format("sdk.repeatRequest"),
-                    ButtonCancelLabel = stringService.Format("sdk.repeatRequest")
+                    ButtonCancelLabel = stringService.Format("sdk.cancel")
                 },
             };
 
