@@ -72,9 +72,9 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             var recordingTilesIdMap = await GetRecordingsTilesAsync("prg", layoutKind, RecordingStatus.Unknown);
             foreach (var recordingIdAndTile in recordingTilesIdMap)
             {
-                recordingTiles.AddRange(recordingIdAndTile.Value.Cast<IEpgAssetRecordingStatusModel>().Select(r => { r.RecordingId = recordingIdAndTile.Key; r.IsScheduled = true; return r; }).Take(numberOfTiles).ToList());
+                recordingTiles.AddRange(recordingIdAndTile.Value.Cast<IEpgAssetRecordingStatusModel>().Select(r => { r.RecordingId = recordingIdAndTile.Key; r.IsScheduled = true; return r; }).ToList());
             }
-            return recordingTiles;
+            return recordingTiles.Take(numberOfTiles).ToList();
         }
 
         public async Task<bool> IsRemoveRecordingConfirmedAsync(IAssetRecordingManagmentModel asset)
@@ -158,7 +158,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
             var response = await GetRecordingsResultsInternalAsync();
             responses.Add(response);
-            var totalPages = response.ApiResponse.Pagination.TotalPages;
+            var totalPages = response.ApiResponse?.Pagination?.TotalPages ?? 1;
 
             if (totalPages > 1)
             {
@@ -169,6 +169,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             }
 
             var parallelTaskService = new ParallelTaskService();
+            int handledCount = 0;
 
             foreach (var responseItem in responses)
             {
@@ -180,9 +181,13 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                         if (recording.ProgramId.HasValue && (recording.Stop > now))
                             recordingsResults[recording.ProgramId.Value] = recording;
                     }
+                    Interlocked.Increment(ref handledCount);
                 }));
             }
             await parallelTaskService.WaitForAllAsync();
+
+            if (handledCount < responses.Count)
+                return;
 
             await semaphore.WaitAsync();
             appDataContainer.Data.LocalPvrRecordings.RecordingsList = recordingsResults.Select(r => r.Value).ToList();
