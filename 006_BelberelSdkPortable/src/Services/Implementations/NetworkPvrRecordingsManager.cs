@@ -101,7 +101,7 @@ public class NetworkPvrRecordingsManager : INetworkPvrRecordingsManager
             }
         }
 
-        return recordingTiles;
+        return recordingTiles.Take(numberOfTiles).ToList();
     }
 
     public async Task<bool> RemoveRecordingAsync(int recordingId)
@@ -313,6 +313,11 @@ public class NetworkPvrRecordingsManager : INetworkPvrRecordingsManager
                 }));
 
         await parallelTaskService.WaitForAllAsync();
+
+        if (recordingResponses.Any(r => r.StatusCode != RequestStatusCode.Ok || r.ApiResponse?.Result?.Success != true))
+        {
+            return;
+        }
 
         await semaphore.WaitAsync();
         this.appDataContainer.Data.Recordings.RecordingsList = recordingsResults.Select(r => r.Value).ToList();
