@@ -71,6 +71,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 var playerEvent = this.scope.ResolveKeyed<T>(eventKey);
 
                 this.tokenSource = new CancellationTokenSource();
+                var ownTokenSource = this.tokenSource;
                 try
                 {
                     this.currentPlayerEvent = playerEvent;
@@ -86,7 +87,10 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                 }
                 finally
                 {
-                    CanExecute = true;
+                    if (this.tokenSource == ownTokenSource)
+                    {
+                        CanExecute = true;
+                    }
                 }
             }
         }
