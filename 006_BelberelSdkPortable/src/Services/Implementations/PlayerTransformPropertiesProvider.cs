@@ -17,7 +17,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             var xDifference = endingMidX - startingMidX;
             var yDifference = endingMidY - startingMidY;
             var radStartingRotation = DegreeToRadians(startingStateMeasurements.Rotation - referenceStateMeasurements.Rotation);
-            var radRotationDifference = DegreeToRadians(endingStateMeasurements.Rotation) - radStartingRotation;
+            var radRotationDifference = DegreeToRadians(endingStateMeasurements.Rotation - referenceStateMeasurements.Rotation) - radStartingRotation;
             var xEndingScale = endingStateMeasurements.Width / startingStateMeasurements.Width;
             var yEndingScale = endingStateMeasurements.Height / startingStateMeasurements.Height;
             var startingXScale = startingStateMeasurements.Width / (double)referenceStateMeasurements.Width;
