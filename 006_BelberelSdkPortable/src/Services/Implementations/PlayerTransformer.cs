@@ -306,6 +306,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             {
                 if (disposing)
                 {
+                    touchManager.OnTochesBegan -= OnTouchesBegan;
                     touchManager.OnTochesMoved -= OnTouchesMoved;
                     touchManager.OnTochesEnded -= OnTouchesEndedAsync;
                 }
