@@ -80,10 +80,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             {
                 try
                 {
-                    if (sd.PlaybackItem.Start >= DateTimeOffset.Now)
-                    {
-                        sd.Disposable.Dispose();
-                    }
+                    sd.Disposable.Dispose();
                 }
                 catch (Exception) { }
             }
