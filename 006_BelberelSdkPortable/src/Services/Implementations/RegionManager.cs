@@ -21,6 +21,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
         private readonly IResponseHandler responseHandler;
         private readonly Subject<Dictionary<string, RegionResult>> whenRegionChanged = new Subject<Dictionary<string, RegionResult>>();
         private bool isDisposed = false;
+        private IDisposable ipChangedSubscription;
 
         public RegionManager(IIpRegionApiService ipRegionApiService,
                              IIpAddressMonitorService ipAddressMonitorService,
@@ -35,7 +36,8 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
         public void Init()
         {
-            ipAddressMonitorService.WhenIpChanged.Subscribe(WhenIpChanged);
+            ipChangedSubscription?.Dispose();
+            ipChangedSubscription = ipAddressMonitorService.WhenIpChanged.Subscribe(WhenIpChanged);
         }
 
         public IObservable<Dictionary<string, RegionResult>> WhenRegionChanged => whenRegionChanged;
@@ -92,6 +94,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
             if (disposing)
             {
+                ipChangedSubscription?.Dispose();
                 whenRegionChanged.OnCompleted();
                 whenRegionChanged.Dispose();
             }
