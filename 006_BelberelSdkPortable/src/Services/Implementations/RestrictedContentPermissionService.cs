@@ -52,7 +52,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
         public async Task<bool> IsChannelLockedAsync<T>(T asset) where T : IBaseChannelData
         {
-            if (!userManager.IsLoggedIn)
+            if (!userManager.IsLoggedIn || asset == null)
             {
                 return false;
             }
