@@ -57,6 +57,11 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 				data.Direction = PlayerTouchType.None;
 				data.Line = PlayerTouchType.None;
 			}
+			else
+			{
+				data.Direction = GetTouchDirection(this.horizontalDeviation, this.verticalDeviation);
+				data.Line = GetTouchLine(data.Direction);
+			}
 
 		    OnTochesEnded?.Invoke(this, data);
 		}
@@ -68,12 +73,12 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 			if (Math.Abs(horizontalDeviation) > Math.Abs(verticalDeviation) &&
 				Math.Abs(horizontalDeviation - verticalDeviation) > 10)
 			{
-				touchDirection = this.horizontalDeviation > 0 ? PlayerTouchType.HorizontallyDown : PlayerTouchType.HorizontallyUp;
+				touchDirection = horizontalDeviation > 0 ? PlayerTouchType.HorizontallyDown : PlayerTouchType.HorizontallyUp;
 			}
 			else if (Math.Abs(verticalDeviation) > Math.Abs(horizontalDeviation) &&
 					 Math.Abs(verticalDeviation - horizontalDeviation) > 10)
 			{
-				touchDirection = this.verticalDeviation > 0 ? PlayerTouchType.VerticallyDown : PlayerTouchType.VerticallyUp;
+				touchDirection = verticalDeviation > 0 ? PlayerTouchType.VerticallyDown : PlayerTouchType.VerticallyUp;
 			}
 
 			return touchDirection;
