@@ -245,7 +245,7 @@ namespace Belberel.Sdk.XF.Controllers
             {
                 Model.IsBuffering = false;
             }
-            else
+            else if (playerState == PlayerState.Buffering)
             {
                 Model.IsBuffering = true;
             }
@@ -286,8 +286,9 @@ namespace Belberel.Sdk.XF.Controllers
                     if (!capAppSleepingPingTimeExceededBeenCalled)
                     {
                         await capService.HandleStopAsync();
-                        capAppSleepingPingTimeExceededBeenCalled = false;
                     }
+
+                    capAppSleepingPingTimeExceededBeenCalled = false;
 
                     break;
                 default:
@@ -534,12 +535,15 @@ namespace Belberel.Sdk.XF.Controllers
 
         protected virtual void HideControls(object s, EventArgs e)
         {
-            if (isSliderTracking)
+            Device.BeginInvokeOnMainThread(() =>
             {
-                return;
-            }
+                if (isSliderTracking)
+                {
+                    return;
+                }
 
-            Model.ControlsVisibility = false;
+                Model.ControlsVisibility = false;
+            });
         }
 
         protected async Task HttpErrorHandler()
@@ -1178,10 +1182,20 @@ namespace Belberel.Sdk.XF.Controllers
             isRecordingActionInvoked = true;
             playerAnalitics.ButtonPressStateSpecific("windowmode_record", "player_record");
             
-            ScheduleRecordingResult result = await networkPvrRecordingsManager.ScheduleRecordingAsync(new ExternalEntityIdentifier { Codename = Model.AssetDetails.Codename });
+            ScheduleRecordingResult result;
+            try
+            {
+                result = await networkPvrRecordingsManager.ScheduleRecordingAsync(new ExternalEntityIdentifier { Codename = Model.AssetDetails.Codename });
+            }
+            catch
+            {
+                isRecordingActionInvoked = false;
+                throw;
+            }
 
             if (result == null)
             {
+                isRecordingActionInvoked = false;
                 return;
             }
 
