@@ -87,8 +87,10 @@ namespace Belberel.Sdk.XF.Services.Implementations
         public async Task BeginPlayerScopeAsync(Func<Task> cacheAssetActionAsync = null, Func<Task> deleteCacheAssetActionAsync = null)
         {
             await semaphoreSlim.WaitAsync();
+            try
+            {
 
-            if (activePlayer)
+            if (PlayerScopeIsLife)
             {
                 //There is already one active player. Destroy it first,
                 // to have only one active asset in the user session. 
@@ -161,8 +163,11 @@ namespace Belberel.Sdk.XF.Services.Implementations
                 await cacheAssetActionAsync();
             }
 
-
-            semaphoreSlim.Release();
+            }
+            finally
+            {
+                semaphoreSlim.Release();
+            }
         }
 
         /// <summary> 
