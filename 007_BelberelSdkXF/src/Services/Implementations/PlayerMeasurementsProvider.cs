@@ -34,7 +34,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
 
         public PlayerMeasurements GetContainerMeasurements(string containerName)
         {
-            var container = navigationService.CurrentPage.FindByName<View>(containerName);
+            var container = navigationService.CurrentPage?.FindByName<View>(containerName);
             return container == null ? new PlayerMeasurements() : deviceMeasurementsProvider.GetContainerMeasurements(container);
         }
 
