@@ -241,11 +241,10 @@ namespace Belberel.Sdk.XF.Services.Implementations
                 return;
             }
 
-            playerController.ResumeAsync();
-            sentryClient.AddTrail(new Breadcrumb("player.play")
+            playerController.ResumeAsync().ContinueWith(task => sentryClient.AddTrail(new Breadcrumb("player.play")
             {
                 Level = BreadcrumbLevel.Info
-            });
+            }), TaskContinuationOptions.OnlyOnRanToCompletion);
         }
 
         public async Task RetryPlayAsync()
