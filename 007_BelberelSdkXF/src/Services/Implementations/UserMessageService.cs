@@ -28,7 +28,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
         private readonly INotificationMessageService notificationMessageService;
         /// <summary>
         /// Push messages wait here until the next GetUserMessagesAndMarkAsReadAsync call, which
-        /// always clears the list.
+        /// always removes the messages it took from the list.
         /// </summary>
         private readonly List<MessageResult> messagesFromPush;
 
@@ -61,7 +61,8 @@ namespace Belberel.Sdk.XF.Services.Implementations
 
             // Only push messages with Id -1 are carried over; push messages with any other Id are
             // dropped when the buffer is cleared below.
-            var uniqueMessages = messagesFromPush.Where(p => p.Id == -1);
+            var pushSnapshot = messagesFromPush.ToList();
+            var uniqueMessages = pushSnapshot.Where(p => p.Id == -1);
             allMessages.AddRange(uniqueMessages);
 
             // A supplied profile list takes precedence, and the API is then not called, even with
@@ -82,7 +83,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
                 }
             }
 
-            messagesFromPush.Clear();
+            messagesFromPush.RemoveAll(p => pushSnapshot.Contains(p));
 
             if (notificationMessageService != null)
             {
