@@ -15,7 +15,7 @@ namespace Belberel.Sdk.XF.Droid.Controls
 
 			var xProgressbar = (BelberelProgressbar)e.NewElement;
 
-			if (Control != null)
+			if (Control != null && xProgressbar != null)
 			{
 				var xColor = xProgressbar.ProgressColor;
 
