@@ -118,7 +118,7 @@ namespace Belberel.Sdk.XF.Droid.Controls
 		{
 			if (((Entry)Element).IsPassword)
 			{
-				Control.EditText.InputType = InputTypes.TextVariationPassword;
+				Control.EditText.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
 				Control.EditText.TransformationMethod = Android.Text.Method.PasswordTransformationMethod.Instance;
 			}
 			else
@@ -215,8 +215,11 @@ namespace Belberel.Sdk.XF.Droid.Controls
 
 		protected override void Dispose(bool disposing)
 		{
-			Control.EditText.TextChanged -= EditTextOnTextChanged;
-			Control.EditText.FocusChange -= EditTextFocusChange;
+			if (Control?.EditText != null)
+			{
+				Control.EditText.TextChanged -= EditTextOnTextChanged;
+				Control.EditText.FocusChange -= EditTextFocusChange;
+			}
 			
 			base.Dispose(disposing);
 		}
