@@ -143,8 +143,8 @@ namespace Belberel.Sdk.XF.Droid.Infrastructure
 
 			animator.AddUpdateListener(new AnimatorUpdateListener(new PlayerMeasurements
 			{
-				Width = layerView.Width,
-				Height = layerView.Height
+				Width = LayerView.Width,
+				Height = LayerView.Height
 			}, nativeMeasurements, this));
 
 			animator.SetDuration((long)(1000 * duration));
