@@ -43,8 +43,8 @@ namespace Belberel.Sdk.XF.Droid.Renderers
             ManageThumbVisibility();
             SetSliderColor();
 
-            Control.Progress = Convert.ToInt32(Element.Value);
             Control.Max = Convert.ToInt32(Element.Maximum);
+            Control.Progress = Convert.ToInt32(Element.Value);
         }
 
         private void HideThumb()
@@ -67,6 +67,7 @@ namespace Belberel.Sdk.XF.Droid.Renderers
                 return;
             }
 
+            progressColor = sliderView.ProgressColor.ToAndroid();
             Control.ProgressDrawable.SetColorFilter(progressColor, PorterDuff.Mode.SrcIn);
         }
 
