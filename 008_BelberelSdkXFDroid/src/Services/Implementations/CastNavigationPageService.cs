@@ -69,7 +69,7 @@ namespace Belberel.Sdk.XF.Droid.Services.Implementations
 
         protected void AddMediaRouteButton(Toolbar toolbar)
         {
-            var mediaButton = toolbar.Menu.Add(Lib.Droid.Resource.Id.chromecastMediaRouteButton);
+            var mediaButton = toolbar.Menu.Add(0, Lib.Droid.Resource.Id.chromecastMediaRouteButton, 0, string.Empty);
             mediaButton.SetEnabled(true);
             mediaButton.SetShowAsAction(ShowAsAction.Always);
             mediaButton.SetActionView(droidChromecastService.CreateMediaRouteButton());

@@ -400,7 +400,7 @@ namespace Android.Views
 
     public interface IMenu : Android.Runtime.IJavaObject
     {
-        IMenuItem Add(int titleRes);
+        IMenuItem Add(int groupId, int itemId, int order, string title);
 
         void Clear();
     }
@@ -418,7 +418,7 @@ namespace Android.Views
     {
         public List<IMenuItem> Items { get; } = new List<IMenuItem>();
 
-        public IMenuItem Add(int titleRes)
+        public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
             var item = new MenuItem();
             this.Items.Add(item);
