@@ -95,7 +95,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                             {
                                 // For propertyName names and a list holding a and b, this produces
                                 // names=a,b. An empty list gives names= with nothing after it.
-                                result = $"{propertyName}=" + string.Join(",", list);
+                                result = $"{propertyName}=" + string.Join(",", System.Linq.Enumerable.Select(list, System.Net.WebUtility.UrlEncode));
                             }
                             return result;
                         }
