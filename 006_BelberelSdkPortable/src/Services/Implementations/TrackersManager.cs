@@ -96,7 +96,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 		}
 		void TryConfigureNurago(NuragoConfig nuragoConfig)
 		{
-			if(!nuragoConfig.Enabled) return;
+			if(nuragoConfig == null || !nuragoConfig.Enabled) return;
 				Dictionary<TrackingVideoType, string> clipTypesMappings =
 					new Dictionary<TrackingVideoType, string>()
 					{
@@ -122,7 +122,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
 		void TryConfigureYoubora(YouboraConfig youboraConfig)
 		{
-			if(!youboraConfig.Enabled) return;
+			if(youboraConfig == null || !youboraConfig.Enabled) return;
 			trackersConfigurations.Add(new YouboraTrackerConfiguration
 			{
 				AccountCode = youboraConfig.AccountName,
