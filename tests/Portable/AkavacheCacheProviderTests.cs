@@ -62,6 +62,20 @@ namespace Jaldavel.Tests.Portable
         }
 
         [Fact]
+        public async Task StoreAllKeepsTheLastOfRepeatedKeys()
+        {
+            var first = new BaseTileDataModel { Id = "chn.9", Type = "chn", Codename = "first" };
+            var second = new BaseTileDataModel { Id = "chn.9", Type = "chn", Codename = "second" };
+            var pairs = new[] { first, second }.Select(t => new KeyValuePair<string, BaseTileDataModel>(t.Id, t)).ToList();
+
+            await this.Cache.StoreAllAsync<TileCacheObject, BaseTileDataModel>(pairs, TimeSpan.FromMinutes(5));
+            await this.Cache.StoreAllAsync<TileCacheObject, BaseTileDataModel>(pairs, "chn", TimeSpan.FromMinutes(5));
+
+            Assert.Equal("second", (await this.Cache.LoadAsync<TileCacheObject, BaseTileDataModel>("chn.9")).Codename);
+            Assert.Equal("second", (await this.Cache.LoadAllAsync<TileCacheObject, BaseTileDataModel>(new[] { "chn.9" }, "chn")).Single().Codename);
+        }
+
+        [Fact]
         public async Task RemoveAndClearDropObjects()
         {
             var tile = new BaseTileDataModel { Id = "prg.3", Type = "prg" };

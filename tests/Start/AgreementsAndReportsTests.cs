@@ -60,6 +60,7 @@ namespace Jaldavel.Tests.Start
 
             var extra = started.Backend.CrashReports.Select(r => r["extra"]).Single(e => (string)e?["Log id"] == logId);
             Assert.Equal(((int)DordenorSdkErrorCode.Unknown).ToString(), (string)extra["Error code"]);
+            Assert.Equal("rights_unknown_code", (string)extra["Original code"]);
         }
 
         // Starts the app again with the user's saved session; the agreements page is over the first page, and its button
