@@ -109,6 +109,28 @@ namespace Jaldavel.Tests.Start
         }
 
         [Fact]
+        public async Task SoundComesBackAfterABlockedAuditionMessageShownTwice()
+        {
+            var started = await StartedApp.Current;
+            var player = await TapAsync(started, "the-long-road");
+            try
+            {
+                await PlayingAsync(player);
+                var blocked = player.Resolve<IBlockedAuditionOnPlayerManager>();
+                blocked.ShowMessageOnPlayer("isBlackouted");
+                blocked.ShowMessageOnPlayer("isBlackouted");
+                blocked.HideMessageOnPlayer();
+
+                var exoPlayer = (SimpleExoPlayer)((PlayerView)player.Resolve<IDroidPlayerViewLayer>().LayerView).Player;
+                Assert.Equal(1f, exoPlayer.Volume);
+            }
+            finally
+            {
+                await LeaveAsync(started);
+            }
+        }
+
+        [Fact]
         public async Task ChannelSeeksBackAndReturnsToLive()
         {
             var started = await StartedApp.Current;
