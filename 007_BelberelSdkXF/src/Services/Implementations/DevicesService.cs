@@ -141,7 +141,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
             {
                 MaxNewDevicesInTimeWindowCount,
                 // Convert time window from seconds to hours for display
-                MaxNewDevicesInTimeWindowSeconds = MaxNewDevicesInTimeWindowSeconds / 3600
+                MaxNewDevicesInTimeWindowSeconds = MaxNewDevicesInTimeWindowSeconds / 3600.0
             });
 
             await alertService.DisplayAlertAsync(stringsService.Format("sdk.toManyDevices"), message, stringsService.Format("sdk.ok"));
