@@ -59,6 +59,16 @@ namespace Jaldavel.Tests.BelberelPortable
         }
 
         [Fact]
+        public void ProgrammeAfterMidnightBeforeTheNewDayStartBelongsToTheSameDay()
+        {
+            var service = Create().Service;
+            var tvDay = DateTimeOffset.Now.AddHours(-12).Date;
+            var start = new DateTimeOffset(DateTimeOffset.Now < new DateTimeOffset(tvDay.AddHours(30)) ? tvDay.AddHours(35) : tvDay.AddHours(24));
+
+            Assert.Equal("Today", service.GetAssetDay(start, start.AddMinutes(30), 12));
+        }
+
+        [Fact]
         public void OtherYearGetsTheFullDate()
         {
             var start = DateTimeOffset.Now.AddDays(-400);
