@@ -65,7 +65,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                 }
 
                 var action = httpClient.GetAsync(serviceName);
-                var httpResponseMessage = await repeatActionService.RepeatHttpRequestAsync(action, TimeSpan.FromMilliseconds(500), 3).ConfigureAwait(false);
+                using var httpResponseMessage = await repeatActionService.RepeatHttpRequestAsync(action, TimeSpan.FromMilliseconds(500), 3).ConfigureAwait(false);
 
                 if (httpResponseMessage.IsSuccessStatusCode)
                 {
