@@ -107,6 +107,20 @@ namespace Jaldavel.Tests.BelberelPortable
         }
 
         [Fact]
+        public async Task AFailedDeleteOffersCancelBesideTryAgain()
+        {
+            using (var scope = (await StartedApp.Current).Container.BeginLifetimeScope())
+            {
+                var strings = scope.Resolve<IStringsService>();
+                var (alert, action) = await Eventually.AnswerAlertAsync(scope.Resolve<IHandlePvrErrorsService>().HandlePvrDeleteErrorAsync(false, new InputRecord()), DialogButtonType.Negative);
+
+                Assert.Equal(strings.Format("sdk.repeatRequest"), alert.ButtonText(DialogButtonType.Positive));
+                Assert.Equal(strings.Format("sdk.cancel"), alert.ButtonText(DialogButtonType.Negative));
+                Assert.Equal(PvrErrorAction.ErrorAppeared, action);
+            }
+        }
+
+        [Fact]
         public async Task RecordingOfAProgrammePastTheCatchupWindowIsRefused()
         {
             await AsUserAsync(async scope =>

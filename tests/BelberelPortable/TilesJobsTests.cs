@@ -13,6 +13,7 @@ using Belberel.Sdk.Abstractions.Services;
 using Dordenor.Belberel.Tiles.Messages;
 using Dordenor.Sdk.Abstractions.Services;
 using Dordenor.Sdk.Abstractions.Tiles;
+using DordenorGo.Sdk.Portable.Utils;
 using DordenorGo.Sdk.XF.Tiles.Models;
 using Jaldavel.Tests.Start;
 using Newtonsoft.Json.Linq;
@@ -151,6 +152,24 @@ namespace Jaldavel.Tests.BelberelPortable
                 var names = (await scope.Resolve<ITilesApiConnector>().GetCategoriesAsync(new[] { "vod" })).Select(c => c.Name);
                 Assert.Contains("Animation", names);
                 Assert.DoesNotContain(null, names);
+            }
+        }
+
+        [Fact]
+        public async Task TileModelsKeepTheirOwnLayoutKindWhenAnEarlierKindIsUnknown()
+        {
+            using (var scope = await ScopeAsync())
+            {
+                var models = await scope.Resolve<ITileModelFactory>().CreateTileModelsAsync(new[]
+                {
+                    new TileIdTypePair("vod.101", "vod", "no-such-layout"),
+                    new TileIdTypePair("vod.102", "vod", AssetLayoutUtil.VodAsset),
+                    new TileIdTypePair("vod.103", "vod", AssetLayoutUtil.RecommendedVodAsset),
+                });
+
+                Assert.Equal(
+                    new[] { ("vod.102", AssetLayoutUtil.VodAsset), ("vod.103", AssetLayoutUtil.RecommendedVodAsset) },
+                    models.OrderBy(m => m.Id).Select(m => (m.Id, m.MobileLayoutKind)));
             }
         }
 
