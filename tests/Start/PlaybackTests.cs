@@ -245,6 +245,47 @@ namespace Jaldavel.Tests.Start
             }
         }
 
+        [Fact]
+        public async Task PlayingTheSameTitleAgainLeavesNoBufferingBehind()
+        {
+            var started = await StartedApp.Current;
+            var player = await TapAsync(started, "little-fox");
+            try
+            {
+                await PlayingAsync(player);
+                var controller = Controller(player);
+                await Until(() => !controller.Model.IsBuffering);
+
+                await player.Resolve<IPlayerService>().PlayFromCodenameAsync("little-fox");
+
+                Assert.True(player.Resolve<IPlayerLogic>().IsPlaying);
+                Assert.False(controller.Model.IsBuffering);
+            }
+            finally
+            {
+                await LeaveAsync(started);
+            }
+        }
+
+        [Fact]
+        public async Task AFailedCacheStepLeavesThePlayerStartable()
+        {
+            var started = await StartedApp.Current;
+            var player = await TapAsync(started, "little-fox");
+            try
+            {
+                await PlayingAsync(player);
+                await Assert.ThrowsAsync<InvalidOperationException>(() => player.BeginPlayerScopeAsync(() => throw new InvalidOperationException("cache full")));
+
+                var begin = player.BeginPlayerScopeAsync();
+                Assert.Same(begin, await Task.WhenAny(begin, Task.Delay(TimeSpan.FromSeconds(10))));
+            }
+            finally
+            {
+                await LeaveAsync(started);
+            }
+        }
+
         // Taps the Collection tile of a title, as often as a user would until its asset page opens.
         internal static async Task<IPlayerManagerServiceXf> TapAsync(StartedApp started, string codename)
         {
