@@ -30,7 +30,7 @@ namespace Jaldavel.Tests.Start
                 Controller(player).TransformToFullscreenCommand.Execute(null);
                 await Until(() => container.CurrentPlayerState == "Fullscreen");
                 var turnedWidth = page.Width;
-                var scale = ((ITransformableView)container).GetTransform().ScaleX;
+                var scale = container.GetTransform().ScaleX;
                 started.App.MainPage.SendBackButtonPressed();
                 await Until(() => container.CurrentPlayerState == "Window");
 

@@ -12,28 +12,28 @@ namespace Dordenor.Sdk.Lib.Droid.Infrastructure
         public override string[] GetSupportedCipherSuites() => factory.GetSupportedCipherSuites();
         public override Socket CreateSocket(InetAddress address, int port, InetAddress localAddress, int localPort)
         {
-            var res = (SSLSocket)((SSLSocketFactory)factory).CreateSocket(address, port, localAddress, localPort);
+            var res = (SSLSocket)factory.CreateSocket(address, port, localAddress, localPort);
             var protocols = res.GetSupportedProtocols();
             res.SetEnabledProtocols(protocols);
             return res;
         }
         public override Socket CreateSocket(InetAddress host, int port)
         {
-            var res = (SSLSocket)((SSLSocketFactory)factory).CreateSocket(host, port);
+            var res = (SSLSocket)factory.CreateSocket(host, port);
             var protocols = res.GetSupportedProtocols();
             res.SetEnabledProtocols(protocols);
             return res;
         }
         public override Socket CreateSocket(string host, int port, InetAddress localHost, int localPort)
         {
-            var res = (SSLSocket)((SSLSocketFactory)factory).CreateSocket(host, port, localHost, localPort);
+            var res = (SSLSocket)factory.CreateSocket(host, port, localHost, localPort);
             var protocols = res.GetSupportedProtocols();
             res.SetEnabledProtocols(protocols);
             return res;
         }
         public override Socket CreateSocket(string host, int port)
         {
-            var res = (SSLSocket)((SSLSocketFactory)factory).CreateSocket(host, port);
+            var res = (SSLSocket)factory.CreateSocket(host, port);
             var protocols = res.GetSupportedProtocols();
             res.SetEnabledProtocols(protocols);
             return res;
@@ -47,7 +47,7 @@ namespace Dordenor.Sdk.Lib.Droid.Infrastructure
         }
         public override Socket CreateSocket()
         {
-            var res = (SSLSocket)((SSLSocketFactory)factory).CreateSocket();
+            var res = (SSLSocket)factory.CreateSocket();
             var protocols = res.GetSupportedProtocols();
             res.SetEnabledProtocols(protocols);
             return res;

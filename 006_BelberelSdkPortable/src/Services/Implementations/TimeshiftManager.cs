@@ -177,12 +177,12 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 						// the progress is equal to the duration ("End of stream.." error exception)
 						if (seekSeconds >= playerModel.TimeModel.Duration.Value.TotalSeconds)
 						{
-							playerLogic.SetProgress((float)((int)playerModel.TimeModel.Duration.Value.TotalSeconds - 1));
+							playerLogic.SetProgress((int)playerModel.TimeModel.Duration.Value.TotalSeconds - 1);
 							return result;
 						}
 					}
 
-					playerLogic.SetProgress((float)(int)seekSeconds);
+					playerLogic.SetProgress((int)seekSeconds);
 				}
 			}
 

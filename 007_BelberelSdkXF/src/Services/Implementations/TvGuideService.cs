@@ -256,7 +256,7 @@ namespace Belberel.Sdk.XF.Services.Implementations
             }
 
             var firstAvailableDate = availableDays.From.Date;
-            var daysCount = (int)(availableDays.To.Date.AddDays(1) - availableDays.From.Date).Days;
+            var daysCount = (availableDays.To.Date.AddDays(1) - availableDays.From.Date).Days;
 
             return Enumerable.Range(0, daysCount).Select(d => new AvailableDayModel
             {
