@@ -57,10 +57,3 @@ namespace Plugin.IsRooted
         public bool IsDeviceRooted(bool checkSU, bool checkMagisk, bool checkTestKeys, bool checkPermissiveSelinux, Android.Content.Context context) => false;
     }
 }
-
-namespace CarouselView.FormsPlugin.Android
-{
-    public class CarouselViewRenderer
-    {
-    }
-}
