@@ -116,7 +116,7 @@ namespace Belberel.Sdk.XF.Droid.Controls
 
 		void SetIsPassword()
 		{
-			if (((Entry)Element).IsPassword)
+			if (Element.IsPassword)
 			{
 				Control.EditText.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
 				Control.EditText.TransformationMethod = Android.Text.Method.PasswordTransformationMethod.Instance;
@@ -129,41 +129,41 @@ namespace Belberel.Sdk.XF.Droid.Controls
 
 		void SetBackgroundColor()
 		{
-			this.Control.SetBackgroundColor(((Entry)Element).BackgroundColor.ToAndroid());
+			this.Control.SetBackgroundColor(Element.BackgroundColor.ToAndroid());
 		}
 
 		void SetHintText()
 		{
-			this.Control.Hint = ((Entry)Element).Placeholder;
+			this.Control.Hint = Element.Placeholder;
 		}
 
 		void SetHintColor()
 		{
-			if (((Entry)Element).PlaceholderColor == Color.Default)
+			if (Element.PlaceholderColor == Color.Default)
 			{
 				this.Control.EditText.SetHintTextColor(this.defaultEditTextForValues.HintTextColors);
 			}
 			else
 			{
-				this.Control.EditText.SetHintTextColor(((Entry)Element).PlaceholderColor.ToAndroid());
+				this.Control.EditText.SetHintTextColor(Element.PlaceholderColor.ToAndroid());
 			}
 		}
 
 		void SetTextColor()
 		{
-			if (((Entry)Element).TextColor == Color.Default)
+			if (Element.TextColor == Color.Default)
 			{
 				this.Control.EditText.SetTextColor(this.defaultEditTextForValues.TextColors);
 			}
 			else
 			{
-				this.Control.EditText.SetTextColor(((Entry)Element).TextColor.ToAndroid());
+				this.Control.EditText.SetTextColor(Element.TextColor.ToAndroid());
 			}
 		}
 
 		void SetKeyboard()
 		{
-			Control.EditText.InputType = ((InputView)Element).Keyboard.ToNative();
+			Control.EditText.InputType = Element.Keyboard.ToNative();
 		}
 
 		protected override TextInputLayout CreateNativeControl()
@@ -187,7 +187,7 @@ namespace Belberel.Sdk.XF.Droid.Controls
 
 			if (!this.preventTextLoop)
 			{
-				((Entry)Element).Text = (args.Text).ToString();
+				Element.Text = (args.Text).ToString();
 			}
 
 			if (Element == null || string.IsNullOrWhiteSpace(Element.Text))
@@ -205,9 +205,9 @@ namespace Belberel.Sdk.XF.Droid.Controls
 		{
 			this.preventTextLoop = true;
 
-			if (Control.EditText.Text != ((Entry)Element).Text)
+			if (Control.EditText.Text != Element.Text)
 			{
-				Control.EditText.Text = ((Entry)Element).Text;
+				Control.EditText.Text = Element.Text;
 			}
 
 			this.preventTextLoop = false;

@@ -105,7 +105,7 @@ namespace Belberel.Sdk.XF.Droid.Renderers
             {
                 if (Element is SliderView sliderView)
                 {
-                    sliderView.NotifyProgressChange(new SliderChangedEventData(SliderChangedEventType.IsDraggingSlider, (float)progress));
+                    sliderView.NotifyProgressChange(new SliderChangedEventData(SliderChangedEventType.IsDraggingSlider, progress));
                 }
             }
         }

@@ -131,7 +131,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
             var entity = objs.Select(selector).GroupBy(kvp => kvp.Key).ToDictionary(g => g.Key, g => g.Last().Value);
             var expireson = DateTime.Now + expirationTime;
-            await this.persistentCache.InsertAllObjects((System.Collections.Generic.IDictionary<string, TDataModel>)entity, expireson);
+            await this.persistentCache.InsertAllObjects(entity, expireson);
         }
 
         public async Task StoreAllAsync<TModuleCacheObject, TDataModel>(
@@ -156,7 +156,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
             var expireson = DateTime.Now + expirationTime;
 
-            await this.persistentCache.InsertAllObjects((System.Collections.Generic.IDictionary<string, TDataModel>)entity, expireson);
+            await this.persistentCache.InsertAllObjects(entity, expireson);
         }
 
         public async Task StoreAsync<TModuleCacheObject, TDataModel>(

@@ -22,7 +22,7 @@ namespace Dordenor.Sdk.XF.Services.Implementations
             await semaphore.WaitAsync();
 
             var pageTemplate = new CachePageTemplate { PageKey = pageKey, PageParameter = parameter };
-            var pageToReturn = cache.FirstOrDefault(p => p.Page.Equals((ICacheablePage)pageTemplate))?.Page;
+            var pageToReturn = cache.FirstOrDefault(p => p.Page.Equals(pageTemplate))?.Page;
 
             semaphore.Release();
 

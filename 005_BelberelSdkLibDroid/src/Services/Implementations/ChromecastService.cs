@@ -447,7 +447,7 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
                     if (playerModel?.AssetDetails != null)
                     {
                         var isDynamic = playerModel.VideoType == VideoType.Dynamic;
-                        title = isDynamic ? ((IBaseChannelData)playerModel.AssetDetails).ChannelName : playerModel.AssetDetails.Title;
+                        title = isDynamic ? playerModel.AssetDetails.ChannelName : playerModel.AssetDetails.Title;
                         startPosition = (long?)playerModel.TimeModel.StartPositionSpan?.TotalMilliseconds ?? (isDynamic ? 9007199254740991L : 0L);
                     }
 

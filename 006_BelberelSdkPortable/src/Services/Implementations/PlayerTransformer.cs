@@ -69,14 +69,14 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             if (playerContainer.PlayerConfiguration.PlayerStatesConfigurationDictionary[playerContainer.CurrentPlayerState].Animate
             && playerContainer.PlayerConfiguration.PlayerStatesConfigurationDictionary[expectedPlayerState].Animate)
             {
-                var containerAnimationTask = ((IAnimateableView)playerContainer).AnimateTransformAsync(transform, AnimationDuration);
+                var containerAnimationTask = playerContainer.AnimateTransformAsync(transform, AnimationDuration);
                 var containerLayersAnimationTask = AnimateLayersAsync(transform);
                 
                 await Task.WhenAll(containerAnimationTask, containerLayersAnimationTask);
             }
             else
             {
-                ((ITransformableView)playerContainer).SetTransform(transform);
+                playerContainer.SetTransform(transform);
 
                 RelayoutLayers(transform);
             }
@@ -111,7 +111,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             isTransforming = true;
 
             var transform = playerTransformCalculator.GetPlayerTransform(0);
-            var containerAnimationTask = ((IAnimateableView)playerContainer).AnimateTransformAsync(transform, AnimationDuration);
+            var containerAnimationTask = playerContainer.AnimateTransformAsync(transform, AnimationDuration);
             var containerLayersAnimationTask = AnimateLayersAsync(transform);
 
             await Task.WhenAll(containerAnimationTask, containerLayersAnimationTask);
@@ -229,7 +229,7 @@ namespace Belberel.Sdk.Portable.Services.Implementations
                     transform.Alpha = 1 - transformStep;
                 }
 
-                ((ITransformableView)playerContainer).SetTransform(transform);
+                playerContainer.SetTransform(transform);
                 RelayoutLayers(transform);
             }
         }
