@@ -53,26 +53,26 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             await semaphore.WaitAsync();
             try
             {
-            var cachedDays = await cacheProvider.LoadAsync<EpgCacheObject, AvailableDaysDataModel>(cacheKey);
+                var cachedDays = await cacheProvider.LoadAsync<EpgCacheObject, AvailableDaysDataModel>(cacheKey);
 
-            if (cachedDays == null
-                && (await epgTileApiService.GetAvailableDaysAsync(new GetTilesAvailableDaysArgs
-                {
-                    OrChannelCodenames = channelsCodenames?.ToArray()
-                }).ConfigureAwait(false)) is var response)
-            {
-                await responseHandler.HandleAsync(response, async () =>
-                {
-                    cachedDays = new AvailableDaysDataModel
+                if (cachedDays == null
+                    && (await epgTileApiService.GetAvailableDaysAsync(new GetTilesAvailableDaysArgs
                     {
-                        From = response.ApiResponse.From,
-                        To = response.ApiResponse.To
-                    };
-                    await cacheProvider.StoreAsync<EpgCacheObject, AvailableDaysDataModel>(new KeyValuePair<string, AvailableDaysDataModel>(cacheKey, cachedDays), epgSettings.AvailableDaysCacheTimeout);
-                });
-            }
+                        OrChannelCodenames = channelsCodenames?.ToArray()
+                    }).ConfigureAwait(false)) is var response)
+                {
+                    await responseHandler.HandleAsync(response, async () =>
+                    {
+                        cachedDays = new AvailableDaysDataModel
+                        {
+                            From = response.ApiResponse.From,
+                            To = response.ApiResponse.To
+                        };
+                        await cacheProvider.StoreAsync<EpgCacheObject, AvailableDaysDataModel>(new KeyValuePair<string, AvailableDaysDataModel>(cacheKey, cachedDays), epgSettings.AvailableDaysCacheTimeout);
+                    });
+                }
 
-            return cachedDays;
+                return cachedDays;
             }
             finally
             {
@@ -216,50 +216,50 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             await semaphore.WaitAsync();
             try
             {
-            var cacheData = await cacheProvider.LoadAsync<EpgCacheObject, FilteredChannelsDataModel>(cacheKey);
+                var cacheData = await cacheProvider.LoadAsync<EpgCacheObject, FilteredChannelsDataModel>(cacheKey);
 
-            var cachedChannels = cacheData?.Channels;
-            if (cachedChannels == null //Not found in cache 
-                || !cachedChannels.Any() //Cached channels empty
-                || forceReload) //Cache ignored
-            {
-                cachedChannels = forceReload ? new List<BaseChannelDataModel>() : cachedChannels;
-                var removeTask = cacheProvider.RemoveAsync<EpgCacheObject, FilteredChannelsDataModel>(cacheKey);
-
-                var response = await epgTileApiService.FilterChannelTilesAsync(new FilterChannelTilesArgs
+                var cachedChannels = cacheData?.Channels;
+                if (cachedChannels == null //Not found in cache 
+                    || !cachedChannels.Any() //Cached channels empty
+                    || forceReload) //Cache ignored
                 {
-                    SortDesc = false,
-                    SortOrder = ChannelSortOrderType.Number,
-                    HasPlayableStream = hasPlayableStream,
-                    IncludeHiddenEpgChannels = true,
-                    CollectionCodename = collectionCodename
-                }).ConfigureAwait(false);
+                    cachedChannels = forceReload ? new List<BaseChannelDataModel>() : cachedChannels;
+                    var removeTask = cacheProvider.RemoveAsync<EpgCacheObject, FilteredChannelsDataModel>(cacheKey);
 
-                await removeTask;
-
-                await responseHandler.HandleAsync(response, async () =>
-                {
-                    cachedChannels = response.ApiResponse.Channels
-                        .SelectMany(c => c.Tiles)
-                        .Select(c => new BaseChannelDataModel
-                        {
-                            Id = c.Id,
-                            Type = c.Type,
-                            Codename = c.Codename,
-                            OriginEntityId = c.OriginEntityId
-                        }).ToList();
-                    cacheData = new FilteredChannelsDataModel
+                    var response = await epgTileApiService.FilterChannelTilesAsync(new FilterChannelTilesArgs
                     {
-                        Channels = cachedChannels
-                    };
+                        SortDesc = false,
+                        SortOrder = ChannelSortOrderType.Number,
+                        HasPlayableStream = hasPlayableStream,
+                        IncludeHiddenEpgChannels = true,
+                        CollectionCodename = collectionCodename
+                    }).ConfigureAwait(false);
 
-                    await cacheProvider.StoreAsync<EpgCacheObject, FilteredChannelsDataModel>(
-                        new KeyValuePair<string, FilteredChannelsDataModel>(cacheKey, cacheData),
-                        epgSettings.ChannelsCacheTimeout);
-                });
-            }
+                    await removeTask;
 
-            return cachedChannels;
+                    await responseHandler.HandleAsync(response, async () =>
+                    {
+                        cachedChannels = response.ApiResponse.Channels
+                            .SelectMany(c => c.Tiles)
+                            .Select(c => new BaseChannelDataModel
+                            {
+                                Id = c.Id,
+                                Type = c.Type,
+                                Codename = c.Codename,
+                                OriginEntityId = c.OriginEntityId
+                            }).ToList();
+                        cacheData = new FilteredChannelsDataModel
+                        {
+                            Channels = cachedChannels
+                        };
+
+                        await cacheProvider.StoreAsync<EpgCacheObject, FilteredChannelsDataModel>(
+                            new KeyValuePair<string, FilteredChannelsDataModel>(cacheKey, cacheData),
+                            epgSettings.ChannelsCacheTimeout);
+                    });
+                }
+
+                return cachedChannels;
             }
             finally
             {
@@ -283,23 +283,23 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             await semaphore.WaitAsync();
             try
             {
-            var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
+                var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
 
-            if (pendingChannels?.Any() != false)
-            {
-                var filterProgramTilesArgs = new FilterProgramTilesArgs
+                if (pendingChannels?.Any() != false)
                 {
-                    From = day.Date,
-                    To = day.Date.AddDays(2),
-                    OrChannelCodenames = pendingChannels.ToArray()
-                };
+                    var filterProgramTilesArgs = new FilterProgramTilesArgs
+                    {
+                        From = day.Date,
+                        To = day.Date.AddDays(2),
+                        OrChannelCodenames = pendingChannels.ToArray()
+                    };
 
-                cachedPrograms = await FilterProgramTilesToCacheAsync(filterProgramTilesArgs, cachedPrograms, channelsCodenames, getCacheKey, epgSettings.CatchupLongCacheTimeout)
-                    .ConfigureAwait(false);
+                    cachedPrograms = await FilterProgramTilesToCacheAsync(filterProgramTilesArgs, cachedPrograms, channelsCodenames, getCacheKey, epgSettings.CatchupLongCacheTimeout)
+                        .ConfigureAwait(false);
 
-            }
+                }
 
-            return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
+                return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
             }
             finally
             {
@@ -324,24 +324,24 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             await semaphore.WaitAsync();
             try
             {
-            var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
+                var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
 
-            if (pendingChannels?.Any() != false)
-            {
-                var filterProgramTilesArgs = new FilterProgramTilesArgs
+                if (pendingChannels?.Any() != false)
                 {
-                    From = day.Date,
-                    To = day.Date.AddDays(2),
-                    OrChannelCodenames = pendingChannels.ToArray(),
-                    ProgramsLimit = programsLimit
-                };
+                    var filterProgramTilesArgs = new FilterProgramTilesArgs
+                    {
+                        From = day.Date,
+                        To = day.Date.AddDays(2),
+                        OrChannelCodenames = pendingChannels.ToArray(),
+                        ProgramsLimit = programsLimit
+                    };
 
-                cachedPrograms = await FilterProgramTilesToCacheAsync(filterProgramTilesArgs, cachedPrograms, channelsCodenames, getCacheKey, epgSettings.CatchupLongCacheTimeout)
-                    .ConfigureAwait(false);
+                    cachedPrograms = await FilterProgramTilesToCacheAsync(filterProgramTilesArgs, cachedPrograms, channelsCodenames, getCacheKey, epgSettings.CatchupLongCacheTimeout)
+                        .ConfigureAwait(false);
 
-            }
+                }
 
-            return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
+                return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
             }
             finally
             {
@@ -433,31 +433,31 @@ namespace Belberel.Sdk.Portable.Services.Implementations
             await semaphore.WaitAsync();
             try
             {
-            var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
+                var (cachedPrograms, pendingChannels) = await CheckCachedChannelsAsync(channelsCodenames, getCacheKey);
 
-            if (pendingChannels?.Any() != false)
-            {
-                var cacheTimeout = day.Date == DateTimeOffset.Now.Date
-                    ? epgSettings.CatchupShortCacheTimeout
-                    : epgSettings.CatchupLongCacheTimeout;
-
-                var filterProgramTilesArgs = new FilterProgramTilesArgs
+                if (pendingChannels?.Any() != false)
                 {
-                    From = day.Date,
-                    To = day.Date == DateTimeOffset.Now.Date
-                    ? day.Date.Add(timeTo)
-                    : day.Date.AddDays(1),
-                    OrChannelCodenames = pendingChannels.ToArray(),
-                    SortOrder = programSortOrderType,
-                    SortDesc = sortDesc,
-                    ProgramsLimit = programsLimit == null ? (int?)null : programsLimit + 1 //Add a extra program to identify on UI if this is the last program
-                };
+                    var cacheTimeout = day.Date == DateTimeOffset.Now.Date
+                        ? epgSettings.CatchupShortCacheTimeout
+                        : epgSettings.CatchupLongCacheTimeout;
 
-                cachedPrograms = await FilterCatchupTilesToCacheAsync(filterProgramTilesArgs, cachedPrograms, channelsCodenames, getCacheKey, cacheTimeout)
-                    .ConfigureAwait(false);
-            }
+                    var filterProgramTilesArgs = new FilterProgramTilesArgs
+                    {
+                        From = day.Date,
+                        To = day.Date == DateTimeOffset.Now.Date
+                        ? day.Date.Add(timeTo)
+                        : day.Date.AddDays(1),
+                        OrChannelCodenames = pendingChannels.ToArray(),
+                        SortOrder = programSortOrderType,
+                        SortDesc = sortDesc,
+                        ProgramsLimit = programsLimit == null ? (int?)null : programsLimit + 1 //Add a extra program to identify on UI if this is the last program
+                    };
 
-            return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
+                    cachedPrograms = await FilterCatchupTilesToCacheAsync(filterProgramTilesArgs, cachedPrograms, channelsCodenames, getCacheKey, cacheTimeout)
+                        .ConfigureAwait(false);
+                }
+
+                return CachedProgramsToLookup(day, timeFrom, timeTo, channelsCodenames, cachedPrograms);
             }
             finally
             {
