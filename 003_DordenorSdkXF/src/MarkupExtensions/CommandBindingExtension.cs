@@ -50,11 +50,11 @@ namespace Dordenor.Sdk.XF.MarkupExtensions
             var converter = new TileCommandConverter();
             // The caller's Path is captured here because it is overwritten just below, so a second
             // call on the same instance would pass "TileCommand" as the parameter.
-            var source = Path;
-            var fallbackValue = new { TileCommand = new Command(() => { }) };
+            var commandName = Path;
+            var source = new { TileCommand = new Command(() => { }) };
 
             this.Path = "TileCommand";
-            var binding = new Binding(this.Path, BindingMode.Default, converter, source, null, fallbackValue);
+            var binding = new Binding(this.Path, BindingMode.Default, converter, commandName, null, source);
             return binding;
         }
 
