@@ -181,16 +181,7 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 
             try
             {
-                CrossCurrentActivity.Current.Activity.RunOnUiThread(async () =>
-                {
-                    try
-                    {
-                        await (remoteMediaClient?.PauseAsync() ?? Task.CompletedTask);
-                    }
-                    catch (System.Exception)
-                    {
-                    }
-                });
+                RunOnUiThreadIgnoringErrors(() => remoteMediaClient?.PauseAsync());
             }
             catch (System.Exception)
             {
@@ -246,16 +237,7 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 
             try
             {
-                CrossCurrentActivity.Current.Activity.RunOnUiThread(async () =>
-                {
-                    try
-                    {
-                        await (remoteMediaClient?.PlayAsync() ?? Task.CompletedTask);
-                    }
-                    catch (System.Exception)
-                    {
-                    }
-                });
+                RunOnUiThreadIgnoringErrors(() => remoteMediaClient?.PlayAsync());
             }
             catch (System.Exception)
             {
@@ -362,6 +344,22 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
         #endregion Chromecast events
 
         #region Helpers
+
+        // Runs a call on the cast client on the UI thread. An error there is dropped, as the callers drop one from
+        // scheduling it; thrown from the async lambda it would end the process. A null task (no client) does nothing.
+        private static void RunOnUiThreadIgnoringErrors(Func<Task> action)
+        {
+            CrossCurrentActivity.Current.Activity.RunOnUiThread(async () =>
+            {
+                try
+                {
+                    await (action() ?? Task.CompletedTask);
+                }
+                catch (System.Exception)
+                {
+                }
+            });
+        }
 
         private void CalculateAvailabilityStartTime()
         {
@@ -472,24 +470,18 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
                         .SetStreamType(MediaInfo.StreamTypeBuffered)
                         .Build();
 
-                    CrossCurrentActivity.Current.Activity.RunOnUiThread(async () =>
+                    RunOnUiThreadIgnoringErrors(async () =>
                    {
-                       try
+                       var client = remoteMediaClient;
+                       if (client == null)
                        {
-                           var client = remoteMediaClient;
-                           if (client == null)
-                           {
-                               return;
-                           }
-
-                           await client.LoadAsync(mediaInfo, true, startPosition, customData);
-                           IsCastingMedia = client.HasMediaSession;
-
-                           remoteMediaClient?.AddProgressListener(this, progressUpdaterIntervalMs);
+                           return;
                        }
-                       catch (System.Exception)
-                       {
-                       }
+
+                       await client.LoadAsync(mediaInfo, true, startPosition, customData);
+                       IsCastingMedia = client.HasMediaSession;
+
+                       remoteMediaClient?.AddProgressListener(this, progressUpdaterIntervalMs);
                    });
                     return;
                 }
@@ -535,17 +527,8 @@ namespace Belberel.Sdk.Lib.Droid.Services.Implementations
 
             try
             {
-                CrossCurrentActivity.Current.Activity.RunOnUiThread(
-                    async () =>
-                    {
-                        try
-                        {
-                            await (remoteMediaClient?.SeekAsync(positionSeconds * progressUpdaterIntervalMs) ?? Task.CompletedTask);
-                        }
-                        catch (System.Exception)
-                        {
-                        }
-                    });
+                RunOnUiThreadIgnoringErrors(
+                    () => remoteMediaClient?.SeekAsync(positionSeconds * progressUpdaterIntervalMs));
             }
             catch (System.Exception)
             {
