@@ -89,80 +89,78 @@ namespace Belberel.Sdk.XF.Services.Implementations
             await semaphoreSlim.WaitAsync();
             try
             {
-
-            if (PlayerScopeIsLife)
-            {
-                //There is already one active player. Destroy it first,
-                // to have only one active asset in the user session. 
-                await playerEventFactory.ExecuteAsync("DestroyPlayerScope");
-            }
-
-            scope = AppContainer.Container.BeginLifetimeScope();
-            playerContainer = scope.Resolve<IPlayerContainer>();
-            screenService = scope.Resolve<IScreenService>();
-            playerController = scope.Resolve<IPlayerController>();
-            actionProvider = scope.Resolve<IActionProvider>();
-            playerModelUpdater = scope.Resolve<IPlayerModelUpdater>();
-            trackersManager = scope.Resolve<ITrackersManager>();
-            chromecastService = scope.Resolve<IChromecastService>();
-
-            // Register method to close current player
-            actionProvider.Register(async () =>
-            {
-                try
+                if (PlayerScopeIsLife)
                 {
-                    OnPlayerScopeDestroy?.Invoke();
-                    playerAssetUpdated?.OnNext(null);
-                    DisposePlayerAssetUpdatedEvent();
-                    DetachEvents();
-                    var disposable = scope;
-                    scope = null;
-                    disposable?.Dispose();
-                    currentPlayingPageModel = null;
-                    if (!(deleteCacheAssetActionAsync is null))
+                    //There is already one active player. Destroy it first,
+                    // to have only one active asset in the user session. 
+                    await playerEventFactory.ExecuteAsync("DestroyPlayerScope");
+                }
+
+                scope = AppContainer.Container.BeginLifetimeScope();
+                playerContainer = scope.Resolve<IPlayerContainer>();
+                screenService = scope.Resolve<IScreenService>();
+                playerController = scope.Resolve<IPlayerController>();
+                actionProvider = scope.Resolve<IActionProvider>();
+                playerModelUpdater = scope.Resolve<IPlayerModelUpdater>();
+                trackersManager = scope.Resolve<ITrackersManager>();
+                chromecastService = scope.Resolve<IChromecastService>();
+
+                // Register method to close current player
+                actionProvider.Register(async () =>
+                {
+                    try
                     {
-                        await deleteCacheAssetActionAsync();
+                        OnPlayerScopeDestroy?.Invoke();
+                        playerAssetUpdated?.OnNext(null);
+                        DisposePlayerAssetUpdatedEvent();
+                        DetachEvents();
+                        var disposable = scope;
+                        scope = null;
+                        disposable?.Dispose();
+                        currentPlayingPageModel = null;
+                        if (!(deleteCacheAssetActionAsync is null))
+                        {
+                            await deleteCacheAssetActionAsync();
+                        }
                     }
-                }
-                catch (Exception exception)
+                    catch (Exception exception)
+                    {
+                        exception.SendToSentry();
+                    }
+                }, "DestroyPlayerScope");
+
+                actionProvider.Register(() =>
                 {
-                    exception.SendToSentry();
-                }
-            }, "DestroyPlayerScope");
+                    try
+                    {
+                        var player = scope.Resolve<IPlayerContainer>();
+                        player.DestroyPlayer();
+                    }
+                    catch (Exception exception)
+                    {
+                        exception.SendToSentry();
+                    }
+                }, "ClosePlayer");
 
-            actionProvider.Register(() =>
-            {
-                try
+                SubscribePlayerAssetUpdatedEvent();   
+
+                if (!chromecastService.IsConnected)
                 {
-                    var player = scope.Resolve<IPlayerContainer>();
-                    player.DestroyPlayer();
+                    AttachEvents();
+                    screenService.KeepScreenOn(true);
+                    currentPlayingPageModel = pageModel;
                 }
-                catch (Exception exception)
+
+                //Force delete old assets from cache db
+                if (!(deleteCacheAssetActionAsync is null))
                 {
-                    exception.SendToSentry();
+                    await deleteCacheAssetActionAsync();
                 }
-            }, "ClosePlayer");
 
-            SubscribePlayerAssetUpdatedEvent();   
-
-            if (!chromecastService.IsConnected)
-            {
-                AttachEvents();
-                screenService.KeepScreenOn(true);
-                currentPlayingPageModel = pageModel;
-            }
-
-            //Force delete old assets from cache db
-            if (!(deleteCacheAssetActionAsync is null))
-            {
-                await deleteCacheAssetActionAsync();
-            }
-
-            if (!(cacheAssetActionAsync is null))
-            {
-                await cacheAssetActionAsync();
-            }
-
+                if (!(cacheAssetActionAsync is null))
+                {
+                    await cacheAssetActionAsync();
+                }
             }
             finally
             {

@@ -77,30 +77,29 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                                 string requestUrl = $"{file.FileUrl}{randomFactor}";
                                 using (var source = new CancellationTokenSource(TimeSpan.FromSeconds(configuration.Timeout)))
                                 {
+                                    watch.Start();
 
-                                watch.Start();
+                                    var downloadFileTask = client.GetByteArrayAsync(requestUrl);
+                                    var timeoutTask = Task.Delay(TimeSpan.FromSeconds(configuration.Timeout), source.Token);
 
-                                var downloadFileTask = client.GetByteArrayAsync(requestUrl);
-                                var timeoutTask = Task.Delay(TimeSpan.FromSeconds(configuration.Timeout), source.Token);
+                                    Task returnedTask = await Task.WhenAny(downloadFileTask, timeoutTask);
+                                    // The download is awaited even when the timeout finished first, so
+                                    // its bytes and full time still count before the TimeoutException
+                                    // ends the run.
+                                    int bytesCount = (await downloadFileTask).Length;
 
-                                Task returnedTask = await Task.WhenAny(downloadFileTask, timeoutTask);
-                                // The download is awaited even when the timeout finished first, so
-                                // its bytes and full time still count before the TimeoutException
-                                // ends the run.
-                                int bytesCount = (await downloadFileTask).Length;
+                                    watch.Stop();
+                                    // Cancelling stops the pending delay once the download has
+                                    // finished.
+                                    source.Cancel();
 
-                                watch.Stop();
-                                // Cancelling stops the pending delay once the download has
-                                // finished.
-                                source.Cancel();
+                                    totalBytes += bytesCount;
+                                    totalTimeMs += watch.ElapsedMilliseconds;
 
-                                totalBytes += bytesCount;
-                                totalTimeMs += watch.ElapsedMilliseconds;
-
-                                if (returnedTask == timeoutTask)
-                                    throw new TimeoutException();
-                                else
-                                    watch.Reset();
+                                    if (returnedTask == timeoutTask)
+                                        throw new TimeoutException();
+                                    else
+                                        watch.Reset();
                                 }
                             }
                         }
