@@ -237,7 +237,6 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                         await LogSentryAsync(new BackendApiException(resp.ApiResponse.Result.Code, resp.ApiResponse.Result.MessageCodename), requestMessage, ErrorLevel.Warning).ConfigureAwait(false);
                         taskCancellationToken?.ThrowIfCancellationRequested();
                     }
-                    responseMessage.Dispose();
                     return;
                 }
 
