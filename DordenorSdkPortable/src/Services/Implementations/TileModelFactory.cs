@@ -36,7 +36,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
       var tilesTask = this.tilesApiConnector.GetTilesAsync(tilesInfo);
 
       var tileModels = new List<IBaseTileModel>();
-      var modelInfos = new List<TileIdTypePair>();
+      var tileInfos = new List<TileIdTypePair>();
       foreach (var info in tilesInfo)
       {
         var layoutDescription = this.tilesManager.GetTileLayout(info.MobileLayoutKind);
@@ -44,7 +44,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         if (model != null)
         {
           tileModels.Add(model);
-          modelInfos.Add(info);
+          tileInfos.Add(info);
         }
       }
 
@@ -53,7 +53,6 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
       if (tiles?.Any() == true)
       {
         int i = 0;
-        var tileInfos = modelInfos;
         foreach (var tile in tileModels)
         {
           if (tileInfos.Count >= i)
