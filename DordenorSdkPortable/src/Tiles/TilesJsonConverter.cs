@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autofac;
+using Dordenor.Belberel.Tiles.Denormalization;
 using Dordenor.Sdk.Abstractions;
 using Dordenor.Sdk.Abstractions.DataModels;
 using Dordenor.Sdk.Abstractions.Services;
@@ -8,6 +9,7 @@ using Dordenor.Sdk.Portable.Infrastructure;
 using Dordenor.Sdk.Portable.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using Newtonsoft.Json.Serialization;
 
 namespace Dordenor.Sdk.Portable.Tiles
 {
@@ -81,6 +83,24 @@ namespace Dordenor.Sdk.Portable.Tiles
         {
             Converters = new List<JsonConverter>(new JsonConverter[] { new TilesJsonConverter() });
             TypeNameHandling = TypeNameHandling.All;
+            SerializationBinder = new TilesSerializationBinder();
+        }
+    }
+
+    /// <summary>
+    /// Lets the type names in a tiles response name tile types alone.
+    /// </summary>
+    public class TilesSerializationBinder : DefaultSerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            var type = base.BindToType(assemblyName, typeName);
+            if (!typeof(BaseTile).IsAssignableFrom(type))
+            {
+                throw new JsonSerializationException($"TilesSerializationBinder:BindToType - {typeName} is not a tile type.");
+            }
+
+            return type;
         }
     }
 }
