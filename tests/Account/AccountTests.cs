@@ -14,6 +14,7 @@ using Belberel.Sdk.Abstractions.Services;
 using Belberel.Sdk.XF.Services;
 using Com.OneSignal;
 using Com.OneSignal.Abstractions;
+using Dordenor.Common;
 using Dordenor.Go.Contracts.Messages;
 using Dordenor.Sdk.Abstractions.AppStart;
 using Dordenor.Sdk.Abstractions.Services;
@@ -71,6 +72,29 @@ namespace Jaldavel.Tests.Account
                 Assert.Equal(token, tokenManager.Token);
                 Assert.Equal(Login, userManager.UserProfile.Login);
                 Assert.IsType<CollectionPage>(started.FrontPage);
+                await userManager.LogoutAsync();
+            }
+        }
+
+        [Fact]
+        public async Task SessionEndedElsewhereIsRenewedAndTheRequestGoesOn()
+        {
+            var started = await StartedApp.Current;
+            using (var scope = AppContainer.BeginLifetimeScope())
+            using (var http = new HttpClient())
+            {
+                var userManager = scope.Resolve<IUserManager>();
+                var locks = scope.Resolve<IBlockedContentManager>();
+                var channel = new EntityIdentifier { Codename = "jal-info" };
+                Assert.True(await userManager.AuthenticateAsync(Login, Password, null, true));
+                var token = scope.Resolve<ITokenManager>().Token;
+
+                // the user signed out of this session on another screen; the app still holds its token
+                await http.PostAsync($"{started.Backend.BaseUrl}v1/DordenorGoAccount/Logout", new StringContent(new JObject { ["Token"] = token }.ToString()));
+                Assert.True(await locks.AddToContentListAsync("locked-channels", channel, null));
+
+                Assert.NotEqual(token, scope.Resolve<ITokenManager>().Token);
+                Assert.True(await locks.DeleteFromContentListAsync("locked-channels", channel, null));
                 await userManager.LogoutAsync();
             }
         }

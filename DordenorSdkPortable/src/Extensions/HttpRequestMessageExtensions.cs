@@ -56,7 +56,7 @@ namespace Dordenor.Sdk.Portable.Extensions
             try
             {
                 string sRequestUri = requestUri.ToString();
-                sRequestUri = tokenRegex.Replace(sRequestUri, "$1" + currentToken);
+                sRequestUri = tokenRegex.Replace(sRequestUri, "${1}" + currentToken);
                 requestUri = new Uri(sRequestUri);
             }
             catch (Exception ex)
@@ -70,7 +70,7 @@ namespace Dordenor.Sdk.Portable.Extensions
         {
             try
             {
-                requestStringContent = tokenRegex.Replace(requestStringContent, "$1" + currentToken);
+                requestStringContent = tokenRegex.Replace(requestStringContent, "${1}" + currentToken);
             }
             catch (Exception ex)
             {

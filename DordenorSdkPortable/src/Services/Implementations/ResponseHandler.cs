@@ -51,7 +51,8 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                     return;
                 }
 
-                bool endHandle = await this.HandleExpiredTokenAsync(response);
+                bool endHandle = await this.HandleExpiredTokenAsync(response,
+                    repeatedResponse => this.HandleAsync(repeatedResponse, apiSuccessAction, apiErrorAction, responseErrorAction));
 
                 if (endHandle)
                 {
@@ -100,7 +101,8 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                     return;
                 }
 
-                bool endHandle = await this.HandleExpiredTokenAsync(response);
+                bool endHandle = await this.HandleExpiredTokenAsync(response,
+                    repeatedResponse => this.HandleAsync(repeatedResponse, apiSuccessAction, apiErrorAction, responseErrorAction));
 
                 if (endHandle)
                 {
@@ -158,9 +160,10 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             return getMessage;
         }
 
-        private async Task<bool> HandleExpiredTokenAsync<T>(ApiResponseWrapper<T> response) where T : ServiceResponse
+        private async Task<bool> HandleExpiredTokenAsync<T>(ApiResponseWrapper<T> response, Func<ApiResponseWrapper<T>, Task> handleRepeatedResponse) where T : ServiceResponse
         {
             bool result = false;
+            ApiResponseWrapper<T> repeatedResponse = null;
             try
             {
                 var code = response?.ApiResponse?.Result?.Code;
@@ -176,7 +179,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
 
                     if (response.AllowRepeat)
                     {
-                        await httpClientService.DoSendRequestAsync<T>(
+                        repeatedResponse = await httpClientService.DoSendRequestAsync<T>(
                             response.InputRequestMessage.CreateCopy(response.RequestStringContent, this.tokenManager.Token),
                             Guid.NewGuid(), false);
                     }
@@ -187,6 +190,11 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
             catch (Exception e)
             {
                 await e.SendToSentryAsync(ErrorLevel.Error);
+            }
+
+            if (repeatedResponse != null)
+            {
+                await handleRepeatedResponse(repeatedResponse);
             }
 
             return result;
