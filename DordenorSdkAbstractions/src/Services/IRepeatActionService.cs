@@ -9,7 +9,7 @@ namespace Dordenor.Sdk.Abstractions.Services
 {
     public interface IRepeatActionService
     {
-        Task<HttpResponseMessage> RepeatHttpRequestAsync(Task<HttpResponseMessage> task, TimeSpan timeSpan, int counter);
+        Task<HttpResponseMessage> RepeatHttpRequestAsync(Func<Task<HttpResponseMessage>> task, TimeSpan timeSpan, int counter);
 
         Task RepeatActionAsync(Action action, TimeSpan timeSpan, int counter);
 

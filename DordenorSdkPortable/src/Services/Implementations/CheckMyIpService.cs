@@ -64,7 +64,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                     throw new NoConnectionException();
                 }
 
-                var action = httpClient.GetAsync(serviceName);
+                Func<Task<HttpResponseMessage>> action = () => httpClient.GetAsync(serviceName);
                 using var httpResponseMessage = await repeatActionService.RepeatHttpRequestAsync(action, TimeSpan.FromMilliseconds(500), 3).ConfigureAwait(false);
 
                 if (httpResponseMessage.IsSuccessStatusCode)

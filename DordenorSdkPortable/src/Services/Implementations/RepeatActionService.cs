@@ -9,7 +9,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
     public class RepeatActionService : IRepeatActionService
     {
         public async Task<HttpResponseMessage> RepeatHttpRequestAsync(
-            Task<HttpResponseMessage> task,
+            Func<Task<HttpResponseMessage>> task,
             TimeSpan timeSpan,
             int counter)
         {
@@ -24,7 +24,7 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
                 }
 
                 await Task.Delay(timeSpan);
-                result = await task;
+                result = await task();
                 isRequestSuccess = result.IsSuccessStatusCode;
                 counter--;
             }
