@@ -29,12 +29,11 @@ namespace Dordenor.Sdk.Portable.Extensions
         {
             int index = -1;
             var en = self.GetEnumerator();
-            en.Reset();
             var i = 0;
 
             while (en.MoveNext())
             {
-                if (en.Current == obj)
+                if (Equals(en.Current, obj))
                 {
                     index = i;
                     break;

@@ -109,8 +109,9 @@ namespace Dordenor.Sdk.XF.Controls
 				}
 			}
 
-			// SelectedIndex is set to 0 after every reload from a new source.
-			picker.SelectedIndex = 0;
+			// After every reload from a new source SelectedIndex moves to the selected item, or to 0
+			// when the source doesn't hold it.
+			picker.SelectedIndex = Math.Max(0, picker.ItemsSource.IndexOf(picker.SelectedItem));
 		}
 
 		public static readonly BindableProperty SelectedItemProperty =
