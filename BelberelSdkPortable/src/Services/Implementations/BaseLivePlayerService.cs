@@ -115,12 +115,11 @@ namespace Belberel.Sdk.Portable.Services.Implementations
 
             if (DateTimeOffset.Now - timeshiftOffset > currentAssetTile.Stop)
             {
-                var previousAssetModel = mapper.Map<ProgramDataModel, AssetModel>(currentAssetDataModel, true);
-
                 await SetNextAssetsAsync();
 
                 // check restricted content for changed asset
-                var restrictedContent = await this.restrictedContentPermissionService.GetLockedContentResultAsync(previousAssetModel);
+                var changedAssetModel = mapper.Map<ProgramDataModel, AssetModel>(currentAssetDataModel, true);
+                var restrictedContent = await this.restrictedContentPermissionService.GetLockedContentResultAsync(changedAssetModel);
                 if (restrictedContent.RestrictedContentResult != RestrictedContentResultEnum.ContentAvailable)
                 {
                     await DisplayPinViewAsync(restrictedContent);
