@@ -39,6 +39,12 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         /// </summary>
         private string googleAnaliticsTrackId;
 
+        private bool autoAppLifetimeTracking;
+
+        private bool autoAppLifetimeMonitoring;
+
+        private bool useSecureEndPoint;
+
         /// <summary>
         /// Initializes a new instance of the <see cref="AnaliticsService"/> class.
         /// </summary>
@@ -62,17 +68,41 @@ namespace Dordenor.Sdk.Portable.Services.Implementations
         /// <summary>
         /// Gets or sets a value indicating whether [automatic application lifetime tracking].
         /// </summary>
-        public bool AutoAppLifetimeTracking { get; set; }
+        public bool AutoAppLifetimeTracking
+        {
+            get => autoAppLifetimeTracking;
+            set
+            {
+                autoAppLifetimeTracking = value;
+                SetAnaliticsConfig();
+            }
+        }
 
         /// <summary>
         /// Gets or sets a value indicating whether [automatic application lifetime monitoring].
         /// </summary>
-        public bool AutoAppLifetimeMonitoring { get; set; }
+        public bool AutoAppLifetimeMonitoring
+        {
+            get => autoAppLifetimeMonitoring;
+            set
+            {
+                autoAppLifetimeMonitoring = value;
+                SetAnaliticsConfig();
+            }
+        }
 
         /// <summary>
         /// Gets or sets a value indicating whether [use secure end point].
         /// </summary>
-        public bool UseSecureEndPoint { get; set; }
+        public bool UseSecureEndPoint
+        {
+            get => useSecureEndPoint;
+            set
+            {
+                useSecureEndPoint = value;
+                SetAnaliticsConfig();
+            }
+        }
 
         /// <summary>
         /// Send a screen viewing.
